@@ -1,0 +1,28 @@
+using Microsoft.AspNetCore.Mvc;
+using Drabenia.Models;
+using DrabeniaClassLibrary.Models.Addons.TrainingPrograms;
+using DrabeniaORM.Postgresql;
+using System.Threading.Tasks;
+
+namespace Drabenia.Components;
+
+public class PageTitleViewComponent : ViewComponent
+{
+    public PageTitleViewComponent()
+    {
+    }
+
+    public async Task<IViewComponentResult> InvokeAsync(ComponentViewModel componentView)
+    {
+        var database = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
+        if (string.IsNullOrEmpty(database)) return Content("Website configuration has a problem!");
+
+        var viewToShow = componentView.AddonFile.WidgetFile;
+        if (componentView.AddonSubFile != null)
+        {
+            viewToShow = componentView.AddonSubFile.WidgetFile;
+        }
+
+        return View("/Views/Shared/Addons/" + componentView.Page.Template.TemplateName + "/" + componentView.AddonFile.Addon.AddonName + "/" + viewToShow);
+    }
+}
