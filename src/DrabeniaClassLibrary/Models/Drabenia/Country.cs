@@ -1,0 +1,14 @@
+using DrabeniaORM.Attributes;
+using DrabeniaORM.Postgresql;
+
+namespace DrabeniaClassLibrary.Models.Drabenia
+{
+    /// <summary>
+    /// A country.
+    /// </summary>
+    public class Country : Model<Country>
+    {
+        [PrimaryKey]
+        public int CountryId { get; set; }
+    }
+}

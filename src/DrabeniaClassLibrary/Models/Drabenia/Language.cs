@@ -1,0 +1,14 @@
+using DrabeniaORM.Attributes;
+using DrabeniaORM.Postgresql;
+
+namespace DrabeniaClassLibrary.Models.Drabenia
+{
+    /// <summary>
+    /// A language of the site.
+    /// </summary>
+    public class Language : Model<Language>
+    {
+        [PrimaryKey]
+        public int LanguageId { get; set; }
+    }
+}
