@@ -13,7 +13,6 @@ namespace AspNetCoreGeneratedDocument
     using Drabenia;
     using Drabenia.Areas.Administrator.Models;
     using Drabenia.Areas.Administrator;
-    using Drabenia.Areas.Administrator.AnalysisModels;
     using Drabenia.Areas.Administrator.HtmlModels;
     /// <summary>
     /// View for the group administration page, typed on AdminViewModel. It reads Model.DomainName,

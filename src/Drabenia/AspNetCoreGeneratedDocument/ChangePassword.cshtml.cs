@@ -16,18 +16,10 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.Razor.TagHelpers;
     using DrabeniaGlobalization;
     using Drabenia;
-    using Drabenia.DrabeniaFunction;
     using Drabenia.Messages;
     using Drabenia.Controllers;
-    using Drabenia.ActionResults;
-    using Drabenia.Attributes;
-    using Drabenia.Security;
     using Drabenia.Models;
-    using Drabenia.Actions;
     using Drabenia.Areas.Administrator.Models;
-    using Drabenia.Areas.Administrator.Functionality;
-    using Drabenia.Areas.Administrator.ActionResults;
-    using Drabenia.Areas.Administrator.Attributes;
     using Drabenia.Areas.Administrator.Controllers;
 #nullable restore
 #line (1,2)-(1,45) "/Areas/Administrator/Views/_ViewImports.cshtml"
@@ -40,14 +32,6 @@ using DrabeniaGlobalization
 #nullable restore
 #line (2,2)-(2,27) "/Areas/Administrator/Views/_ViewImports.cshtml"
 using Drabenia
-
-#line default
-#line hidden
-#nullable disable
-;
-#nullable restore
-#line (3,2)-(3,41) "/Areas/Administrator/Views/_ViewImports.cshtml"
-using Drabenia.DrabeniaFunction
 
 #line default
 #line hidden
@@ -70,30 +54,6 @@ using Drabenia.Controllers
 #nullable disable
 ;
 #nullable restore
-#line (6,2)-(6,36) "/Areas/Administrator/Views/_ViewImports.cshtml"
-using Drabenia.ActionResults
-
-#line default
-#line hidden
-#nullable disable
-;
-#nullable restore
-#line (7,2)-(7,32) "/Areas/Administrator/Views/_ViewImports.cshtml"
-using Drabenia.Attributes
-
-#line default
-#line hidden
-#nullable disable
-;
-#nullable restore
-#line (8,2)-(8,30) "/Areas/Administrator/Views/_ViewImports.cshtml"
-using Drabenia.Security
-
-#line default
-#line hidden
-#nullable disable
-;
-#nullable restore
 #line (9,2)-(9,30) "/Areas/Administrator/Views/_ViewImports.cshtml"
 using Drabenia.Models
 
@@ -102,40 +62,8 @@ using Drabenia.Models
 #nullable disable
 ;
 #nullable restore
-#line (10,2)-(10,29) "/Areas/Administrator/Views/_ViewImports.cshtml"
-using Drabenia.Actions
-
-#line default
-#line hidden
-#nullable disable
-;
-#nullable restore
 #line (11,2)-(11,53) "/Areas/Administrator/Views/_ViewImports.cshtml"
 using Drabenia.Areas.Administrator.Models
-
-#line default
-#line hidden
-#nullable disable
-;
-#nullable restore
-#line (12,2)-(12,59) "/Areas/Administrator/Views/_ViewImports.cshtml"
-using Drabenia.Areas.Administrator.Functionality
-
-#line default
-#line hidden
-#nullable disable
-;
-#nullable restore
-#line (13,2)-(13,60) "/Areas/Administrator/Views/_ViewImports.cshtml"
-using Drabenia.Areas.Administrator.ActionResults
-
-#line default
-#line hidden
-#nullable disable
-;
-#nullable restore
-#line (14,2)-(14,56) "/Areas/Administrator/Views/_ViewImports.cshtml"
-using Drabenia.Areas.Administrator.Attributes
 
 #line default
 #line hidden

@@ -12,7 +12,6 @@ namespace AspNetCoreGeneratedDocument
     using Drabenia.Areas.Administrator.Models;
     using DrabeniaClassLibrary.Models.Drabenia;
     using Drabenia.Models;
-    using Drabenia.Helpers;
     using DrabeniaGlobalization;
     using Drabenia.Messages;
 

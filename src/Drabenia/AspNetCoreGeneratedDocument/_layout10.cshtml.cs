@@ -21,7 +21,6 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Routing;
     using Drabenia.Models;
     using DrabeniaClassLibrary.Models;
-    using DrabeniaExceptionHandler.Attributes;
     
     #line default
     #line hidden

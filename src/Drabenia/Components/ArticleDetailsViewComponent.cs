@@ -2,14 +2,9 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using Drabenia.Models;
 using DrabeniaClassLibrary.Models.Addons.Articles;
-using DrabeniaClassLibrary.Models.Addons.Articles.Queries;
 using DrabeniaClassLibrary.Models.Auth;
-using DrabeniaClassLibrary.Models.Auth.Queries;
 using DrabeniaClassLibrary.Models.Drabenia;
-using DrabeniaClassLibrary.Models.Drabenia.Queries;
-using DrabeniaClassLibrary.Models.Drabenia.Writer;
 using DrabeniaGlobalization;
-using DrabeniaORM.Enums;
 using DrabeniaORM.Postgresql;
 
 namespace Drabenia.Components

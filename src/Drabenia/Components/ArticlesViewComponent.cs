@@ -1,18 +1,12 @@
 using Microsoft.AspNetCore.Mvc;
 using DrabeniaClassLibrary.Models.Addons.Articles;
-using DrabeniaClassLibrary.Models.Addons.Articles.Queries;
 using DrabeniaClassLibrary.Models.Auth;
-using DrabeniaClassLibrary.Models.Auth.Queries;
 using DrabeniaClassLibrary.Models.Drabenia;
-using DrabeniaClassLibrary.Models.Drabenia.NotMapped;
-using DrabeniaClassLibrary.Models.Drabenia.Queries;
 using DrabeniaGlobalization;
 using Drabenia.Models;
 using DrabeniaORM;
-using DrabeniaORM.Models;
 using DrabeniaORM.Postgresql;
 using Drabenia.Areas.Administrator.Models;
-using DrabeniaORM.Bases;
 using System.Linq.Expressions;
 
 namespace Drabenia.Components

@@ -1,17 +1,11 @@
 using Microsoft.AspNetCore.Mvc;
-using DrabeniaClassLibrary.Models.Addons.MediaPress.Queries;
 using DrabeniaClassLibrary.Models.Auth;
-using DrabeniaClassLibrary.Models.Auth.Queries;
 using DrabeniaClassLibrary.Models.Drabenia;
-using DrabeniaClassLibrary.Models.Drabenia.NotMapped;
-using DrabeniaClassLibrary.Models.Drabenia.Queries;
 using DrabeniaGlobalization;
 using Drabenia.Models;
 using DrabeniaORM;
-using DrabeniaORM.Models;
 using DrabeniaORM.Postgresql;
 using Drabenia.Areas.Administrator.Models;
-using DrabeniaORM.Bases;
 
 namespace Drabenia.Components
 {

@@ -1,14 +1,9 @@
 using Microsoft.AspNetCore.Mvc;
-using DrabeniaClassLibrary.Models.Addons.Articles.Queries;
-using DrabeniaClassLibrary.Models.Auth.Queries;
-using DrabeniaClassLibrary.Models.Drabenia.NotMapped;
-using DrabeniaClassLibrary.Models.Drabenia.Queries;
 using DrabeniaGlobalization;
 using Drabenia.Models;
 using DrabeniaORM;
 using DrabeniaORM.Postgresql;
 using Drabenia.Areas.Administrator.Models;
-using DrabeniaORM.Bases;
 
 namespace Drabenia.Components
 {

@@ -1,16 +1,10 @@
 using Microsoft.AspNetCore.Mvc;
-using DrabeniaClassLibrary.Models.Addons.Articles.Queries;
 using DrabeniaClassLibrary.Models.Auth;
-using DrabeniaClassLibrary.Models.Auth.Queries;
-using DrabeniaClassLibrary.Models.Drabenia.NotMapped;
-using DrabeniaClassLibrary.Models.Drabenia.Queries;
 using DrabeniaGlobalization;
 using Drabenia.Models;
 using DrabeniaORM;
-using DrabeniaORM.Models;
 using DrabeniaORM.Postgresql;
 using DrabeniaClassLibrary.Models.Addons.Articles;
-using DrabeniaORM.Bases;
 using Drabenia.Areas.Administrator.Models;
 
 namespace Drabenia.Components

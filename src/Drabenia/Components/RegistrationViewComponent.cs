@@ -7,7 +7,6 @@ using Drabenia.Areas.Administrator.Models;
 using DrabeniaGlobalization.Models;
 using DrabeniaORM;
 using DrabeniaClassLibrary.Models.Addons.Articles;
-using DrabeniaClassLibrary.Models.Product;
 using System.Linq.Expressions;
 
 namespace Drabenia.Components

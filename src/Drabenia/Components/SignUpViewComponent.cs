@@ -3,10 +3,7 @@ using Drabenia.Models;
 using System.Linq.Expressions;
 using DrabeniaClassLibrary.Models.Addons;
 using DrabeniaORM;
-using DrabeniaGlobalization.Models.Networks;
 using DrabeniaClassLibrary.Models.Management;
-using DrabeniaClassLibrary.Models.Product;
-using DrabeniaGlobalization.Models.Countries;
 using Drabenia.Areas.Administrator.Models;
 
 namespace Drabenia.Components

@@ -12,7 +12,6 @@ using DrabeniaClassLibrary.Models.Addons;
 using Models;
 using DrabeniaORM.Postgresql;
 using DrabeniaGlobalization;
-using DrabeniaExceptionHandler;
 using System;
 using System.Linq;
 using System.Collections.Generic;

@@ -13,13 +13,13 @@ namespace Drabenia.Models
         /// </summary>
         public static void CreateAddons(string databaseName)
         {
-            string directoryPath = Environment.CurrentDirectory + "\\Views\\Shared\\Addons";
+            string directoryPath = Path.Combine(Environment.CurrentDirectory, "Views", "Shared", "Addons");
 
             string[] directories = Directory.GetDirectories(directoryPath);
 
             foreach ( string directory in directories )
             {
-                string TemplateName = directory.Replace( directoryPath + "\\", string.Empty );
+                string TemplateName = directory.Replace( directoryPath + Path.DirectorySeparatorChar, string.Empty );
                 Template template = Model<Template>.Get( databaseName, t=> t.TemplateName == TemplateName ).FirstOrDefault();
 
                 if( template != null )
@@ -28,7 +28,7 @@ namespace Drabenia.Models
 
                     foreach( string addonDirectory in addonDirectories )
                     {
-                        string AddonName = addonDirectory.Replace( directory + "\\", string.Empty );
+                        string AddonName = addonDirectory.Replace( directory + Path.DirectorySeparatorChar, string.Empty );
 
                         Addon addon = new Addon()
                         {
@@ -53,17 +53,17 @@ namespace Drabenia.Models
         /// </summary>
         public static void CreateAddonFiles(string databaseName)
         {
-            string directoryPath = Environment.CurrentDirectory + "\\Views\\Shared\\Addons";
+            string directoryPath = Path.Combine(Environment.CurrentDirectory, "Views", "Shared", "Addons");
 
 
             string[] fileEntries = Directory.GetFiles( directoryPath, "*.cshtml", SearchOption.AllDirectories );
 
             foreach( string fileEntry in fileEntries )
             {
-                var relativePath = fileEntry.Replace( directoryPath + "\\", string.Empty );
-                var pathParts = relativePath.Split( "\\" );
-                // Paths are expected as Template\Addon\File.cshtml below the Addons folder;
-                // segments are split on backslashes.
+                var relativePath = fileEntry.Replace( directoryPath + Path.DirectorySeparatorChar, string.Empty );
+                var pathParts = relativePath.Split( Path.DirectorySeparatorChar );
+                // Paths are expected as Template/Addon/File.cshtml below the Addons folder;
+                // segments are split on the directory separator.
                 string TemplateName = pathParts[0];
                 string AddonName = pathParts[1];
 

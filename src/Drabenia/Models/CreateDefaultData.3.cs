@@ -18,18 +18,17 @@ namespace Drabenia.Models
         /// </summary>
         public static void CreateAdminPages(string databaseName)
         {
-            string pathController = Environment.CurrentDirectory + "\\Areas\\Administrator\\Views";
+            string pathController = Path.Combine(Environment.CurrentDirectory, "Areas", "Administrator", "Views");
             var filePaths = System.IO.Directory.GetFiles(pathController, "*.cshtml", System.IO.SearchOption.AllDirectories);
             // This list is not referenced anywhere in the method.
             var HtmlIconsHave = new System.Collections.Generic.List<string> { "fe fe-home", "fe fe-slack", "fe fe-layers", "fe fe-package", "fe fe-zap", "fe fe-shopping-bag", "fe fe-folder", "fe fe-users", "fe fe-cpu", "fe fe-map-pin", "fe fe-bar-chart-2", "fe fe-wind" };
             foreach (var filePath in filePaths)
             {
                 #region controller
-                // Strips the views root plus its separator, so "Views\Home\Index.cshtml" becomes
-                // "Home\Index.cshtml". The split below depends on backslash separators. With any
-                // other separator the whole remainder lands in index 0.
-                var controllerPath = filePath.Replace(pathController + "\\", string.Empty);
-                var controllerPathCut = controllerPath.Split("\\");
+                // Strips the views root plus its separator, so "Views/Home/Index.cshtml" becomes
+                // "Home/Index.cshtml", which is split on the directory separator.
+                var controllerPath = filePath.Replace(pathController + Path.DirectorySeparatorChar, string.Empty);
+                var controllerPathCut = controllerPath.Split(Path.DirectorySeparatorChar);
                 var ControllerName = controllerPathCut[0];
                 // Skips the shared layouts folder, and also any .cshtml sitting directly in the
                 // views root such as _ViewStart, where index 0 is a file name, not a controller.

@@ -1,6 +1,5 @@
 using DrabeniaClassLibrary.Models;
 using DrabeniaClassLibrary.Models.Addons.Articles;
-using DrabeniaClassLibrary.Models.Addons.ChatRooms;
 using System.Linq;
 
 namespace Drabenia.Models

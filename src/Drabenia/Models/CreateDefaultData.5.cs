@@ -8,7 +8,7 @@ namespace Drabenia.Models
     /// <summary>
     /// Seeds the sample parts of the demo training course into one domain's database.
     /// </summary>
-    public class CreateDefaultData
+    public partial class CreateDefaultData
     {
         /// <summary>
         /// The course is found by the permalink "program-1". If it is missing, FirstOrDefault gives

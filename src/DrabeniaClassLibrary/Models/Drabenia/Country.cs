@@ -10,5 +10,6 @@ namespace DrabeniaClassLibrary.Models.Drabenia
     {
         [PrimaryKey]
         public int CountryId { get; set; }
+        public string CountryName { get; set; }
     }
 }

@@ -10,5 +10,7 @@ namespace DrabeniaClassLibrary.Models.Drabenia
     {
         [PrimaryKey]
         public int LanguageId { get; set; }
+        public string LanguageCode { get; set; }
+        public string LanguageName { get; set; }
     }
 }

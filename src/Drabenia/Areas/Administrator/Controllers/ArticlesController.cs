@@ -596,14 +596,14 @@ namespace Drabenia.Areas.Administrator.Controllers
             // image id into 0.
             switch (Part_Type)
             {
-                case nameof(Drabenia.Messages.PartTypes.Instagram): Text = Instagram; break;
-                case nameof(Drabenia.Messages.PartTypes.Facebook): Text = Facebook; break;
-                case nameof(Drabenia.Messages.PartTypes.Twitter): Text = Twitter; break;
-                case nameof(Drabenia.Messages.PartTypes.Youtube): Text = Youtube; break;
-                case nameof(Drabenia.Messages.PartTypes.BlockQuote): Text = Blockquote; break;
-                case nameof(Drabenia.Messages.PartTypes.TextRight): Text = Right; ImageId = Convert.ToInt32(TextRightImage); break;
-                case nameof(Drabenia.Messages.PartTypes.TextLeft): Text = Left; ImageId = Convert.ToInt32(TextLeftImage); break;
-                case nameof(Drabenia.Messages.PartTypes.Image): ImageId = Convert.ToInt32(OnlyImage); break;
+                case nameof(PartType.Instagram): Text = Instagram; break;
+                case nameof(PartType.Facebook): Text = Facebook; break;
+                case nameof(PartType.Twitter): Text = Twitter; break;
+                case nameof(PartType.Youtube): Text = Youtube; break;
+                case nameof(PartType.BlockQuote): Text = Blockquote; break;
+                case nameof(PartType.TextRight): Text = Right; ImageId = Convert.ToInt32(TextRightImage); break;
+                case nameof(PartType.TextLeft): Text = Left; ImageId = Convert.ToInt32(TextLeftImage); break;
+                case nameof(PartType.Image): ImageId = Convert.ToInt32(OnlyImage); break;
             }
             // A filled Right, Left or OnlyImage field requires an image id. An id is set only by
             // the TextRight, TextLeft and Image part types, so for any other type a non-empty
@@ -620,7 +620,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 }
             }
             // Only the Image part type may be saved with no text.
-            if (string.IsNullOrEmpty(Text) && !(Part_Type == nameof(Drabenia.Messages.PartTypes.Image)))
+            if (string.IsNullOrEmpty(Text) && !(Part_Type == nameof(PartType.Image)))
             {
                 ErrorMessage += Translation.Translate(Dictionary, "Text is empty") + "<br />";
             }

@@ -11,7 +11,6 @@ using DrabeniaClassLibrary.Models.Admin;
 using DrabeniaGlobalization;
 using Drabenia.Models;
 using Microsoft.AspNetCore.Routing;
-using DrabeniaORM.Models;
 using Microsoft.AspNetCore.Http;
 using System.Linq;
 

@@ -1,6 +1,4 @@
-using ExceptionHandler = DrabeniaExceptionHandler.ExceptionHandler;
 using DrabeniaORM.Postgresql;
-using DrabeniaORM.Postgresql.ModelGenerator;
 using Drabenia.Areas.Administrator.Models;
 using Drabenia.Areas.Administrator.HtmlModels;
 using Drabenia.Areas.Administrator.Controllers;
@@ -45,7 +43,7 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             var TranslationDictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(domainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(domainName, UserProfile);
-            var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(domainName, UserProfile, nameof(Drabenia.Areas.Administrator.Controllers.Banners));
+            var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(domainName, UserProfile, nameof(Drabenia.Areas.Administrator.Controllers.AddonsController.Banners));
             // Any permission at all on the Banners page is enough to view the form. Super admins
             // skip the check even with no permissions.
             if (AdminPagePermissions.Count == 0 && !UserProfile.IsSuperAdmin)
@@ -94,7 +92,7 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             var TranslationDictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(domainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(domainName, UserProfile);
-            var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(domainName, UserProfile, nameof(Drabenia.Areas.Administrator.Controllers.Banners));
+            var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(domainName, UserProfile, nameof(Drabenia.Areas.Administrator.Controllers.AddonsController.Banners));
             var Permission_Info = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Create.ToString()).FirstOrDefault();
             var Permission_Modify = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Update.ToString()).FirstOrDefault();
 
@@ -212,7 +210,7 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             var TranslationDictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(domainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(domainName, UserProfile);
-            var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(domainName, UserProfile, nameof(Drabenia.Areas.Administrator.Controllers.Banners));
+            var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(domainName, UserProfile, nameof(Drabenia.Areas.Administrator.Controllers.AddonsController.Banners));
 
             var Permission_Delete = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Delete.ToString()).FirstOrDefault();
             if (Permission_Delete == null && !UserProfile.IsSuperAdmin)
@@ -273,7 +271,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             }
             var TranslationDictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(domainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(domainName, UserProfile);
-            var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(domainName, UserProfile, nameof(Drabenia.Areas.Administrator.Controllers.Banners));
+            var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(domainName, UserProfile, nameof(Drabenia.Areas.Administrator.Controllers.AddonsController.Banners));
             var Permission_Info = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Create.ToString()).FirstOrDefault();
             var Permission_Modify = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Update.ToString()).FirstOrDefault();
 

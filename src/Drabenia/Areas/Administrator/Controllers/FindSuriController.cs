@@ -1,10 +1,7 @@
-using ExceptionHandler = DrabeniaExceptionHandler.ExceptionHandler;
 using DrabeniaORM.Postgresql;
-using DrabeniaORM.Postgresql.ModelGenerator;
 
 using Drabenia.Areas.Administrator.Models;
 using Drabenia.Areas.Administrator.HtmlModels;
-using Drabenia.Functions;
 using Drabenia.Messages;
 using Drabenia.Models;
 using DrabeniaGlobalization;

@@ -1,19 +1,31 @@
-using Drabenia.Models;
 using System.Collections.Generic;
+using Microsoft.AspNetCore.Http;
+using DrabeniaClassLibrary.Models.Admin;
+using DrabeniaClassLibrary.Models.Auth;
 
 namespace Drabenia.Areas.Administrator.Models
 {
-    public class AdminViewModel
+	public class AdminViewModel
     {
-        public List<PagePermissionViewModel> AdminPages { get; set; }
-    }
+		public AdminViewModel()
+        {
+			this.AdminPages = new List<PagePermissionViewModel>();
+			this.ModelList = new List<object>();
 
-    public class PagePermissionViewModel
-    {
-        public Page AdminPage { get; set; }
-        /// <summary>
-        /// Never null; an empty list makes a link. The sidebar shows four levels only.
-        /// </summary>
-        public List<PagePermissionViewModel> AdminSubPages { get; set; }
-    }
-}
+			this.AdminPagePermissions = new List<GroupPermission>();
+        }
+
+		public string DomainName { get; set; }
+		public UserProfile UserProfile { get; set; }
+		public List<PagePermissionViewModel> AdminPages { get; set; }
+
+		public List<object> ModelList { get; set; }
+
+		public FilterViewModel FilterView { get; set; }
+		public string MoreMessage { get; set; }
+
+		public List<GroupPermission> AdminPagePermissions { get; set; }
+
+		public List<IFormFile> postedFiles { get; set; }
+	} // End Of Class
+} // End Of Namespace

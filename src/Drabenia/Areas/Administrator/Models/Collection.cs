@@ -190,6 +190,14 @@ namespace Drabenia.Areas.Administrator.Models
 		}
 
 		/// <summary>
+		/// The permalink of a title in the en-US culture, as the other callers ask for it.
+		/// </summary>
+		public static string PermalinkCreator(string Title)
+		{
+			return PermalinkCreator(Title, "en-US");
+		}
+
+		/// <summary>
 		/// Static sayfalarda alınacak permalinkler.
 		/// </summary>
 		/// <param name="Title"></param>

@@ -14,6 +14,9 @@ namespace Drabenia.Areas.Administrator.Models
 
         public AdminPage AdminPage { get; set; }
         public List<GroupPermission> GroupPermissions { get; set; }
+        /// <summary>
+        /// Never null; an empty list makes a link. The sidebar shows four levels only.
+        /// </summary>
         public List<PagePermissionViewModel> AdminSubPages { get; set; }
     }
 }

@@ -1,0 +1,80 @@
+using System.Net;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Xunit;
+
+namespace Drabenia.Tests
+{
+    /// <summary>
+    /// The web program as it starts from src/Drabenia, shared by all tests.
+    /// </summary>
+    public class WebApp : WebApplicationFactory<Program>
+    {
+        public static readonly string ContentRoot = FindContentRoot();
+        static readonly Lazy<WebApp> shared = new Lazy<WebApp>(() => new WebApp());
+        public static WebApp Shared => shared.Value;
+
+        static string FindContentRoot()
+        {
+            var directory = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(directory.FullName, "Drabenia.sln")))
+                directory = directory.Parent;
+            string root = Path.Combine(directory.FullName, "src", "Drabenia");
+            Directory.SetCurrentDirectory(root);
+            return root;
+        }
+
+        protected override void ConfigureWebHost(IWebHostBuilder builder)
+        {
+            builder.UseContentRoot(ContentRoot);
+        }
+    }
+
+    /// <summary>
+    /// A site of its own for one test class: its host name picks its database.
+    /// </summary>
+    public class TestSite
+    {
+        public readonly string Host;
+        public readonly string Database;
+        public readonly HttpClient Client;
+
+        public TestSite(string name)
+        {
+            Host = name.ToLowerInvariant() + Guid.NewGuid().ToString("N").Substring(0, 8) + ".test";
+            Database = Host.Replace('.', '_');
+            Client = NewClient();
+        }
+
+        /// <summary>A client of its own (its own cookies) for this site.</summary>
+        public HttpClient NewClient()
+        {
+            return WebApp.Shared.CreateClient(new WebApplicationFactoryClientOptions { BaseAddress = new Uri("http://" + Host + "/"), AllowAutoRedirect = false });
+        }
+
+        public async Task<string> GetString(string url, HttpClient client = null)
+        {
+            var response = await (client ?? Client).GetAsync(url);
+            return await response.Content.ReadAsStringAsync();
+        }
+
+        public async Task<string> Post(string url, IDictionary<string, string> form, HttpClient client = null)
+        {
+            var response = await (client ?? Client).PostAsync(url, new FormUrlEncodedContent(form));
+            return await response.Content.ReadAsStringAsync();
+        }
+
+        public Task Install()
+        {
+            return GetString("/Administrator/Home/Installation");
+        }
+
+        /// <summary>Installs the site and seeds it from code.</summary>
+        public async Task Seed()
+        {
+            await Install();
+            var response = await Client.GetAsync("/Administrator/Home/CreateDataFromCode");
+            Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+        }
+    }
+}
