@@ -1,0 +1,58 @@
+using DrabeniaClassLibrary.Models.Addons.Articles;
+using DrabeniaClassLibrary.Models.Addons.TrainingPrograms;
+using DrabeniaClassLibrary.Models.Admin;
+using DrabeniaClassLibrary.Models.Auth;
+using DrabeniaClassLibrary.Models.Drabenia;
+using DrabeniaORM.Postgresql;
+using Xunit;
+
+namespace Drabenia.Tests
+{
+    public class SeedTests
+    {
+        [Fact]
+        public async Task SeedFromCodeThenDumpThenLoadIntoAnotherSite()
+        {
+            var site = new TestSite("seed");
+            await site.Seed();
+            string db = site.Database;
+
+            var admin = Model<UserProfile>.Get(db).Single();
+            Assert.True(admin.IsSuperAdmin);
+            Assert.Equal(Drabenia.Areas.Administrator.Models.Collection.EncryptPassword(Drabenia.Messages.CommonMessages.UserPassword1), admin.Password);
+            foreach (var section in Model<Section>.Get(db))
+                Assert.Equal(section.SectionName, Model<Page>.GetbyId(db, section.DefaultPage.Id).PageSection);
+            Assert.Equal(new[] { "ar", "en", "es", "tr" }, Model<Section>.Get(db).Select(s => s.SectionName).OrderBy(n => n));
+            foreach (string name in new[] { "Default", "inct" })
+            {
+                var template = Model<Template>.Get(db, t => t.TemplateName == name).Single();
+                Assert.Equal(2, Model<TemplateSetting>.GetCount(db, s => s.Template.TemplateId == template.TemplateId));
+            }
+            Assert.True(Model<Page>.GetCount(db) > 40);
+            Assert.True(Model<AdminPage>.GetCount(db, a => a.PageName == "Sections") == 1);
+            var article = Model<Article>.Get(db, a => a.Permalink == "article-1").Single();
+            Assert.True(Model<ArticlePart>.GetCount(db, p => p.Article.ArticleId == article.ArticleId) > 0);
+            var program = Model<TrainingProgram>.Get(db, p => p.Permalink == "program-1").Single();
+            Assert.True(Model<TrainingProgramPart>.GetCount(db, p => p.TrainingProgram.ProgramId == program.ProgramId) > 0);
+            string folder = "/var/uploads/" + db + "/JSONData";
+            Assert.Equal(38, Directory.GetFiles(folder, "*.json").Length);
+
+            new Template { TemplateName = "Added later" }.Save(db);
+            await site.Client.GetAsync("/Administrator/Home/CreateDataFromDatabase");
+            Assert.Contains("Added later", File.ReadAllText(folder + "/Template.json"));
+
+            var other = new TestSite("seedjson");
+            await other.Install();
+            foreach (string file in Directory.GetFiles(folder))
+                File.Copy(file, Path.Combine("/var/uploads/" + other.Database + "/JSONData", Path.GetFileName(file)));
+            await other.Client.GetAsync("/Administrator/Home/CreateData");
+            await other.Client.GetAsync("/Administrator/Home/CreateData");
+
+            Assert.Equal(Model<Page>.GetCount(db), Model<Page>.GetCount(other.Database));
+            Assert.Equal(Model<Template>.GetCount(db), Model<Template>.GetCount(other.Database));
+            Assert.Equal(1, Model<UserProfile>.GetCount(other.Database));
+            var copied = Model<Section>.Get(other.Database, s => s.SectionName == "es").Single();
+            Assert.Equal("es", Model<Page>.GetbyId(other.Database, copied.DefaultPage.Id).PageSection);
+        }
+    }
+}
