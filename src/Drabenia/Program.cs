@@ -29,6 +29,7 @@ app.UseRouting();
 app.UseSession();
 
 app.MapAreaControllerRoute("Administrator", "Administrator", "Administrator/{controller=Home}/{action=Login}");
+app.MapAreaControllerRoute("AdminNotFound", "Administrator", "Administrator/{ControllerParam}/{ActionParam?}", new { controller = "NotFound", action = "AdminIndex" });
 app.MapAreaControllerRoute("More", "More", "More/{controller=ShowMore}/{action=Index}");
 app.MapControllerRoute("Error", "Home/Error", new { controller = "Home", action = "Error" });
 app.MapControllerRoute("Public", "{Param1?}/{Param2?}/{Param3?}/{Param4?}/{Param5?}/{Param6?}/{Param7?}", new { controller = "Home", action = "Index" });

@@ -6,8 +6,6 @@ namespace DrabeniaClassLibrary.Models.Drabenia
     public enum TemplateSettingType
     {
         Header,
-        Footer,
-        headers,
-        footers
+        Footer
     }
 }

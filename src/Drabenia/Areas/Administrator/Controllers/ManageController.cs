@@ -1466,7 +1466,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = databaseName
             };
 
-            var settings = Model<TemplateSetting>.Get(databaseName, (t => t.Template.TemplateId == TemplateId && t.Type == TemplateSettingType.headers.ToString()));
+            var settings = Model<TemplateSetting>.Get(databaseName, (t => t.Template.TemplateId == TemplateId && t.Type == TemplateSettingType.Header.ToString()));
             model.ModelList.AddRange(settings);
             model.FilterView = new FilterViewModel { Id = TemplateId };
             return View("/Areas/Administrator/Views/Shared/forms/Template/_Headers.cshtml", model);
@@ -1502,7 +1502,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = databaseName
             };
 
-            var settings = Model<TemplateSetting>.Get(databaseName, (t => t.Template.TemplateId == TemplateId && t.Type == TemplateSettingType.footers.ToString()));
+            var settings = Model<TemplateSetting>.Get(databaseName, (t => t.Template.TemplateId == TemplateId && t.Type == TemplateSettingType.Footer.ToString()));
             model.ModelList.AddRange(settings);
             model.FilterView = new FilterViewModel { Id = TemplateId };
             return View("/Areas/Administrator/Views/Shared/forms/Template/_Footers.cshtml", model);

@@ -81,7 +81,7 @@ namespace Drabenia.Areas.More.Controllers
             int index = (CurrentPageNo - 1) * ProgramCount;
             List<TrainingProgram> trainingPrograms = Model<TrainingProgram>.Join<TrainingProgramPage>(a => a.ProgramId, ap => ap.TrainingProgram.ProgramId)
                                                   .Join<UserProfile>(a => a.UserProfile.UserId, u => u.UserId)
-                                                  .Where<ArticlePage>(ap => ap.Page.Id == PageId)
+                                                  .Where<TrainingProgramPage>(ap => ap.Page.Id == PageId)
                                                   .OrderBy(a => a.OrderBy)
                                                   .OffsetFetch(index, ProgramCount)
                                                   .ToModelList(DomainName);
