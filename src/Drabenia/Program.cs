@@ -17,7 +17,22 @@ builder.Services.AddDetection();
 var app = builder.Build();
 
 app.UseExceptionHandler("/Home/Error");
+// The article parts form links the editor as summernote1.js: the package's build for Bootstrap 5.
+app.Use((context, next) =>
+{
+    if (context.Request.Path == "/Administrator/assets/plugins/summernote/summernote1.js")
+        context.Request.Path = "/Administrator/assets/plugins/summernote/summernote-bs5.min.js";
+    return next();
+});
 app.UseStaticFiles();
+
+// The front-end libraries of the Administrator pages, from their npm packages (package.json), at the paths the views link.
+foreach (var (requestPath, folder) in new[] {
+    ("/Administrator/assets/plugins/jquery", "jquery/dist"), ("/Administrator/assets/plugins/jquery-ui", "jquery-ui/dist"),
+    ("/Administrator/assets/plugins/bootstrap", "bootstrap/dist"), ("/Administrator/assets/plugins/notify", "notifit-js/notifIt"),
+    ("/Administrator/assets/plugins/summernote", "summernote/dist"), ("/Administrator/assets/plugins/select2", "select2/dist/js"),
+    ("/Administrator/assets/plugins/fancyuploader", "blueimp-file-upload/js"), ("/Administrator/assets/plugins/fancyuploader", "blueimp-file-upload/js/vendor") })
+    app.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(Path.Combine(app.Environment.ContentRootPath, "node_modules", folder)), RequestPath = requestPath });
 
 // Only the four upload folders of a site are served from the uploads root.
 Directory.CreateDirectory(HostContext.WebResourceRootPath);
