@@ -1,6 +1,8 @@
 using System.Net;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace Drabenia.Tests
@@ -27,6 +29,28 @@ namespace Drabenia.Tests
         protected override void ConfigureWebHost(IWebHostBuilder builder)
         {
             builder.UseContentRoot(ContentRoot);
+            builder.ConfigureServices(services => services.AddSingleton<IStartupFilter, ConnectionAddresses>());
+        }
+
+        /// <summary>
+        /// The test server leaves the connection's id and addresses empty, which Kestrel fills and LoginCheck records.
+        /// </summary>
+        class ConnectionAddresses : IStartupFilter
+        {
+            public Action<IApplicationBuilder> Configure(Action<IApplicationBuilder> next)
+            {
+                return app =>
+                {
+                    app.Use((context, following) =>
+                    {
+                        context.Connection.Id ??= Guid.NewGuid().ToString("N");
+                        context.Connection.RemoteIpAddress ??= IPAddress.Loopback;
+                        context.Connection.LocalIpAddress ??= IPAddress.Loopback;
+                        return following();
+                    });
+                    next(app);
+                };
+            }
         }
     }
 
@@ -50,6 +74,15 @@ namespace Drabenia.Tests
         public HttpClient NewClient()
         {
             return WebApp.Shared.CreateClient(new WebApplicationFactoryClientOptions { BaseAddress = new Uri("http://" + Host + "/"), AllowAutoRedirect = false });
+        }
+
+        /// <summary>A client of its own, logged in as the seeded super administrator.</summary>
+        public async Task<HttpClient> LoginAsAdmin()
+        {
+            var client = NewClient();
+            string answer = await Post("/Administrator/Home/LoginCheck", new Dictionary<string, string> { ["Email"] = Drabenia.Messages.CommonMessages.UserEmail1, ["Password"] = Drabenia.Messages.CommonMessages.UserPassword1, ["Location"] = "1" }, client);
+            Assert.Contains("hidden>Success<", answer);
+            return client;
         }
 
         public async Task<string> GetString(string url, HttpClient client = null)

@@ -119,6 +119,7 @@ public class HomeController : Controller
         Drabenia.Areas.Administrator.Models.AdminViewModel adminVM = new Drabenia.Areas.Administrator.Models.AdminViewModel()
         {
             UserProfile = up,
+            DomainName = database,
             AdminPages = lst
         };
 

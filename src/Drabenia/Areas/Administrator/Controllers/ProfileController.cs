@@ -56,6 +56,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 UserProfile = profile,
                 AdminPages = adminPages,
+                DomainName = DomainName
             };
 
             return View("/Areas/Administrator/Views/Shared/pages/ChangePassword.cshtml", model);
@@ -111,6 +112,8 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             if (string.IsNullOrEmpty(sendText))
             {
+                profile.Password = Collection.EncryptPassword(NewPassword);
+                profile.Save(DomainName);
                 content = content + MessageCard.SuccessfullyMessage(
                     Translation.Translate(translateDict, "Success"),
                     Translation.Translate(translateDict, "Successfully Updated")
