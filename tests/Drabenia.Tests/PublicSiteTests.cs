@@ -204,5 +204,22 @@ namespace Drabenia.Tests
             Assert.Contains("<form method=\"post\" action=\"/More/ShowMore/SignUp\">", signUp);
             Assert.Contains("name=\"ArticleLink\"", signUp);
         }
+
+        [Fact]
+        public async Task AWidgetPlacedThroughTheAdminIsDrawn()
+        {
+            var site = await seeded.Value;
+            var page = PageNamed(site.Database, "características");
+            var admin = SignedIn(site);
+
+            string answer = await site.Post("/Administrator/Manage/PageComponentSave", new Dictionary<string, string>
+            {
+                ["PageId"] = page.Id.ToString(), ["HeaderWidgetID"] = "", ["LeftWidgetID"] = "", ["RightWidgetID"] = "", ["FooterWidgetID"] = "",
+                ["ContentWidgetID"] = "0;" + Widget(site.Database, page, "About").WidgetId + ";0"
+            }, admin);
+
+            Assert.Contains("Success", answer);
+            Assert.Contains("<h2>About Title</h2>", await site.GetString("/es/características"));
+        }
     }
 }

@@ -1,7 +1,7 @@
 namespace DrabeniaClassLibrary.Models.Addons
 {
     /// <summary>
-    /// Where on a page a widget is placed (both spellings the code uses).
+    /// Where on a page a widget is placed.
     /// </summary>
     public enum AddonLocation
     {
@@ -9,11 +9,6 @@ namespace DrabeniaClassLibrary.Models.Addons
         Left,
         Content,
         Right,
-        Footer,
-        header,
-        left,
-        content,
-        right,
-        footer
+        Footer
     }
 }

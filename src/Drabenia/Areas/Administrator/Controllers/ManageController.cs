@@ -699,11 +699,11 @@ namespace Drabenia.Areas.Administrator.Controllers
                 }
             }
 
-            WidgetSave(databaseName, editPage, headerList, AddonLocation.header.ToString());
-            WidgetSave(databaseName, editPage, leftList, AddonLocation.left.ToString());
-            WidgetSave(databaseName, editPage, contentList, AddonLocation.content.ToString());
-            WidgetSave(databaseName, editPage, rightList, AddonLocation.right.ToString());
-            WidgetSave(databaseName, editPage, footerList, AddonLocation.footer.ToString());
+            WidgetSave(databaseName, editPage, headerList, AddonLocation.Header.ToString());
+            WidgetSave(databaseName, editPage, leftList, AddonLocation.Left.ToString());
+            WidgetSave(databaseName, editPage, contentList, AddonLocation.Content.ToString());
+            WidgetSave(databaseName, editPage, rightList, AddonLocation.Right.ToString());
+            WidgetSave(databaseName, editPage, footerList, AddonLocation.Footer.ToString());
 
             message += MessageCard.SuccessfullyMessage(Translation.Translate(messageList, "Success"), 
                                         Translation.Translate(messageList, "Successfully Updated"));
@@ -736,7 +736,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                     Page = editPage,
                     AddonFile = new AddonFile { WidgetId = WidgetId },
                     AddonSubFile = SubWidgetId != 0 ? new AddonSubFile { SubWidgetId = SubWidgetId } : null,
-                    AddonsLocation = addonLocation
+                    AddonsLocation = addonLocation,
+                    IsActive = true
                 };
 
 
