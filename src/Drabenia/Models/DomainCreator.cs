@@ -82,9 +82,10 @@ namespace Drabenia.Models
                     };
 
                     // Standard input exists only after Start, so the command is written
-                    // afterwards.
+                    // afterwards; closing it lets bash exit once the command has run.
                     process.Start();
-                    process.StandardInput.WriteLineAsync(command);
+                    process.StandardInput.WriteLine(command);
+                    process.StandardInput.Close();
                     process.BeginOutputReadLine();
                     process.BeginErrorReadLine();
 
