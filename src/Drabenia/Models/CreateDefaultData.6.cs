@@ -48,6 +48,8 @@ namespace Drabenia.Models
                     new Section { SectionName = code, SectionTitle = title, SectionFatherId = 0, IsLeaf = true }.Save(databaseName);
                 if (Model<Language>.GetCount(databaseName, l => l.LanguageCode == code) == 0)
                     new Language { LanguageCode = code, LanguageName = name }.Save(databaseName);
+                // The Translations pages work on a language's file only once it exists.
+                DrabeniaGlobalization.Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, code));
             }
             var cities = new[] { ("Turkey", "Istanbul"), ("Turkey", "Ankara"), ("Spain", "Madrid"), ("Spain", "Barcelona") };
             foreach (var (countryName, cityName) in cities)
