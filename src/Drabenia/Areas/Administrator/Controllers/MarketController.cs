@@ -54,6 +54,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 UserProfile = profile,
                 AdminPages = adminPages,
+                DomainName = DomainName
             };
 
 
