@@ -68,6 +68,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 AdminViewModel.FilterView = new FilterViewModel { Id = 0 };
             }
+            AdminViewModel.FilterView.ModelList.AddRange(DrabeniaORM.Postgresql.Model<DrabeniaClassLibrary.Models.Drabenia.Page>.Get(domainName));
 
             return View("/Areas/Administrator/Views/Shared/forms/Banners/_Image.cshtml", AdminViewModel);
         }
@@ -163,6 +164,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                         bannerObj.BannerTitle = BannerTitle;
                         bannerObj.DateStart = dateStart;
                         bannerObj.DateEnd = dateEnd;
+                        bannerObj.Page = DrabeniaORM.Postgresql.Model<DrabeniaClassLibrary.Models.Drabenia.Page>.GetbyId(domainName, Convert.ToInt32((string)form["PageId"]));
                         // The save is logged only when the banner existed. A missing id returns
                         // the "does not exist" card with no log entry.
                         bannerObj.Save(domainName);
@@ -345,6 +347,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                         DateStart = DateStart,
                         DateEnd = DateEnd,
                         BannerPath = imageName,
+                        Page = DrabeniaORM.Postgresql.Model<DrabeniaClassLibrary.Models.Drabenia.Page>.GetbyId(domainName, Convert.ToInt32((string)form["PageId"])),
                     };
 
                     // Save and update banner object
