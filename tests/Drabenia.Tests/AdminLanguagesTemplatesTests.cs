@@ -99,8 +99,7 @@ namespace Drabenia.Tests
             var site = await seeded.Value;
             var admin = await site.LoginAsAdmin();
             var template = Model<Template>.Get(site.Database, t => t.TemplateName == "Default").Single();
-            var header2 = new TemplateSetting { Template = template, Type = TemplateSettingType.Header.ToString(), FileName = "_header2.cshtml" };
-            header2.SettingId = header2.Save(site.Database);
+            var header2 = Model<TemplateSetting>.Get(site.Database, s => s.Template.TemplateId == template.TemplateId && s.FileName == "_header2.cshtml").Single();
 
             string headers = await site.Post("/Administrator/Manage/TemplateSettingsHeaders", Form("TemplateId", template.TemplateId.ToString()), admin);
             Assert.Equal(2, Regex.Matches(headers, "chk-setting\" data-id=\"\\d+\" data-templateid=\"" + template.TemplateId + "\" data-type=\"headers\"").Count);

@@ -26,7 +26,7 @@ namespace Drabenia.Tests
             foreach (string name in new[] { "Default", "inct" })
             {
                 var template = Model<Template>.Get(db, t => t.TemplateName == name).Single();
-                Assert.Equal(2, Model<TemplateSetting>.GetCount(db, s => s.Template.TemplateId == template.TemplateId));
+                Assert.Equal(name == "Default" ? 4 : 2, Model<TemplateSetting>.GetCount(db, s => s.Template.TemplateId == template.TemplateId));
             }
             Assert.True(Model<Page>.GetCount(db) > 40);
             Assert.True(Model<AdminPage>.GetCount(db, a => a.PageName == "Sections") == 1);

@@ -32,6 +32,9 @@ namespace Drabenia.Models
                 {
                     if (Model<TemplateSetting>.GetCount(databaseName, s => s.Template.TemplateId == template.TemplateId && s.Type == type) == 0)
                         new TemplateSetting { Template = template, Type = type, IsChoosen = true, FileName = "_" + type.ToLowerInvariant() + ".cshtml" }.Save(databaseName);
+                    // The Default template has a second header and footer to choose from.
+                    if (template.TemplateName == "Default" && Model<TemplateSetting>.GetCount(databaseName, s => s.Template.TemplateId == template.TemplateId && s.Type == type) == 1)
+                        new TemplateSetting { Template = template, Type = type, IsChoosen = false, FileName = "_" + type.ToLowerInvariant() + "2.cshtml" }.Save(databaseName);
                 }
             }
             var layouts = new[] { ("Default", "_Layout-ltr.cshtml"), ("inct", "_Layout-rtl.cshtml") };
