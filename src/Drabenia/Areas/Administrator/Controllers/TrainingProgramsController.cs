@@ -174,7 +174,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 TrainingProgram trainingProgram = TrainingProgram.GetbyId(CrmDomainName, ProgramId);
                 if (trainingProgram != null)
                 {
-                    trainingProgram.IsActive = trainingProgram.IsActive != true;
+                    trainingProgram.IsActive = trainingProgram.IsActive == null ? null : !trainingProgram.IsActive;
                     trainingProgram.Save(CrmDomainName);
                     message += MessageCard.SuccessfullyMessage(Translation.Translate(translateDictionary, "Success"), Translation.Translate(translateDictionary, "Successfully Updated"));
                     UserLog log = new UserLog {

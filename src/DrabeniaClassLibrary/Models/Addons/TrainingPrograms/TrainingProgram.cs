@@ -21,6 +21,6 @@ namespace DrabeniaClassLibrary.Models.Addons.TrainingPrograms
         [ForeignKey]
         public UserProfile UserProfile { get; set; }
         public int OrderBy { get; set; }
-        public bool? IsActive { get; set; }
+        public bool? IsActive { get; set; } = false;
     }
 }
