@@ -20,8 +20,8 @@ namespace DrabeniaClassLibrary.Models.Addons.Articles
         public string Permalink { get; set; }
         [ForeignKey]
         public UserProfile UserProfile { get; set; }
-        public bool? IsActive { get; set; }
-        public bool? IsFixed { get; set; }
+        public bool? IsActive { get; set; } = false;
+        public bool? IsFixed { get; set; } = false;
         public int OrderBy { get; set; }
         public DateTime DateAdded { get; set; } = DateTime.Now;
     }
