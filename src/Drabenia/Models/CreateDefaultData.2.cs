@@ -34,7 +34,8 @@ namespace Drabenia.Models
                         {
                             AddonName = AddonName,
                             Template = template,
-                            Version = "0"
+                            Version = "0",
+                            IsActive = true
                         };
 
                         // Layout and include folders hold shared views, not add-ons.
