@@ -1,4 +1,3 @@
-using System.Xml;
 using DrabeniaGlobalization.Models;
 
 namespace DrabeniaGlobalization
@@ -11,28 +10,15 @@ namespace DrabeniaGlobalization
     {
         /// <summary>
         /// Reads the language file at filePath, creating it empty (and its folder) when it does
-        /// not exist. Never throws for a bad path, an unwritable folder or a damaged file: the
-        /// document is then empty, so every text stays untranslated.
+        /// not exist.
         /// </summary>
         public static TranslationDocument GetDocument(string filePath)
         {
-            if (string.IsNullOrWhiteSpace(filePath))
+            if (!File.Exists(filePath))
             {
-                return new TranslationDocument(Array.Empty<TranslationModel>());
+                TranslationFile.Write(filePath, Array.Empty<TranslationModel>());
             }
-            try
-            {
-                if (!File.Exists(filePath))
-                {
-                    TranslationFile.CreateEmpty(filePath);
-                }
-                return new TranslationDocument(TranslationFile.Read(filePath, out _));
-            }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is XmlException
-                                      || e is ArgumentException || e is NotSupportedException)
-            {
-                return new TranslationDocument(Array.Empty<TranslationModel>());
-            }
+            return new TranslationDocument(TranslationFile.Read(filePath));
         }
 
         /// <summary>

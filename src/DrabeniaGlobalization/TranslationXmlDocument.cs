@@ -4,19 +4,17 @@ namespace DrabeniaGlobalization
 {
     /// <summary>
     /// Editor of one language file, for the administrator's Translations pages. Each change is
-    /// saved to the file at once. A file that is not a language file makes the constructor throw
-    /// (XmlException) rather than be overwritten.
+    /// saved to the file at once.
     /// </summary>
     public class TranslationXmlDocument
     {
         private readonly string _filePath;
-        private List<TranslationModel> _entries;
-        private long _nextId;
+        private readonly List<TranslationModel> _entries;
 
         public TranslationXmlDocument(string filePath)
         {
             _filePath = filePath;
-            _entries = TranslationFile.Read(filePath, out _nextId);
+            _entries = TranslationFile.Read(filePath);
             FilteredCount = _entries.Count;
         }
 
@@ -56,25 +54,20 @@ namespace DrabeniaGlobalization
             {
                 return -3;
             }
-            lock (TranslationFile.WriteLock)
+            if (_entries.Any(e => e.Statement == model.Statement))
             {
-                Reload();
-                if (_entries.Any(e => e.Statement == model.Statement))
-                {
-                    return -1;
-                }
-                var id = _nextId;
-                _entries.Add(new TranslationModel
-                {
-                    Id = id,
-                    Statement = model.Statement,
-                    Translation = model.Translation ?? string.Empty,
-                    Type = model.Type
-                });
-                _nextId = id + 1;
-                Save();
-                return id;
+                return -1;
             }
+            var id = _entries.Count == 0 ? 1 : _entries.Max(e => e.Id) + 1;
+            _entries.Add(new TranslationModel
+            {
+                Id = id,
+                Statement = model.Statement,
+                Translation = model.Translation ?? string.Empty,
+                Type = model.Type
+            });
+            TranslationFile.Write(_filePath, _entries);
+            return id;
         }
 
         /// <summary>
@@ -89,54 +82,36 @@ namespace DrabeniaGlobalization
             {
                 return -2;
             }
-            lock (TranslationFile.WriteLock)
+            var entry = _entries.FirstOrDefault(e => e.Id == model.Id);
+            if (entry == null)
             {
-                Reload();
-                var entry = _entries.FirstOrDefault(e => e.Id == model.Id);
-                if (entry == null)
-                {
-                    return -2;
-                }
-                var statement = string.IsNullOrEmpty(model.Statement) ? entry.Statement : model.Statement;
-                if (string.IsNullOrEmpty(statement))
-                {
-                    return -3;
-                }
-                if (_entries.Any(e => e.Id != entry.Id && e.Statement == statement))
-                {
-                    return -1;
-                }
-                entry.Statement = statement;
-                entry.Translation = model.Translation ?? string.Empty;
-                entry.Type = model.Type;
-                Save();
-                return 1;
+                return -2;
             }
+            var statement = string.IsNullOrEmpty(model.Statement) ? entry.Statement : model.Statement;
+            if (string.IsNullOrEmpty(statement))
+            {
+                return -3;
+            }
+            if (_entries.Any(e => e.Id != entry.Id && e.Statement == statement))
+            {
+                return -1;
+            }
+            entry.Statement = statement;
+            entry.Translation = model.Translation ?? string.Empty;
+            entry.Type = model.Type;
+            TranslationFile.Write(_filePath, _entries);
+            return 1;
         }
 
         /// <summary>Removes the entry with that Id: 1 when removed, -2 when there is none.</summary>
         public int Delete(long id)
         {
-            lock (TranslationFile.WriteLock)
+            if (_entries.RemoveAll(e => e.Id == id) == 0)
             {
-                Reload();
-                if (_entries.RemoveAll(e => e.Id == id) == 0)
-                {
-                    return -2;
-                }
-                Save();
-                return 1;
+                return -2;
             }
-        }
-
-        private void Reload()
-        {
-            _entries = TranslationFile.Read(_filePath, out _nextId);
-        }
-
-        private void Save()
-        {
-            TranslationFile.Write(_filePath, _entries, _nextId);
+            TranslationFile.Write(_filePath, _entries);
+            return 1;
         }
 
         private static bool Contains(string text, string searchText)
@@ -146,12 +121,7 @@ namespace DrabeniaGlobalization
 
         private static List<TranslationModel> Page(List<TranslationModel> entries, int top, int currentPageNo)
         {
-            if (top <= 0)
-            {
-                return new List<TranslationModel>();
-            }
-            var skip = (long)Math.Max(currentPageNo, 0) * top;
-            return entries.Skip((int)Math.Min(skip, int.MaxValue)).Take(top).ToList();
+            return entries.Skip(Math.Max(currentPageNo, 0) * top).Take(top).ToList();
         }
     }
 }

@@ -13,20 +13,7 @@ namespace Drabenia.Tests
 {
     public class AdminArticlesTests
     {
-        static readonly Lazy<Task<TestSite>> seeded = new Lazy<Task<TestSite>>(async () =>
-        {
-            var site = new TestSite("adminarticles");
-            await site.Seed();
-            return site;
-        });
-
-        static Dictionary<string, string> Form(params string[] pairs)
-        {
-            var form = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2)
-                form[pairs[i]] = pairs[i + 1];
-            return form;
-        }
+        static readonly Lazy<Task<TestSite>> seeded = TestSite.Seeded("adminarticles");
 
         static async Task<(TestSite, HttpClient)> Admin()
         {
@@ -37,7 +24,7 @@ namespace Drabenia.Tests
         /// <summary>Adds an article through ArticleSave and gives its id.</summary>
         static async Task<int> NewArticle(TestSite site, HttpClient client, string title)
         {
-            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticleSave", Form("ArticleId", "0", "ArticleTitle", title, "Summary", "S"), client));
+            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticleSave", TestSite.Form("ArticleId", "0", "ArticleTitle", title, "Summary", "S"), client));
             string permalink = Drabenia.Areas.Administrator.Models.Collection.PermalinkCreator(title, "en-US");
             return Model<Article>.Get(site.Database, a => a.Permalink == permalink).Single().ArticleId;
         }
@@ -54,11 +41,11 @@ namespace Drabenia.Tests
         public async Task ArticleSaveRefusesAnEmptyOrTakenTitleAndAnEditKeepsThePermalink()
         {
             var (site, admin) = await Admin();
-            Assert.Contains("Article Title is Empty", await site.Post("/Administrator/Articles/ArticleSave", Form("ArticleId", "0", "ArticleTitle", ""), admin));
+            Assert.Contains("Article Title is Empty", await site.Post("/Administrator/Articles/ArticleSave", TestSite.Form("ArticleId", "0", "ArticleTitle", ""), admin));
             int id = await NewArticle(site, admin, "Save Me Now");
-            Assert.Contains("This article is already exists", await site.Post("/Administrator/Articles/ArticleSave", Form("ArticleId", "0", "ArticleTitle", "save me  now"), admin));
+            Assert.Contains("This article is already exists", await site.Post("/Administrator/Articles/ArticleSave", TestSite.Form("ArticleId", "0", "ArticleTitle", "save me  now"), admin));
 
-            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticleSave", Form("ArticleId", id.ToString(), "ArticleTitle", "Saved Again", "HaveComments", "True"), admin));
+            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticleSave", TestSite.Form("ArticleId", id.ToString(), "ArticleTitle", "Saved Again", "HaveComments", "True"), admin));
             var article = Model<Article>.GetbyId(site.Database, id);
             Assert.Equal(("Saved Again", "save-me-now", true, false), (article.ArticleTitle, article.Permalink, article.HaveComments, article.IsHomePage));
 
@@ -90,10 +77,10 @@ namespace Drabenia.Tests
         {
             var (site, admin) = await Admin();
             int first = await NewArticle(site, admin, "Sort One"), second = await NewArticle(site, admin, "Sort Two");
-            Assert.Contains("Order of List does not changed", await site.Post("/Administrator/Articles/ArticleSort", Form("IdList", ""), admin));
+            Assert.Contains("Order of List does not changed", await site.Post("/Administrator/Articles/ArticleSort", TestSite.Form("IdList", ""), admin));
             foreach (var order in new[] { new[] { first, second }, new[] { second, first } })
             {
-                Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticleSort", Form("IdList", string.Join(",", order)), admin));
+                Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticleSort", TestSite.Form("IdList", string.Join(",", order)), admin));
                 string list = await site.GetString("/Administrator/Addons/Articles?CountPerPage=1000", admin);
                 var shown = Regex.Matches(list, "<div class=\"sortable-item\" id=\"(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)).Where(order.Contains);
                 Assert.Equal(order, shown);
@@ -127,7 +114,7 @@ namespace Drabenia.Tests
             int id = await NewArticle(site, admin, "Parts Article");
             int imageId = await Upload(site, admin, id, "photo.jpg", "true");
             Assert.Contains("PartType-" + id, await site.GetString("/Administrator/Articles/ArticleParts?ArticleId=" + id, admin));
-            Func<string[], Task<string>> save = fields => site.Post("/Administrator/Articles/ArticlePartsSave", Form(new[] { "ArticleId", id.ToString() }.Concat(fields).ToArray()), admin);
+            Func<string[], Task<string>> save = fields => site.Post("/Administrator/Articles/ArticlePartsSave", TestSite.Form(new[] { "ArticleId", id.ToString() }.Concat(fields).ToArray()), admin);
 
             Assert.Contains("Text is empty", await save(new[] { "PartType", "Text", "Text", "" }));
             Assert.Contains("hidden>Success<", await save(new[] { "PartType", "Text", "Text", "Plain words" }));
@@ -141,7 +128,7 @@ namespace Drabenia.Tests
             }
 
             var parts = Model<ArticlePart>.Get(site.Database, p => p.Article.ArticleId == id).Select(p => p.PartId).Reverse().ToList();
-            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticlePartsSort", Form("IdList", string.Join(",", parts)), admin));
+            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticlePartsSort", TestSite.Form("IdList", string.Join(",", parts)), admin));
             string archive = await site.GetString("/Administrator/Articles/ArticlePartsArchive?ArticleId=" + id, admin);
             Assert.Equal(parts, Regex.Matches(archive, "sortable-item\" id=\"(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)));
             Assert.Contains("Plain words", archive);
@@ -172,7 +159,7 @@ namespace Drabenia.Tests
                 Assert.Equal(new[] { cover }, Model<ArticleImage>.Get(site.Database, i => i.Article.ArticleId == id && i.IsDefault == true).Select(i => i.ImageId));
             }
 
-            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticleImagesSort", Form("IdList", $"{second},{first}"), admin));
+            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticleImagesSort", TestSite.Form("IdList", $"{second},{first}"), admin));
             Assert.Equal(1, Model<ArticleImage>.GetbyId(site.Database, second).OrderBy);
             Assert.Contains("hidden>Success<", await site.GetString("/Administrator/Articles/ArticleImagesDelete?ItemId=" + first, admin));
             Assert.False(File.Exists(Path.Combine(HostContext.GetArticleImagesFolderPath(site.Database), image.ImagesPath)));
@@ -184,7 +171,7 @@ namespace Drabenia.Tests
         {
             var (site, admin) = await Admin();
             int id = await NewArticle(site, admin, "Tag Article");
-            Func<string, Task<string>> save = tag => site.Post("/Administrator/Articles/ArticleTagsSave", Form("ArticleId", id.ToString(), "TextTag", tag), admin);
+            Func<string, Task<string>> save = tag => site.Post("/Administrator/Articles/ArticleTagsSave", TestSite.Form("ArticleId", id.ToString(), "TextTag", tag), admin);
             Assert.Contains("Tag is empty", await save(""));
             Assert.Contains("hidden>Success<", await save("news"));
             Assert.Contains("This tag is already exist", await save("news"));
@@ -206,7 +193,7 @@ namespace Drabenia.Tests
             Func<List<int>> widget = () => Model<Article>.Join<ArticlePage>(a => a.ArticleId, ap => ap.Article.ArticleId).Join<Article, UserProfile>(a => a.UserProfile.UserId, u => u.UserId)
                 .Where<ArticlePage>(ap => ap.Page.Id == page.Id).OffsetFetch(0, 1000).ToModelList<Article>(site.Database).Select(a => a.ArticleId).ToList();
             Assert.Contains("value=\"" + page.Id + "\"", await site.GetString("/Administrator/Articles/ArticlePages?ArticleId=" + id, admin));
-            Func<string, Task<string>> save = pageId => site.Post("/Administrator/Articles/ArticlePagesSave", Form("ArticleId", id.ToString(), "PageId", pageId), admin);
+            Func<string, Task<string>> save = pageId => site.Post("/Administrator/Articles/ArticlePagesSave", TestSite.Form("ArticleId", id.ToString(), "PageId", pageId), admin);
 
             Assert.Contains("Please select a Page", await save("0"));
             Assert.DoesNotContain(id, widget());
@@ -250,11 +237,11 @@ namespace Drabenia.Tests
             user.UserId = user.Save(site.Database);
             new UserGroup { UserProfile = user, Group = group }.Save(site.Database);
             var client = site.NewClient();
-            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Home/LoginCheck", Form("Email", user.Email, "Password", "Wr1ter!Pass", "Location", "1"), client));
+            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Home/LoginCheck", TestSite.Form("Email", user.Email, "Password", "Wr1ter!Pass", "Location", "1"), client));
 
             foreach (string url in new[] { "/Administrator/Addons/Articles", "/Administrator/Articles/ArticleLogs" })
                 Assert.Equal(HttpStatusCode.Redirect, (await client.GetAsync(url)).StatusCode);
-            Assert.Contains("You have no right", await site.Post("/Administrator/Articles/ArticleSave", Form("ArticleId", "0", "ArticleTitle", "Not Mine"), client));
+            Assert.Contains("You have no right", await site.Post("/Administrator/Articles/ArticleSave", TestSite.Form("ArticleId", "0", "ArticleTitle", "Not Mine"), client));
 
             // With the Add permission alone the user adds an article but may not delete it.
             new GroupPermission { Group = group, AdminPage = articles, PermissonCode = Permissions.Add.ToString() }.Save(site.Database);

@@ -11,12 +11,7 @@ namespace Drabenia.Tests
 {
     public class AdminBannersTests
     {
-        static readonly Lazy<Task<TestSite>> seeded = new Lazy<Task<TestSite>>(async () =>
-        {
-            var site = new TestSite("adminbanners");
-            await site.Seed();
-            return site;
-        });
+        static readonly Lazy<Task<TestSite>> seeded = TestSite.Seeded("adminbanners");
 
         static readonly byte[] image = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 1, 2, 3 };
 

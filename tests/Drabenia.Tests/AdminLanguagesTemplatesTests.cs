@@ -9,20 +9,7 @@ namespace Drabenia.Tests
 {
     public class AdminLanguagesTemplatesTests
     {
-        static readonly Lazy<Task<TestSite>> seeded = new Lazy<Task<TestSite>>(async () =>
-        {
-            var site = new TestSite("langtemplates");
-            await site.Seed();
-            return site;
-        });
-
-        static Dictionary<string, string> Form(params string[] pairs)
-        {
-            var form = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2)
-                form[pairs[i]] = pairs[i + 1];
-            return form;
-        }
+        static readonly Lazy<Task<TestSite>> seeded = TestSite.Seeded("langtemplates");
 
         /// <summary>The ids of the rows that the Translations page lists for a language and a search.</summary>
         static async Task<List<string>> Rows(TestSite site, HttpClient admin, string language, string search)
@@ -39,16 +26,16 @@ namespace Drabenia.Tests
             Assert.Contains("href=\"/Administrator/Manage/Translations?LanguageCode=es\"", await site.GetString("/Administrator/Manage/Languages", admin));
             Assert.Contains("Total: 0", await site.GetString("/Administrator/Manage/Translations?LanguageCode=es", admin));
 
-            Assert.Contains("hidden>Error<", await site.Post("/Administrator/Manage/TranslationCreator", Form("LanguageCode", "es"), site.NewClient()));
-            Assert.DoesNotContain("Success", await site.Post("/Administrator/Manage/TranslationCreator", Form("LanguageCode", "xx"), admin));
+            Assert.Contains("hidden>Error<", await site.Post("/Administrator/Manage/TranslationCreator", TestSite.Form("LanguageCode", "es"), site.NewClient()));
+            Assert.DoesNotContain("Success", await site.Post("/Administrator/Manage/TranslationCreator", TestSite.Form("LanguageCode", "xx"), admin));
             Assert.False(File.Exists("/var/uploads/" + site.Database + "/Locale/xx.xml"));
 
-            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Manage/TranslationCreator", Form("LanguageCode", "es"), admin));
+            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Manage/TranslationCreator", TestSite.Form("LanguageCode", "es"), admin));
             int messages = SystemMessages.GetMessageList().Concat(ComponentMessages.GetMessageList()).Where(m => !string.IsNullOrEmpty(m)).Distinct().Count();
             Assert.Contains("Total: " + messages + "<", await site.GetString("/Administrator/Manage/Translations?LanguageCode=es", admin));
 
             string id = Assert.Single(await Rows(site, admin, "es", ComponentMessages.SiteName));
-            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Manage/TranslationSave", Form("LanguageCode", "es", "Id", id, "StatementValue", ComponentMessages.SiteName, "TranslationValue", "Nombre del Sitio"), admin));
+            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Manage/TranslationSave", TestSite.Form("LanguageCode", "es", "Id", id, "StatementValue", ComponentMessages.SiteName, "TranslationValue", "Nombre del Sitio"), admin));
             Assert.Contains("<p>Nombre del Sitio |", await site.GetString("/es"));
             Assert.DoesNotContain("Nombre del Sitio", await site.GetString("/en"));
         }
@@ -59,7 +46,7 @@ namespace Drabenia.Tests
             var site = await seeded.Value;
             var admin = await site.LoginAsAdmin();
             Func<string, string, string, Task<string>> save = (id, statement, translation) => site.Post("/Administrator/Manage/TranslationSave",
-                Form("LanguageCode", "tr", "Id", id, "StatementValue", statement, "TranslationValue", translation), admin);
+                TestSite.Form("LanguageCode", "tr", "Id", id, "StatementValue", statement, "TranslationValue", translation), admin);
 
             Assert.Contains("hidden>Success<", await save("0", "Good morning", "Günaydın"));
             Assert.Contains("hidden>Success<", await save("0", "Good night", "İyi geceler"));
@@ -72,7 +59,7 @@ namespace Drabenia.Tests
             Assert.Contains("value=\"Good morning\"", await site.GetString("/Administrator/Manage/Translations?LanguageCode=tr&SearchText=Günaydın!", admin));
             Assert.Contains("Statement already exists", await save(id, "Good night", "Günaydın"));
 
-            var delete = Form("LanguageCode", "tr", "Id", id);
+            var delete = TestSite.Form("LanguageCode", "tr", "Id", id);
             Assert.Contains("hidden>Success<", await site.Post("/Administrator/Manage/TranslationDelete", delete, admin));
             Assert.Contains("Translation object doesn't found", await site.Post("/Administrator/Manage/TranslationDelete", delete, admin));
             Assert.Empty(await Rows(site, admin, "tr", "Good morning"));
@@ -101,14 +88,14 @@ namespace Drabenia.Tests
             var template = Model<Template>.Get(site.Database, t => t.TemplateName == "Default").Single();
             var header2 = Model<TemplateSetting>.Get(site.Database, s => s.Template.TemplateId == template.TemplateId && s.FileName == "_header2.cshtml").Single();
 
-            string headers = await site.Post("/Administrator/Manage/TemplateSettingsHeaders", Form("TemplateId", template.TemplateId.ToString()), admin);
+            string headers = await site.Post("/Administrator/Manage/TemplateSettingsHeaders", TestSite.Form("TemplateId", template.TemplateId.ToString()), admin);
             Assert.Equal(2, Regex.Matches(headers, "chk-setting\" data-id=\"\\d+\" data-templateid=\"" + template.TemplateId + "\" data-type=\"headers\"").Count);
             Assert.Contains("data-id=\"" + header2.SettingId + "\"", headers);
             Assert.Contains("hidden>Success<", headers);
             Assert.DoesNotContain("class=\"header2\"", await site.GetString("/en"));
 
-            Assert.Contains("Template Setting is not exist", await site.Post("/Administrator/Manage/TemplateSettingSave", Form("SettingId", "999999"), admin));
-            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Manage/TemplateSettingSave", Form("SettingId", header2.SettingId.ToString()), admin));
+            Assert.Contains("Template Setting is not exist", await site.Post("/Administrator/Manage/TemplateSettingSave", TestSite.Form("SettingId", "999999"), admin));
+            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Manage/TemplateSettingSave", TestSite.Form("SettingId", header2.SettingId.ToString()), admin));
             string home = await site.GetString("/en");
             Assert.Contains("class=\"header2\"", home);
             Assert.Contains("<a href=\"/en/news\">News</a>", home);
@@ -124,7 +111,7 @@ namespace Drabenia.Tests
             Assert.Contains("No records was founded", await site.GetString("/Administrator/Manage/TemplateSettings", admin));
             Assert.Contains("btn-purchase\" data-id=\"" + template.TemplateId + "\"", await site.GetString("/Administrator/Market/Templates", admin));
 
-            var purchase = Form("TemplateId", template.TemplateId.ToString());
+            var purchase = TestSite.Form("TemplateId", template.TemplateId.ToString());
             Assert.Contains("hidden>Error<", await site.Post("/Administrator/Market/PuchaseTemplate", purchase, site.NewClient()));
             Assert.False(Model<Template>.GetbyId(site.Database, template.TemplateId).IsPurchased);
 

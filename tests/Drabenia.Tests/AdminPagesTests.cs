@@ -10,12 +10,7 @@ namespace Drabenia.Tests
 {
     public class AdminPagesTests
     {
-        static readonly Lazy<Task<TestSite>> seeded = new Lazy<Task<TestSite>>(async () =>
-        {
-            var site = new TestSite("adminpages");
-            await site.Seed();
-            return site;
-        });
+        static readonly Lazy<Task<TestSite>> seeded = TestSite.Seeded("adminpages");
 
         static int TemplateId(string db, string name) => Model<Template>.Get(db, t => t.TemplateName == name).Single().TemplateId;
 

@@ -10,12 +10,7 @@ namespace Drabenia.Tests
 {
     public class AdminShellTests
     {
-        static readonly Lazy<Task<TestSite>> seeded = new Lazy<Task<TestSite>>(async () =>
-        {
-            var site = new TestSite("adminshell");
-            await site.Seed();
-            return site;
-        });
+        static readonly Lazy<Task<TestSite>> seeded = TestSite.Seeded("adminshell");
 
         static Dictionary<string, string> Login(string password)
         {

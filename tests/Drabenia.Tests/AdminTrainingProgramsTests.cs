@@ -22,18 +22,10 @@ namespace Drabenia.Tests
             return (site, await site.LoginAsAdmin());
         });
 
-        static Dictionary<string, string> Form(params string[] pairs)
-        {
-            var form = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2)
-                form[pairs[i]] = pairs[i + 1];
-            return form;
-        }
-
         /// <summary>Creates a program through the save action and gives back its row.</summary>
         static async Task<TrainingProgram> NewProgram(TestSite site, HttpClient admin, string title)
         {
-            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramSave", Form("ProgramId", "0", "ProgramTitle", title, "Summary", "About " + title, "IsFixed", "false"), admin));
+            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramSave", TestSite.Form("ProgramId", "0", "ProgramTitle", title, "Summary", "About " + title, "IsFixed", "false"), admin));
             return Model<TrainingProgram>.Get(site.Database, p => p.ProgramTitle == title).Single();
         }
 
@@ -59,7 +51,7 @@ namespace Drabenia.Tests
         {
             var city = Model<City>.Get(site.Database, c => c.CityName == cityName).Single();
             Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramDateLocationsSave",
-                Form("ProgramId", programId.ToString(), "DateLocationId", "0", "CityId", city.CityId.ToString(), "ProgramStartDate", "2031-03-02", "ProgramEndDate", "2031-03-05"), admin));
+                TestSite.Form("ProgramId", programId.ToString(), "DateLocationId", "0", "CityId", city.CityId.ToString(), "ProgramStartDate", "2031-03-02", "ProgramEndDate", "2031-03-05"), admin));
             return Model<TrainingProgramDateLocation>.Get(site.Database, d => d.TrainingProgram.ProgramId == programId).Last();
         }
 
@@ -76,11 +68,11 @@ namespace Drabenia.Tests
             Assert.Contains("href=\"/Administrator/Addons/TrainingPrograms\"", list);
             Assert.DoesNotContain("Leadership Basics", await site.GetString("/Administrator/Addons/TrainingPrograms?SearchText=nomatch", admin));
 
-            Assert.Contains("Training Program Title is Empty", await site.Post(Actions + "TrainingProgramSave", Form("ProgramId", "0", "ProgramTitle", ""), admin));
-            Assert.Contains("This Training Program is already exists", await site.Post(Actions + "TrainingProgramSave", Form("ProgramId", "0", "ProgramTitle", "LEADERSHIP: basics"), admin));
+            Assert.Contains("Training Program Title is Empty", await site.Post(Actions + "TrainingProgramSave", TestSite.Form("ProgramId", "0", "ProgramTitle", ""), admin));
+            Assert.Contains("This Training Program is already exists", await site.Post(Actions + "TrainingProgramSave", TestSite.Form("ProgramId", "0", "ProgramTitle", "LEADERSHIP: basics"), admin));
 
             Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramSave",
-                Form("ProgramId", program.ProgramId.ToString(), "ProgramTitle", "Leadership Advanced", "Keywords", "lead", "IsFixed", "true", "IsHomePage", "true"), admin));
+                TestSite.Form("ProgramId", program.ProgramId.ToString(), "ProgramTitle", "Leadership Advanced", "Keywords", "lead", "IsFixed", "true", "IsHomePage", "true"), admin));
             var edited = Model<TrainingProgram>.GetbyId(site.Database, program.ProgramId);
             Assert.Equal(("Leadership Advanced", "lead", true, true, "leadership-basics"), (edited.ProgramTitle, edited.Keywords, edited.IsFixed, edited.IsHomePage, edited.Permalink));
         }
@@ -111,12 +103,12 @@ namespace Drabenia.Tests
             var first = await NewProgram(site, admin, "Sort First");
             var second = await NewProgram(site, admin, "Sort Second");
 
-            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramSort", Form("IdList", first.ProgramId + "," + second.ProgramId), admin));
+            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramSort", TestSite.Form("IdList", first.ProgramId + "," + second.ProgramId), admin));
             string list = await site.GetString("/Administrator/Addons/TrainingPrograms?SearchText=Sort", admin);
             var ids = Regex.Matches(list, "sortable-page-item\" id=\"(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)).ToList();
             Assert.Equal(new[] { first.ProgramId, second.ProgramId }, ids);
 
-            Assert.Contains("Order of List does not changed", await site.Post(Actions + "TrainingProgramSort", Form("IdList", ""), admin));
+            Assert.Contains("Order of List does not changed", await site.Post(Actions + "TrainingProgramSort", TestSite.Form("IdList", ""), admin));
         }
 
         [Fact]
@@ -126,9 +118,9 @@ namespace Drabenia.Tests
             var program = await NewProgram(site, admin, "Doomed Program");
             string id = program.ProgramId.ToString();
             var page = Model<Page>.Get(site.Database).First();
-            await site.Post(Actions + "TrainingProgramPartsSave", Form("ProgramId", id, "PartType", "Text", "Text", "Body"), admin);
-            await site.Post(Actions + "TrainingProgramTagsSave", Form("ProgramId", id, "TextTag", "gone"), admin);
-            await site.Post(Actions + "TrainingProgramPagesSave", Form("ProgramId", id, "PageId", page.Id.ToString()), admin);
+            await site.Post(Actions + "TrainingProgramPartsSave", TestSite.Form("ProgramId", id, "PartType", "Text", "Text", "Body"), admin);
+            await site.Post(Actions + "TrainingProgramTagsSave", TestSite.Form("ProgramId", id, "TextTag", "gone"), admin);
+            await site.Post(Actions + "TrainingProgramPagesSave", TestSite.Form("ProgramId", id, "PageId", page.Id.ToString()), admin);
             Assert.Contains("true", await Upload(site, admin, program.ProgramId, "cover.png"));
             var dateLocation = await NewDateLocation(site, admin, program.ProgramId, "Madrid");
             new TrainingProgramSubscription { FullName = "Visitor", Email = "visitor@example.com", DateLocation = dateLocation }.Save(site.Database);
@@ -155,14 +147,14 @@ namespace Drabenia.Tests
             var image = Model<TrainingProgramImage>.Get(site.Database, i => i.TrainingProgram.ProgramId == program.ProgramId).Single();
             Assert.Contains("name=\"OnlyImage\" value=\"" + image.ImageId + "\"", await Fragment(site, admin, "TrainingProgramParts", program.ProgramId));
 
-            Assert.Contains("Text is empty", await site.Post(Actions + "TrainingProgramPartsSave", Form("ProgramId", id, "PartType", "Text", "Text", ""), admin));
-            Assert.Contains("Please select an image", await site.Post(Actions + "TrainingProgramPartsSave", Form("ProgramId", id, "PartType", "TextRight", "Right", "Beside", "TextRightImage", "0"), admin));
-            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramPartsSave", Form("ProgramId", id, "PartType", "Text", "Text", "<p>Opening</p>"), admin));
-            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramPartsSave", Form("ProgramId", id, "PartType", "Image", "OnlyImage", image.ImageId.ToString()), admin));
+            Assert.Contains("Text is empty", await site.Post(Actions + "TrainingProgramPartsSave", TestSite.Form("ProgramId", id, "PartType", "Text", "Text", ""), admin));
+            Assert.Contains("Please select an image", await site.Post(Actions + "TrainingProgramPartsSave", TestSite.Form("ProgramId", id, "PartType", "TextRight", "Right", "Beside", "TextRightImage", "0"), admin));
+            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramPartsSave", TestSite.Form("ProgramId", id, "PartType", "Text", "Text", "<p>Opening</p>"), admin));
+            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramPartsSave", TestSite.Form("ProgramId", id, "PartType", "Image", "OnlyImage", image.ImageId.ToString()), admin));
             var parts = Model<TrainingProgramPart>.Get(site.Database, p => p.TrainingProgram.ProgramId == program.ProgramId);
             Assert.Equal(parts[1].PartId, Model<TrainingProgramImage>.GetbyId(site.Database, image.ImageId).TrainingProgramPart.PartId);
 
-            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramPartsSort", Form("IdList", parts[1].PartId + "," + parts[0].PartId), admin));
+            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramPartsSort", TestSite.Form("IdList", parts[1].PartId + "," + parts[0].PartId), admin));
             string archive = await site.GetString(Actions + "TrainingProgramPartsArchive?ProgramId=" + id, admin);
             Assert.True(archive.IndexOf("id=\"" + parts[1].PartId + "\"") < archive.IndexOf("<p>Opening</p>"));
             Assert.Contains(HostContext.GetProgramImagesUrl(site.Database) + image.ImagesPath, archive);
@@ -189,7 +181,7 @@ namespace Drabenia.Tests
             Assert.True((await admin.GetAsync(HostContext.GetProgramImagesUrl(site.Database) + "data-literacy1.png")).IsSuccessStatusCode);
 
             Assert.Contains("hidden>Success<", await site.GetString(Actions + "TrainingProgramImagesPin?ProgramId=" + program.ProgramId + "&ImageId=" + images[1].ImageId, admin));
-            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramImagesSort", Form("IdList", images[1].ImageId + "," + images[0].ImageId), admin));
+            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramImagesSort", TestSite.Form("IdList", images[1].ImageId + "," + images[0].ImageId), admin));
             string archive = await site.GetString(Actions + "TrainingProgramImagesArchive?ProgramId=" + program.ProgramId, admin);
             Assert.True(archive.IndexOf("data-literacy2.webp") < archive.IndexOf("data-literacy1.png"));
             Assert.True(Model<TrainingProgramImage>.GetbyId(site.Database, images[1].ImageId).IsDefault);
@@ -207,9 +199,9 @@ namespace Drabenia.Tests
             string id = program.ProgramId.ToString();
             await Fragment(site, admin, "TrainingProgramTags", program.ProgramId);
 
-            Assert.Contains("Tag is empty", await site.Post(Actions + "TrainingProgramTagsSave", Form("ProgramId", id, "TextTag", ""), admin));
-            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramTagsSave", Form("ProgramId", id, "TextTag", "sales"), admin));
-            Assert.Contains("This tag is already exist", await site.Post(Actions + "TrainingProgramTagsSave", Form("ProgramId", id, "TextTag", "sales"), admin));
+            Assert.Contains("Tag is empty", await site.Post(Actions + "TrainingProgramTagsSave", TestSite.Form("ProgramId", id, "TextTag", ""), admin));
+            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramTagsSave", TestSite.Form("ProgramId", id, "TextTag", "sales"), admin));
+            Assert.Contains("This tag is already exist", await site.Post(Actions + "TrainingProgramTagsSave", TestSite.Form("ProgramId", id, "TextTag", "sales"), admin));
             var tag = Model<TrainingProgramTag>.Get(site.Database, t => t.TrainingProgram.ProgramId == program.ProgramId).Single();
             Assert.Contains("<td>sales</td>", await site.GetString(Actions + "TrainingProgramTagsArchive?ProgramId=" + id, admin));
 
@@ -226,9 +218,9 @@ namespace Drabenia.Tests
             var page = Model<Page>.Get(site.Database, p => p.PageSection == "en").Last();
             Assert.Contains("<option value=\"" + page.Id + "\">", await Fragment(site, admin, "TrainingProgramPages", program.ProgramId));
 
-            Assert.Contains("Please select a Page", await site.Post(Actions + "TrainingProgramPagesSave", Form("ProgramId", id, "PageId", "0"), admin));
-            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramPagesSave", Form("ProgramId", id, "PageId", page.Id.ToString()), admin));
-            Assert.Contains("This page is already exist in this Training Program", await site.Post(Actions + "TrainingProgramPagesSave", Form("ProgramId", id, "PageId", page.Id.ToString()), admin));
+            Assert.Contains("Please select a Page", await site.Post(Actions + "TrainingProgramPagesSave", TestSite.Form("ProgramId", id, "PageId", "0"), admin));
+            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramPagesSave", TestSite.Form("ProgramId", id, "PageId", page.Id.ToString()), admin));
+            Assert.Contains("This page is already exist in this Training Program", await site.Post(Actions + "TrainingProgramPagesSave", TestSite.Form("ProgramId", id, "PageId", page.Id.ToString()), admin));
             Assert.Contains(page.PageTitle, await site.GetString(Actions + "TrainingProgramPagesArchive?ProgramId=" + id, admin));
 
             // The query ProgramsViewComponent draws the page's Programs widget from.
@@ -250,14 +242,14 @@ namespace Drabenia.Tests
             Assert.Contains("Istanbul, Turkey", await Fragment(site, admin, "TrainingProgramDateLocations", program.ProgramId));
 
             Assert.Contains("Please select a City", await site.Post(Actions + "TrainingProgramDateLocationsSave",
-                Form("ProgramId", id, "DateLocationId", "0", "CityId", "0", "ProgramStartDate", "2031-03-02", "ProgramEndDate", "2031-03-05"), admin));
+                TestSite.Form("ProgramId", id, "DateLocationId", "0", "CityId", "0", "ProgramStartDate", "2031-03-02", "ProgramEndDate", "2031-03-05"), admin));
             var dateLocation = await NewDateLocation(site, admin, program.ProgramId, "Ankara");
             Assert.Equal(new DateTime(2031, 3, 5), dateLocation.DateEnd.Date);
             Assert.Contains("Ankara, Turkey", await site.GetString(Actions + "TrainingProgramDateLocationsArchive?ProgramId=" + id, admin));
 
             var barcelona = Model<City>.Get(site.Database, c => c.CityName == "Barcelona").Single();
             Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramDateLocationsSave",
-                Form("ProgramId", id, "DateLocationId", dateLocation.DateLocationId.ToString(), "CityId", barcelona.CityId.ToString(), "ProgramStartDate", "2031-04-01", "ProgramEndDate", "2031-04-02"), admin));
+                TestSite.Form("ProgramId", id, "DateLocationId", dateLocation.DateLocationId.ToString(), "CityId", barcelona.CityId.ToString(), "ProgramStartDate", "2031-04-01", "ProgramEndDate", "2031-04-02"), admin));
             string archive = await site.GetString(Actions + "TrainingProgramDateLocationsArchive?ProgramId=" + id, admin);
             Assert.Contains("Barcelona, Spain", archive);
             Assert.Contains("data-start=\"2031-04-01\"", archive);
@@ -278,7 +270,7 @@ namespace Drabenia.Tests
             Assert.Contains("name=\"CityList\" value=\"" + cities[1] + "\"", plan);
 
             Assert.Contains("Please select at least one City", await site.Post(Actions + "TrainingProgramDateLocationsCreatePlan",
-                Form("ProgramList", first.ProgramId.ToString(), "CityList", "", "ProgramStartDate", "2031-06-01", "ProgramNumberDays", "3"), admin));
+                TestSite.Form("ProgramList", first.ProgramId.ToString(), "CityList", "", "ProgramStartDate", "2031-06-01", "ProgramNumberDays", "3"), admin));
             var content = new FormUrlEncodedContent(new[] {
                 new KeyValuePair<string, string>("ProgramList", first.ProgramId.ToString()), new KeyValuePair<string, string>("ProgramList", second.ProgramId.ToString()),
                 new KeyValuePair<string, string>("CityList", cities[0].ToString()), new KeyValuePair<string, string>("CityList", cities[1].ToString()),
@@ -336,17 +328,17 @@ namespace Drabenia.Tests
             new UserGroup { UserProfile = user, Group = group }.Save(db);
             new GroupPermission { Group = group, AdminPage = Model<AdminPage>.Get(db, a => a.PageName == "Groups").Single(), PermissonCode = "insert" }.Save(db);
             var client = site.NewClient();
-            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Home/LoginCheck", Form("Email", user.Email, "Password", "Editor!234", "Location", "1"), client));
+            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Home/LoginCheck", TestSite.Form("Email", user.Email, "Password", "Editor!234", "Location", "1"), client));
 
             var response = await client.GetAsync("/Administrator/Addons/TrainingPrograms");
             Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
-            Assert.Contains("You have no right", await site.Post(Actions + "TrainingProgramSave", Form("ProgramId", "0", "ProgramTitle", "Not Allowed"), client));
+            Assert.Contains("You have no right", await site.Post(Actions + "TrainingProgramSave", TestSite.Form("ProgramId", "0", "ProgramTitle", "Not Allowed"), client));
             Assert.Contains("You have no right", await site.GetString(Actions + "TrainingProgramPartsArchive?ProgramId=1", client));
             Assert.Contains("permission_error", await Upload(site, client, 1, "x.png"));
 
             new GroupPermission { Group = group, AdminPage = Model<AdminPage>.Get(db, a => a.PageName == "TrainingPrograms").Single(), PermissonCode = "insert" }.Save(db);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/Administrator/Addons/TrainingPrograms")).StatusCode);
-            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramSave", Form("ProgramId", "0", "ProgramTitle", "Allowed Now"), client));
+            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramSave", TestSite.Form("ProgramId", "0", "ProgramTitle", "Allowed Now"), client));
             Assert.Contains("You have no right", await site.GetString(Actions + "TrainingProgramDelete?ProgramId=1", client));
         }
     }

@@ -21,12 +21,7 @@ namespace Drabenia.Tests
 {
     public class MoreAreaTests
     {
-        static readonly Lazy<Task<TestSite>> seeded = new Lazy<Task<TestSite>>(async () =>
-        {
-            var site = new TestSite("more");
-            await site.Seed();
-            return site;
-        });
+        static readonly Lazy<Task<TestSite>> seeded = TestSite.Seeded("more");
 
         static Page PageNamed(string db, string name) => Model<Page>.Get(db, p => p.PageName == name).Single();
 

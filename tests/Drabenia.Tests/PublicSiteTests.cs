@@ -12,12 +12,7 @@ namespace Drabenia.Tests
 {
     public class PublicSiteTests
     {
-        static readonly Lazy<Task<TestSite>> seeded = new Lazy<Task<TestSite>>(async () =>
-        {
-            var site = new TestSite("public");
-            await site.Seed();
-            return site;
-        });
+        static readonly Lazy<Task<TestSite>> seeded = TestSite.Seeded("public");
 
         static Page PageNamed(string db, string name) => Model<Page>.Get(db, p => p.PageName == name).Single();
 

@@ -70,6 +70,26 @@ namespace Drabenia.Tests
             Client = NewClient();
         }
 
+        /// <summary>A seeded site shared by the tests of one class.</summary>
+        public static Lazy<Task<TestSite>> Seeded(string name)
+        {
+            return new Lazy<Task<TestSite>>(async () =>
+            {
+                var site = new TestSite(name);
+                await site.Seed();
+                return site;
+            });
+        }
+
+        /// <summary>A form from name and value pairs.</summary>
+        public static Dictionary<string, string> Form(params string[] pairs)
+        {
+            var form = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2)
+                form[pairs[i]] = pairs[i + 1];
+            return form;
+        }
+
         /// <summary>A client of its own (its own cookies) for this site.</summary>
         public HttpClient NewClient()
         {
