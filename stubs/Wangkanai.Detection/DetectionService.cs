@@ -25,9 +25,9 @@ namespace Wangkanai.Detection.Services
             var platform = rules.DetectPlatform(out var platformVersion);
 
             Crawler = new CrawlerResult(crawler, crawlerVersion, isCrawler);
-            Platform = new PlatformResult(platform, platformVersion, rules.DetectProcessor(platform));
+            Platform = new PlatformResult(platform, platformVersion, rules.DetectProcessor());
             Device = new DeviceResult(rules.DetectDevice(isCrawler));
-            Engine = new EngineResult(rules.DetectEngine(platform));
+            Engine = new EngineResult(rules.DetectEngine());
             var browser = rules.DetectBrowser(out var browserVersion);
             Browser = new BrowserResult(browser, browserVersion);
         }

@@ -10,8 +10,6 @@ namespace Wangkanai.Detection.Models
         Desktop,
         Tablet,
         Mobile,
-        Tv,
-        Console,
         Crawler
     }
 
@@ -23,8 +21,7 @@ namespace Wangkanai.Detection.Models
         Mac,
         iOS,
         Android,
-        Linux,
-        ChromeOS
+        Linux
     }
 
     public enum Processor
@@ -43,9 +40,7 @@ namespace Wangkanai.Detection.Models
         Blink,
         WebKit,
         Gecko,
-        Trident,
-        EdgeHTML,
-        Presto
+        Trident
     }
 
     public enum Browser
@@ -57,7 +52,6 @@ namespace Wangkanai.Detection.Models
         Firefox,
         Safari,
         Opera,
-        SamsungBrowser,
         InternetExplorer
     }
 
@@ -67,12 +61,6 @@ namespace Wangkanai.Detection.Models
         Others,
         Google,
         Bing,
-        Yahoo,
-        Baidu,
-        Yandex,
-        DuckDuckGo,
-        Facebook,
-        Twitter,
-        LinkedIn
+        Yandex
     }
 }
