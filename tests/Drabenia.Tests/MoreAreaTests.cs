@@ -28,11 +28,10 @@ namespace Drabenia.Tests
         /// <summary>Places a component's widget of the page's template on the page, showing two items a page.</summary>
         static void Place(string db, Page page, string component)
         {
-            var addons = Model<Addon>.Get(db, a => a.Template.TemplateId == page.Template.TemplateId).Select(a => a.AddonId).ToList();
-            var widget = Model<AddonFile>.Get(db, f => f.ComponentName == component).Single(f => addons.Contains(f.Addon.AddonId));
+            var widget = TestSite.Widget(db, page, component);
             widget.CountPerPage = 2;
             widget.Save(db);
-            new AddonPage { Page = page, AddonFile = widget, AddonsLocation = "Content", IsActive = true, OrderBy = 1 }.Save(db);
+            TestSite.Place(db, page, widget);
         }
 
         /// <summary>The next page that the list's "more" control asks for.</summary>

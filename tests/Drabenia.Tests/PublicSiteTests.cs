@@ -5,7 +5,6 @@ using DrabeniaClassLibrary.Models.Addons.TrainingPrograms;
 using DrabeniaClassLibrary.Models.Auth;
 using DrabeniaClassLibrary.Models.Drabenia;
 using DrabeniaORM.Postgresql;
-using Microsoft.AspNetCore.Mvc.Testing;
 using Xunit;
 
 namespace Drabenia.Tests
@@ -16,28 +15,11 @@ namespace Drabenia.Tests
 
         static Page PageNamed(string db, string name) => Model<Page>.Get(db, p => p.PageName == name).Single();
 
-        /// <summary>The widget file of a component in the page's template.</summary>
-        static AddonFile Widget(string db, Page page, string component)
-        {
-            var addons = Model<Addon>.Get(db, a => a.Template.TemplateId == page.Template.TemplateId).Select(a => a.AddonId).ToList();
-            return Model<AddonFile>.Get(db, f => f.ComponentName == component).Single(f => addons.Contains(f.Addon.AddonId));
-        }
-
         /// <summary>Places a widget on a page as HomeController reads it.</summary>
         static void Place(string db, string pageName, string component)
         {
             var page = PageNamed(db, pageName);
-            new AddonPage { Page = page, AddonFile = Widget(db, page, component), AddonsLocation = "Content", IsActive = true, OrderBy = 1 }.Save(db);
-        }
-
-        /// <summary>A client signed in as the seeded administrator through a session row and its cookie.</summary>
-        static HttpClient SignedIn(TestSite site)
-        {
-            var session = new Session { UserProfile = Model<UserProfile>.Get(site.Database, u => u.Email == Messages.CommonMessages.UserEmail1).Single() };
-            session.Save(site.Database);
-            var client = WebApp.Shared.CreateClient(new WebApplicationFactoryClientOptions { BaseAddress = site.Client.BaseAddress, HandleCookies = false });
-            client.DefaultRequestHeaders.Add("Cookie", "ckCurrentCookies=" + Uri.EscapeDataString(Drabenia.Areas.Administrator.Models.Collection.EnryptString(session.SessionCode)));
-            return client;
+            TestSite.Place(db, page, TestSite.Widget(db, page, component));
         }
 
         [Fact]
@@ -101,7 +83,7 @@ namespace Drabenia.Tests
             Assert.Contains("<a href=\"/en/user-details/admin\">By Site Administrator</a>", list);
             Assert.DoesNotContain("showMore(this)", list);
 
-            var widget = Widget(db, news, "Articles");
+            var widget = TestSite.Widget(db, news, "Articles");
             widget.CountPerPage = 1;
             widget.Save(db);
             list = await site.GetString("/en/news");
@@ -115,7 +97,7 @@ namespace Drabenia.Tests
             Assert.Contains("/" + db + "/articleimages/021.jpg", details);
             Assert.Contains("<li>6 Lorem Ipsum", details);
             Assert.Contains("Please register or sign in to leave a comment", details);
-            Assert.Contains("<input type=\"hidden\" name=\"ArticleLink\" value=\"article-1\" />", await site.GetString("/en/article-details/article-1", SignedIn(site)));
+            Assert.Contains("<input type=\"hidden\" name=\"ArticleLink\" value=\"article-1\" />", await site.GetString("/en/article-details/article-1", await site.LoginAsAdmin()));
             Assert.Contains("<div class=\"gallery\">\n    <h3>Article 1</h3>", details);
             Assert.Contains("Article Not Found", await site.GetString("/en/article-details/nothing"));
 
@@ -193,7 +175,7 @@ namespace Drabenia.Tests
             Assert.Contains("<li>Articles</li>", login);
             Assert.DoesNotContain("action=\"/More/ShowMore/SignUp\"", await site.GetString("/en/sign-up"));
 
-            var member = SignedIn(site);
+            var member = await site.LoginAsAdmin();
             Assert.Contains("<form method=\"post\" action=\"/More/ShowMore/Logout\">", await site.GetString("/en/login", member));
             string signUp = await site.GetString("/en/sign-up", member);
             Assert.Contains("<form method=\"post\" action=\"/More/ShowMore/SignUp\">", signUp);
@@ -205,12 +187,12 @@ namespace Drabenia.Tests
         {
             var site = await seeded.Value;
             var page = PageNamed(site.Database, "características");
-            var admin = SignedIn(site);
+            var admin = await site.LoginAsAdmin();
 
             string answer = await site.Post("/Administrator/Manage/PageComponentSave", new Dictionary<string, string>
             {
                 ["PageId"] = page.Id.ToString(), ["HeaderWidgetID"] = "", ["LeftWidgetID"] = "", ["RightWidgetID"] = "", ["FooterWidgetID"] = "",
-                ["ContentWidgetID"] = "0;" + Widget(site.Database, page, "About").WidgetId + ";0"
+                ["ContentWidgetID"] = "0;" + TestSite.Widget(site.Database, page, "About").WidgetId + ";0"
             }, admin);
 
             Assert.Contains("Success", answer);

@@ -3,6 +3,9 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
+using DrabeniaClassLibrary.Models.Addons;
+using DrabeniaClassLibrary.Models.Drabenia;
+using DrabeniaORM.Postgresql;
 using Xunit;
 
 namespace Drabenia.Tests
@@ -79,6 +82,19 @@ namespace Drabenia.Tests
                 await site.Seed();
                 return site;
             });
+        }
+
+        /// <summary>The widget file of a component in the page's template.</summary>
+        public static AddonFile Widget(string db, Page page, string component)
+        {
+            var addons = Model<Addon>.Get(db, a => a.Template.TemplateId == page.Template.TemplateId).Select(a => a.AddonId).ToList();
+            return Model<AddonFile>.Get(db, f => f.ComponentName == component).Single(f => addons.Contains(f.Addon.AddonId));
+        }
+
+        /// <summary>Places a widget in the content region of a page as HomeController reads it.</summary>
+        public static void Place(string db, Page page, AddonFile widget)
+        {
+            new AddonPage { Page = page, AddonFile = widget, AddonsLocation = "Content", IsActive = true, OrderBy = 1 }.Save(db);
         }
 
         /// <summary>A form from name and value pairs.</summary>
