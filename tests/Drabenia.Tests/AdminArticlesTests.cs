@@ -138,6 +138,21 @@ namespace Drabenia.Tests
         }
 
         [Fact]
+        public async Task APartsPictureFromAnyUploadedImageIsDrawnOnTheDetailsPage()
+        {
+            var (site, admin) = await Admin();
+            int id = await NewArticle(site, admin, "Pictured Article");
+            await Upload(site, admin, id, "a.png", "true");
+            int second = await Upload(site, admin, id, "b.png", "true");
+            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticlePartsSave", TestSite.Form("ArticleId", id.ToString(), "PartType", "TextRight", "Right", "Beside", "TextRightImage", second.ToString()), admin));
+            var page = Model<Page>.Get(site.Database, p => p.PageName == "article-details").Single();
+            TestSite.Place(site.Database, page, TestSite.Widget(site.Database, page, "ArticleDetails"));
+
+            string details = await site.GetString("/en/article-details/pictured-article");
+            Assert.Contains("<img src=\"" + HostContext.GetArticleImagesUrl(site.Database) + Model<ArticleImage>.GetbyId(site.Database, second).ImagesPath + "\" alt=\"\" />", details);
+        }
+
+        [Fact]
         public async Task ImageUploadStoresTheFileAndRowAndPinMakesOneTheCover()
         {
             var (site, admin) = await Admin();

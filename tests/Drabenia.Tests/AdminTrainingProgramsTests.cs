@@ -165,6 +165,20 @@ namespace Drabenia.Tests
         }
 
         [Fact]
+        public async Task UploadedImagesBesideTheCoverAreDrawnInTheDetailsPagesGallery()
+        {
+            var (site, admin) = await seeded.Value;
+            var program = await NewProgram(site, admin, "Gallery Program");
+            Assert.Contains("true", await Upload(site, admin, program.ProgramId, "one.png"));
+            Assert.Contains("true", await Upload(site, admin, program.ProgramId, "two.png"));
+            var page = Model<Page>.Get(site.Database, p => p.PageName == "program-details").Single();
+            TestSite.Place(site.Database, page, TestSite.Widget(site.Database, page, "ProgramDetails"));
+
+            string details = await site.GetString("/en/program-details/" + program.Permalink);
+            Assert.Contains("<img src=\"" + HostContext.GetProgramImagesUrl(site.Database) + "gallery-program2.png\" alt=\"Gallery Program\" />", details);
+        }
+
+        [Fact]
         public async Task ImagesAreUploadedPinnedSortedAndDeletedAndAWrongExtensionIsRefused()
         {
             var (site, admin) = await seeded.Value;

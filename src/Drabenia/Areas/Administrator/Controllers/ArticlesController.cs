@@ -1308,7 +1308,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 var _image = new ArticleImage
                 {
                     Article = _article,
-                    ImagesPath = ImagesName
+                    ImagesPath = ImagesName,
+                    IsActive = true
                 };
                 // Save returns the new image id, which goes into the log entry together with the
                 // article id.

@@ -1086,7 +1086,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 {
                     postedFile.CopyTo(stream);
                 }
-                TrainingProgramImage gallery = new TrainingProgramImage { TrainingProgram = trainingProgram, ImagesPath = fileName };
+                TrainingProgramImage gallery = new TrainingProgramImage { TrainingProgram = trainingProgram, ImagesPath = fileName, IsActive = true };
                 int Id = gallery.Save(CrmDomainName);
                 UserLog log = new UserLog {
                     Session = Model<Session>.Get(CrmDomainName, s => s.SessionCode == SessionId).FirstOrDefault(),
