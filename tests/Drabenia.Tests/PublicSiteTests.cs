@@ -149,7 +149,11 @@ namespace Drabenia.Tests
             Place(db, "contact-us", "Contact");
             new Banner { BannerTitle = "Spring", BannerPath = "spring.jpg", Page = PageNamed(db, "gallery") }.Save(db);
             Place(db, "gallery", "Banner");
-            new ArticlePage { Article = Model<Article>.Get(db, a => a.Permalink == "article-1").Single(), Page = PageNamed(db, "home") }.Save(db);
+            var article = Model<Article>.Get(db, a => a.Permalink == "article-1").Single();
+            new ArticlePage { Article = article, Page = PageNamed(db, "video") }.Save(db);
+            var homeOnly = new Article { ArticleTitle = "Home Only", Permalink = "home-only", UserProfile = article.UserProfile };
+            homeOnly.ArticleId = homeOnly.Save(db);
+            new ArticlePage { Article = homeOnly, Page = PageNamed(db, "home") }.Save(db);
             Place(db, "video", "Video");
             Place(db, "login", "Login");
             Place(db, "login", "Registration");
@@ -166,7 +170,9 @@ namespace Drabenia.Tests
             foreach (string field in new[] { "Language", "FullName", "Email", "Phone", "Subject", "Message", "captcha" })
                 Assert.Contains("name=\"" + field + "\"", contact);
             Assert.Contains("<img src=\"/" + db + "/banner/spring.jpg\" alt=\"Spring\" />", await site.GetString("/en/gallery"));
-            Assert.Contains("<a href=\"/article-details/article-1\">Article 1</a>", await site.GetString("/en/video"));
+            string video = await site.GetString("/en/video");
+            Assert.Contains("<a href=\"/article-details/article-1\">Article 1</a>", video);
+            Assert.DoesNotContain("Home Only", video);
 
             string login = await site.GetString("/en/login");
             Assert.Contains("<form method=\"post\" action=\"/Administrator/Home/LoginCheck\">", login);

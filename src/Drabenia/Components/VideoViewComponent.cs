@@ -16,11 +16,10 @@ namespace Drabenia.Components
                 return Content("Website configuration has a problem!");
             }
 
-            // Only articles attached to the page with Id 1 are loaded, whichever page is rendering
-            // this widget.
+            // Only articles attached to the page rendering this widget are loaded.
             List<Article> articles = DrabeniaORM.Postgresql.Model<Article>
                 .Join<ArticlePage>(a => a.ArticleId, ap => ap.Article.ArticleId)
-                .Where<ArticlePage>(ap => ap.Page.Id == 1)
+                .Where<ArticlePage>(ap => ap.Page.Id == componentView.Page.Id)
                 .ToModelList(domainName);
 
             // Cover images are the default images of all joined articles, not only those in the
