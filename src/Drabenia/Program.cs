@@ -31,6 +31,7 @@ foreach (var (requestPath, folder) in new[] {
     ("/Administrator/assets/plugins/jquery", "jquery/dist"), ("/Administrator/assets/plugins/jquery-ui", "jquery-ui/dist"),
     ("/Administrator/assets/plugins/bootstrap", "bootstrap/dist"), ("/Administrator/assets/plugins/notify", "notifit-js/notifIt"),
     ("/Administrator/assets/plugins/summernote", "summernote/dist"), ("/Administrator/assets/plugins/select2", "select2/dist/js"),
+    ("/Administrator/assets/plugins/font-awesome", "font-awesome"),
     ("/Administrator/assets/plugins/fancyuploader", "blueimp-file-upload/js"), ("/Administrator/assets/plugins/fancyuploader", "blueimp-file-upload/js/vendor") })
     app.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(Path.Combine(app.Environment.ContentRootPath, "node_modules", folder)), RequestPath = requestPath });
 
