@@ -58,45 +58,55 @@ namespace DrabeniaORM.Postgresql
         {
             var table = Database.GetTable(typeof(T));
             int key = table.KeyOf(this);
-            using var connection = Database.Open(databaseName);
             string name = Database.Quote(table.Name), keyName = Database.Quote(table.Key.Name);
-            if (key != 0)
+            string columns = string.Join(", ", table.Columns.Select(c => Database.Quote(c.Name)));
+            string values = string.Join(", ", table.Columns.Select((c, i) => "@p" + i));
+            using (var connection = Database.Open(databaseName))
             {
-                string sets = string.Join(", ", table.Columns.Select((c, i) => Database.Quote(c.Name) + " = @p" + i));
-                using var update = Command(connection, "UPDATE " + name + " SET " + sets + " WHERE " + keyName + " = @key", table);
-                update.Parameters.AddWithValue("key", key);
-                if (table.Columns.Count == 0 || update.ExecuteNonQuery() > 0)
+                if (key == 0)
+                {
+                    using (var insert = Command(connection, "INSERT INTO " + name + " (" + columns + ") VALUES (" + values + ") RETURNING " + keyName, table))
+                    {
+                        key = Convert.ToInt32(insert.ExecuteScalar());
+                    }
+                    table.Key.SetValue(this, key);
                     return key;
+                }
+                string sets = string.Join(", ", table.Columns.Select((c, i) => Database.Quote(c.Name) + " = @p" + i));
+                using (var update = Command(connection, "UPDATE " + name + " SET " + sets + " WHERE " + keyName + " = @key", table))
+                {
+                    update.Parameters.AddWithValue("key", key);
+                    if (update.ExecuteNonQuery() > 0)
+                    {
+                        return key;
+                    }
+                }
+                // No row has that key: insert it under that key, and move the key sequence past it.
+                using (var insert = Command(connection, "INSERT INTO " + name + " (" + keyName + ", " + columns + ") VALUES (@key, " + values + ")", table))
+                {
+                    insert.Parameters.AddWithValue("key", key);
+                    insert.ExecuteNonQuery();
+                }
+                using (var sequence = new NpgsqlCommand("SELECT setval(pg_get_serial_sequence(@table, @column), (SELECT MAX(" + keyName + ") FROM " + name + "))", connection))
+                {
+                    sequence.Parameters.AddWithValue("table", name);
+                    sequence.Parameters.AddWithValue("column", table.Key.Name);
+                    sequence.ExecuteNonQuery();
+                }
+                return key;
             }
-            string columns = string.Join("", table.Columns.Select(c => ", " + Database.Quote(c.Name)));
-            string values = string.Join("", table.Columns.Select((c, i) => ", @p" + i));
-            using var insert = key == 0
-                ? Command(connection, "INSERT INTO " + name + " (" + columns.TrimStart(',', ' ') + ") VALUES (" + values.TrimStart(',', ' ') + ") RETURNING " + keyName, table)
-                : Command(connection, "INSERT INTO " + name + " (" + keyName + columns + ") VALUES (@key" + values + ") RETURNING " + keyName, table);
-            if (table.Columns.Count == 0)
-                insert.CommandText = "INSERT INTO " + name + " DEFAULT VALUES RETURNING " + keyName;
-            if (key != 0)
-                insert.Parameters.AddWithValue("key", key);
-            int newKey = Convert.ToInt32(insert.ExecuteScalar());
-            if (key != 0)
-            {
-                using var sequence = new NpgsqlCommand("SELECT setval(pg_get_serial_sequence(@table, @column), (SELECT MAX(" + keyName + ") FROM " + name + "))", connection);
-                sequence.Parameters.AddWithValue("table", name);
-                sequence.Parameters.AddWithValue("column", table.Key.Name);
-                sequence.ExecuteNonQuery();
-            }
-            table.Key.SetValue(this, newKey);
-            return newKey;
         }
 
         /// <summary>Deletes the row with this object's key.</summary>
         public void Delete(string databaseName)
         {
             var table = Database.GetTable(typeof(T));
-            using var connection = Database.Open(databaseName);
-            using var delete = new NpgsqlCommand("DELETE FROM " + Database.Quote(table.Name) + " WHERE " + Database.Quote(table.Key.Name) + " = @key", connection);
-            delete.Parameters.AddWithValue("key", table.KeyOf(this));
-            delete.ExecuteNonQuery();
+            using (var connection = Database.Open(databaseName))
+            using (var delete = new NpgsqlCommand("DELETE FROM " + Database.Quote(table.Name) + " WHERE " + Database.Quote(table.Key.Name) + " = @key", connection))
+            {
+                delete.Parameters.AddWithValue("key", table.KeyOf(this));
+                delete.ExecuteNonQuery();
+            }
         }
 
         NpgsqlCommand Command(NpgsqlConnection connection, string sql, Table table)

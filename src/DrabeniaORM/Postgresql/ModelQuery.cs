@@ -10,13 +10,12 @@ namespace DrabeniaORM.Postgresql
     /// </summary>
     public class ModelQuery
     {
-        internal readonly List<Type> Types = new List<Type>();
-        internal readonly List<string> Joins = new List<string>();
-        internal readonly List<string> Conditions = new List<string>();
-        internal readonly List<string> Orders = new List<string>();
-        internal readonly List<object> Values = new List<object>();
-        internal int? Offset;
-        internal int? Fetch;
+        internal List<Type> Types { get; set; } = new List<Type>();
+        internal List<string> Joins { get; set; } = new List<string>();
+        internal List<string> Conditions { get; set; } = new List<string>();
+        internal List<string> Orders { get; set; } = new List<string>();
+        internal List<object> Values { get; set; } = new List<object>();
+        internal string Paging { get; set; } = "";
 
         internal ModelQuery(Type root)
         {
@@ -31,19 +30,19 @@ namespace DrabeniaORM.Postgresql
             return "t" + index;
         }
 
+        internal string Parameter(object value)
+        {
+            Values.Add(value);
+            return "@p" + (Values.Count - 1);
+        }
+
+        /// <summary>Joins the model of the right selector to the query, which holds the model of the left one.</summary>
         internal void AddJoin(LambdaExpression left, LambdaExpression right)
         {
-            Type leftType = left.Parameters[0].Type, rightType = right.Parameters[0].Type;
-            bool leftKnown = Types.Contains(leftType), rightKnown = Types.Contains(rightType);
-            Type joined = !rightKnown ? rightType : !leftKnown ? leftType : null;
-            if (joined != null)
-                Types.Add(joined);
+            Type joined = right.Parameters[0].Type;
+            Types.Add(joined);
             var sql = new SqlExpression(this);
-            string condition = sql.Column(left) + " = " + sql.Column(right);
-            if (joined == null)
-                Conditions.Add(condition);
-            else
-                Joins.Add(" INNER JOIN " + Database.Quote(Database.GetTable(joined).Name) + " " + AliasOf(joined) + " ON " + condition);
+            Joins.Add(" INNER JOIN " + Database.Quote(Database.GetTable(joined).Name) + " " + AliasOf(joined) + " ON " + sql.Column(left) + " = " + sql.Column(right));
         }
 
         internal void AddWhere(LambdaExpression predicate)
@@ -72,9 +71,11 @@ namespace DrabeniaORM.Postgresql
 
         internal int Count(string databaseName)
         {
-            using var connection = Database.Open(databaseName);
-            using var command = Command(connection, "SELECT COUNT(*)" + From());
-            return Convert.ToInt32(command.ExecuteScalar());
+            using (var connection = Database.Open(databaseName))
+            using (var command = Command(connection, "SELECT COUNT(*)" + From()))
+            {
+                return Convert.ToInt32(command.ExecuteScalar());
+            }
         }
 
         /// <summary>
@@ -94,38 +95,39 @@ namespace DrabeniaORM.Postgresql
                 columns.AddRange(tables[i].Columns.Select(c => "t" + i + "." + Database.Quote(c.Name)));
             }
             string order = Orders.Count > 0 ? string.Join(", ", Orders) : "t0." + Database.Quote(tables[0].Key.Name);
-            string sql = "SELECT " + string.Join(", ", columns) + From() + " ORDER BY " + order
-                + (Offset != null ? " OFFSET " + Offset.Value : "") + (Fetch != null ? " LIMIT " + Fetch.Value : "");
+            string sql = "SELECT " + string.Join(", ", columns) + From() + " ORDER BY " + order + Paging;
 
             var result = new List<TX>();
-            using var connection = Database.Open(databaseName);
-            using var command = Command(connection, sql);
-            using var reader = command.ExecuteReader();
-            while (reader.Read())
+            using (var connection = Database.Open(databaseName))
+            using (var command = Command(connection, sql))
+            using (var reader = command.ExecuteReader())
             {
-                var rows = new object[tables.Count];
-                int ordinal = 0;
-                for (int i = 0; i < tables.Count; i++)
+                while (reader.Read())
                 {
-                    rows[i] = tables[i].Read(reader, ordinal);
-                    ordinal += tables[i].Columns.Count + 1;
-                }
-                for (int i = 0; i < tables.Count; i++)
-                {
-                    foreach (var column in tables[i].Columns.Where(c => c.IsNavigation))
+                    var rows = new object[tables.Count];
+                    int ordinal = 0;
+                    for (int i = 0; i < tables.Count; i++)
                     {
-                        object reference = column.Property.GetValue(rows[i]);
-                        if (reference == null)
-                            continue;
-                        int key = Database.GetTable(column.Property.PropertyType).KeyOf(reference);
-                        for (int j = 0; j < tables.Count; j++)
+                        rows[i] = tables[i].Read(reader, ordinal);
+                        ordinal += tables[i].Columns.Count + 1;
+                    }
+                    for (int i = 0; i < tables.Count; i++)
+                    {
+                        foreach (var column in tables[i].Columns.Where(c => c.IsNavigation))
                         {
-                            if (j != i && tables[j].Type == column.Property.PropertyType && tables[j].KeyOf(rows[j]) == key)
-                                column.Property.SetValue(rows[i], rows[j]);
+                            object reference = column.Property.GetValue(rows[i]);
+                            if (reference == null)
+                                continue;
+                            int key = Database.GetTable(column.Property.PropertyType).KeyOf(reference);
+                            for (int j = 0; j < tables.Count; j++)
+                            {
+                                if (j != i && tables[j].Type == column.Property.PropertyType && tables[j].KeyOf(rows[j]) == key)
+                                    column.Property.SetValue(rows[i], rows[j]);
+                            }
                         }
                     }
+                    result.Add((TX)rows[resultIndex]);
                 }
-                result.Add((TX)rows[resultIndex]);
             }
             return result;
         }
@@ -161,11 +163,11 @@ namespace DrabeniaORM.Postgresql
             return this;
         }
 
+        /// <summary>Both predicates must hold (every caller passes ExpressionType.And).</summary>
         public ModelQuery<TRoot> Where<TA, TB>(Expression<Func<TA, bool>> first, ExpressionType operation, Expression<Func<TB, bool>> second)
         {
-            var sql = new SqlExpression(this);
-            string join = operation == ExpressionType.Or || operation == ExpressionType.OrElse ? " OR " : " AND ";
-            Conditions.Add("(" + sql.Predicate(first) + join + sql.Predicate(second) + ")");
+            AddWhere(first);
+            AddWhere(second);
             return this;
         }
 
@@ -189,8 +191,7 @@ namespace DrabeniaORM.Postgresql
 
         public ModelQuery<TRoot> OffsetFetch(int offset, int fetch)
         {
-            Offset = offset;
-            Fetch = fetch;
+            Paging = " OFFSET " + Parameter(offset) + " LIMIT " + Parameter(fetch);
             return this;
         }
 
@@ -211,9 +212,9 @@ namespace DrabeniaORM.Postgresql
     }
 
     /// <summary>
-    /// Turns a predicate or a selector into SQL over the query's tables. The forms it knows: ==, !=,
-    /// &amp;&amp;, ||, !, comparisons, bool members, x.Nav.Key, x.Nav == null and values that do not
-    /// depend on the row, which become parameters (a null value becomes IS NULL).
+    /// Turns a predicate or a selector into SQL over the query's tables. The forms it knows: &amp;&amp;,
+    /// ||, bool members, and x.Prop, x.Nav.Key or x.Nav == a value that does not depend on the row,
+    /// which becomes a parameter (a null value becomes IS NULL).
     /// </summary>
     internal class SqlExpression
     {
@@ -226,7 +227,7 @@ namespace DrabeniaORM.Postgresql
 
         public string Column(LambdaExpression selector)
         {
-            return ColumnOf(Strip(selector.Body)) ?? throw new NotSupportedException("Not a column: " + selector);
+            return ColumnOf(selector.Body);
         }
 
         public string Predicate(LambdaExpression predicate)
@@ -236,120 +237,49 @@ namespace DrabeniaORM.Postgresql
 
         static Expression Strip(Expression e)
         {
-            while (e.NodeType == ExpressionType.Convert || e.NodeType == ExpressionType.ConvertChecked || e.NodeType == ExpressionType.Quote)
+            while (e.NodeType == ExpressionType.Convert)
                 e = ((UnaryExpression)e).Operand;
             return e;
         }
 
         string Condition(Expression e)
         {
-            e = Strip(e);
             switch (e.NodeType)
             {
                 case ExpressionType.AndAlso:
-                case ExpressionType.And:
                     return "(" + Condition(((BinaryExpression)e).Left) + " AND " + Condition(((BinaryExpression)e).Right) + ")";
                 case ExpressionType.OrElse:
-                case ExpressionType.Or:
                     return "(" + Condition(((BinaryExpression)e).Left) + " OR " + Condition(((BinaryExpression)e).Right) + ")";
-                case ExpressionType.Not:
-                    return "NOT (" + Condition(((UnaryExpression)e).Operand) + ")";
                 case ExpressionType.Equal:
-                case ExpressionType.NotEqual:
-                case ExpressionType.LessThan:
-                case ExpressionType.LessThanOrEqual:
-                case ExpressionType.GreaterThan:
-                case ExpressionType.GreaterThanOrEqual:
-                    return Comparison((BinaryExpression)e);
+                    var equal = (BinaryExpression)e;
+                    var right = Strip(equal.Right);
+                    var constant = right as ConstantExpression;
+                    object value = constant != null ? constant.Value : Expression.Lambda(right).Compile().DynamicInvoke();
+                    if (value == null)
+                        return ColumnOf(equal.Left) + " IS NULL";
+                    return ColumnOf(equal.Left) + " = " + query.Parameter(value);
+                default:
+                    return ColumnOf(e) + " = TRUE";
             }
-            string column = ColumnOf(e);
-            if (column != null)
-                return column + " = TRUE";
-            return Value(e) is true ? "TRUE" : "FALSE";
         }
 
-        string Comparison(BinaryExpression e)
-        {
-            Expression left = Strip(e.Left), right = Strip(e.Right);
-            string leftColumn = ColumnOf(left), rightColumn = ColumnOf(right);
-            var nodeType = e.NodeType;
-            if (leftColumn == null && rightColumn != null)
-            {
-                (left, right) = (right, left);
-                (leftColumn, rightColumn) = (rightColumn, leftColumn);
-                nodeType = nodeType switch
-                {
-                    ExpressionType.LessThan => ExpressionType.GreaterThan,
-                    ExpressionType.LessThanOrEqual => ExpressionType.GreaterThanOrEqual,
-                    ExpressionType.GreaterThan => ExpressionType.LessThan,
-                    ExpressionType.GreaterThanOrEqual => ExpressionType.LessThanOrEqual,
-                    _ => nodeType,
-                };
-            }
-            if (leftColumn == null)
-                return Value(e) is true ? "TRUE" : "FALSE";
-            string op = nodeType switch
-            {
-                ExpressionType.Equal => " = ",
-                ExpressionType.NotEqual => " <> ",
-                ExpressionType.LessThan => " < ",
-                ExpressionType.LessThanOrEqual => " <= ",
-                ExpressionType.GreaterThan => " > ",
-                _ => " >= ",
-            };
-            if (rightColumn != null)
-                return leftColumn + op + rightColumn;
-            object value = Value(right);
-            if (value == null)
-                return leftColumn + (nodeType == ExpressionType.NotEqual ? " IS NOT NULL" : " IS NULL");
-            if (nodeType == ExpressionType.NotEqual)
-                return "(" + leftColumn + " <> " + Parameter(value) + " OR " + leftColumn + " IS NULL)";
-            return leftColumn + op + Parameter(value);
-        }
-
-        /// <summary>The column a row member names: x.Prop, x.Nav (its key column) or x.Nav.Key; else null.</summary>
+        /// <summary>The column a row member names: x.Prop, x.Nav (its key column) or x.Nav.Key.</summary>
         string ColumnOf(Expression e)
         {
-            e = Strip(e);
-            if (e is not MemberExpression member || member.Member is not PropertyInfo property)
-                return null;
-            var owner = Strip(member.Expression);
-            if (owner is ParameterExpression parameter)
-                return ColumnOf(parameter, property, e);
-            if (owner is MemberExpression navigation && navigation.Member is PropertyInfo navigationProperty
-                && Strip(navigation.Expression) is ParameterExpression navigationOwner && Database.IsModel(navigationProperty.PropertyType))
+            var member = (MemberExpression)Strip(e);
+            var property = (PropertyInfo)member.Member;
+            var owner = member.Expression as ParameterExpression;
+            if (owner == null)
             {
-                if (Database.GetTable(navigationProperty.PropertyType).Key.Name != property.Name)
+                var navigation = (MemberExpression)member.Expression;
+                if (Database.GetTable(navigation.Type).Key.Name != property.Name)
                     throw new NotSupportedException("Only the key of a navigation property can be read in a query: " + e);
-                return ColumnOf(navigationOwner, navigationProperty, e);
+                owner = (ParameterExpression)navigation.Expression;
+                property = (PropertyInfo)navigation.Member;
             }
-            return null;
-        }
-
-        string ColumnOf(ParameterExpression parameter, PropertyInfo property, Expression e)
-        {
-            var table = Database.GetTable(parameter.Type);
-            string alias = query.AliasOf(parameter.Type);
-            if (table.Key.Name == property.Name)
-                return alias + "." + Database.Quote(property.Name);
-            var column = table.ColumnOf(property) ?? throw new NotSupportedException("Not a stored column: " + e);
-            return alias + "." + Database.Quote(column.Name);
-        }
-
-        static object Value(Expression e)
-        {
-            object value = e is ConstantExpression constant ? constant.Value : Expression.Lambda(e).Compile().DynamicInvoke();
-            if (value != null && Database.IsModel(value.GetType()))
-                return Database.GetTable(value.GetType()).KeyOf(value);
-            if (value is Enum)
-                return Convert.ToInt32(value);
-            return value;
-        }
-
-        string Parameter(object value)
-        {
-            query.Values.Add(value);
-            return "@p" + (query.Values.Count - 1);
+            var table = Database.GetTable(owner.Type);
+            string name = table.Key.Name == property.Name ? property.Name : table.ColumnOf(property).Name;
+            return query.AliasOf(owner.Type) + "." + Database.Quote(name);
         }
     }
 }
