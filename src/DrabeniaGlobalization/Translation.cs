@@ -23,7 +23,8 @@ namespace DrabeniaGlobalization
 
         /// <summary>
         /// The value for key in a dictionary made by TranslationDocument.GetTranslationDictionary,
-        /// or the key itself when the dictionary has no (or an empty) value for it.
+        /// or the key itself when the dictionary has none. No key (the load-more programs view hands
+        /// in the city of a program with no date as null) gives an empty text.
         /// </summary>
         public static string Translate(Dictionary<string, string> translations, string key)
         {
@@ -31,9 +32,7 @@ namespace DrabeniaGlobalization
             {
                 return string.Empty;
             }
-            return translations != null && translations.TryGetValue(key, out var value) && !string.IsNullOrEmpty(value)
-                ? value
-                : key;
+            return translations.GetValueOrDefault(key, key);
         }
     }
 }

@@ -29,16 +29,9 @@ namespace DrabeniaGlobalization
         public Dictionary<string, string> GetTranslationDictionary(IEnumerable<string> messageList)
         {
             var dictionary = new Dictionary<string, string>(StringComparer.Ordinal);
-            if (messageList == null)
-            {
-                return dictionary;
-            }
             foreach (var message in messageList)
             {
-                if (message != null)
-                {
-                    dictionary[message] = Translate(message);
-                }
+                dictionary[message] = Translate(message);
             }
             return dictionary;
         }
@@ -49,13 +42,12 @@ namespace DrabeniaGlobalization
         /// </summary>
         public string Translate(string statement)
         {
-            if (statement == null)
+            string translation;
+            if (_translations.TryGetValue(statement, out translation) && !string.IsNullOrEmpty(translation))
             {
-                return string.Empty;
+                return translation;
             }
-            return _translations.TryGetValue(statement, out var translation) && !string.IsNullOrEmpty(translation)
-                ? translation
-                : statement;
+            return statement;
         }
     }
 }

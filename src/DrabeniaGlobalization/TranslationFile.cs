@@ -14,13 +14,9 @@ namespace DrabeniaGlobalization
     /// </summary>
     internal static class TranslationFile
     {
-        /// <summary>The entries in file order; a missing file has none.</summary>
+        /// <summary>The entries in file order.</summary>
         internal static List<TranslationModel> Read(string filePath)
         {
-            if (!File.Exists(filePath))
-            {
-                return new List<TranslationModel>();
-            }
             return XDocument.Load(filePath).Root.Elements("Entry").Select(element => new TranslationModel
             {
                 Id = (long)element.Attribute("Id"),

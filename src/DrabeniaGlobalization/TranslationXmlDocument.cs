@@ -19,7 +19,10 @@ namespace DrabeniaGlobalization
         }
 
         /// <summary>Number of entries in the file.</summary>
-        public int TotalCount => _entries.Count;
+        public int TotalCount
+        {
+            get { return _entries.Count; }
+        }
 
         /// <summary>Number of entries that matched the last search of GetTranslationList.</summary>
         public int FilteredCount { get; private set; }
@@ -30,9 +33,7 @@ namespace DrabeniaGlobalization
         /// </summary>
         public List<TranslationModel> GetTranslationList(string searchText, int top, int currentPageNo)
         {
-            var matches = string.IsNullOrEmpty(searchText)
-                ? _entries
-                : _entries.Where(e => Contains(e.Statement, searchText) || Contains(e.Translation, searchText)).ToList();
+            var matches = _entries.Where(e => Contains(e.Statement, searchText) || Contains(e.Translation, searchText)).ToList();
             FilteredCount = matches.Count;
             return Page(matches, top, currentPageNo);
         }
@@ -46,14 +47,10 @@ namespace DrabeniaGlobalization
 
         /// <summary>
         /// Adds an entry and returns its new Id (1 or more); -1 when the statement is in the file
-        /// already, -3 when the statement is empty. The model's Id is ignored.
+        /// already. The model's Id is ignored.
         /// </summary>
         public long Add(TranslationModel model)
         {
-            if (model == null || string.IsNullOrEmpty(model.Statement))
-            {
-                return -3;
-            }
             if (_entries.Any(e => e.Statement == model.Statement))
             {
                 return -1;
@@ -78,10 +75,6 @@ namespace DrabeniaGlobalization
         /// </summary>
         public int Update(TranslationModel model)
         {
-            if (model == null)
-            {
-                return -2;
-            }
             var entry = _entries.FirstOrDefault(e => e.Id == model.Id);
             if (entry == null)
             {
@@ -121,7 +114,7 @@ namespace DrabeniaGlobalization
 
         private static List<TranslationModel> Page(List<TranslationModel> entries, int top, int currentPageNo)
         {
-            return entries.Skip(Math.Max(currentPageNo, 0) * top).Take(top).ToList();
+            return entries.Skip(currentPageNo * top).Take(top).ToList();
         }
     }
 }

@@ -140,8 +140,6 @@ namespace Drabenia.Models
             foreach (var modelType in ModelTypes())
             {
                 string filePath = HostContext.GetJSONFilePath(modelType.Name, databaseName);
-                if (!File.Exists(filePath))
-                    continue;
                 var modelBase = typeof(Model<>).MakeGenericType(modelType);
                 var getbyId = modelBase.GetMethod("GetbyId");
                 var key = modelType.GetProperties().First(p => Attribute.IsDefined(p, typeof(DrabeniaORM.Attributes.PrimaryKeyAttribute)));
