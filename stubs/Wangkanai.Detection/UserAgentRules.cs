@@ -64,11 +64,20 @@ namespace Wangkanai.Detection.Services
             return _ua.Length == 0 ? Platform.Unknown : rule.Token == null ? Platform.Others : rule.Name;
         }
 
-        public Processor DetectProcessor() => First(Processors, Processor.Unknown, Processor.Others);
+        public Processor DetectProcessor()
+        {
+            return First(Processors, Processor.Unknown, Processor.Others);
+        }
 
-        public Device DetectDevice(bool isCrawler) => isCrawler ? Device.Crawler : First(Devices, Device.Unknown, Device.Desktop);
+        public Device DetectDevice(bool isCrawler)
+        {
+            return isCrawler ? Device.Crawler : First(Devices, Device.Unknown, Device.Desktop);
+        }
 
-        public Engine DetectEngine() => First(Engines, Engine.Unknown, Engine.Others);
+        public Engine DetectEngine()
+        {
+            return First(Engines, Engine.Unknown, Engine.Others);
+        }
 
         public Browser DetectBrowser(out Version version)
         {
@@ -85,17 +94,20 @@ namespace Wangkanai.Detection.Services
             {
                 return empty;
             }
-            foreach (var (token, name) in rules)
+            foreach (var rule in rules)
             {
-                if (Has(token))
+                if (Has(rule.Token))
                 {
-                    return name;
+                    return rule.Name;
                 }
             }
             return others;
         }
 
-        private bool Has(string token) => _ua.Contains(token, StringComparison.OrdinalIgnoreCase);
+        private bool Has(string token)
+        {
+            return _ua.Contains(token, StringComparison.OrdinalIgnoreCase);
+        }
 
         /// <summary>The version written right after the token ("Chrome/120.0.6099", "OS 17_1"), or 0.0.</summary>
         private Version VersionAfter(string token)

@@ -24,39 +24,54 @@ namespace Drabenia.Models
             {
                 string templateName = Path.GetFileName(directory);
                 if (Model<Template>.GetCount(databaseName, t => t.TemplateName == templateName) == 0)
+                {
                     new Template { TemplateName = templateName }.Save(databaseName);
+                }
             }
             foreach (var template in Model<Template>.Get(databaseName))
             {
                 foreach (string type in new[] { TemplateSettingType.Header.ToString(), TemplateSettingType.Footer.ToString() })
                 {
                     if (Model<TemplateSetting>.GetCount(databaseName, s => s.Template.TemplateId == template.TemplateId && s.Type == type) == 0)
+                    {
                         new TemplateSetting { Template = template, Type = type, IsChoosen = true, FileName = "_" + type.ToLowerInvariant() + ".cshtml" }.Save(databaseName);
+                    }
                     // The Default template has a second header and footer to choose from.
                     if (template.TemplateName == "Default" && Model<TemplateSetting>.GetCount(databaseName, s => s.Template.TemplateId == template.TemplateId && s.Type == type) == 1)
+                    {
                         new TemplateSetting { Template = template, Type = type, IsChoosen = false, FileName = "_" + type.ToLowerInvariant() + "2.cshtml" }.Save(databaseName);
+                    }
                 }
             }
             var layouts = new[] { ("Default", "_Layout-ltr.cshtml"), ("inct", "_Layout-rtl.cshtml") };
-            foreach (var (templateName, layoutFile) in layouts)
+            foreach (var layout in layouts)
             {
+                string templateName = layout.Item1, layoutFile = layout.Item2;
                 var template = Model<Template>.Get(databaseName, t => t.TemplateName == templateName).FirstOrDefault();
                 if (template != null && Model<PageLayout>.GetCount(databaseName, l => l.Template.TemplateId == template.TemplateId && l.LayoutFile == layoutFile) == 0)
+                {
                     new PageLayout { Template = template, LayoutFile = layoutFile }.Save(databaseName);
+                }
             }
             var languages = new[] { ("en", "English", "English"), ("es", "Spanish", "Español"), ("tr", "Turkish", "Türkçe"), ("ar", "Arabic", "العربية") };
-            foreach (var (code, name, title) in languages)
+            foreach (var language in languages)
             {
+                string code = language.Item1, name = language.Item2, title = language.Item3;
                 if (Model<Section>.GetCount(databaseName, s => s.SectionName == code) == 0)
+                {
                     new Section { SectionName = code, SectionTitle = title, SectionFatherId = 0, IsLeaf = true }.Save(databaseName);
+                }
                 if (Model<Language>.GetCount(databaseName, l => l.LanguageCode == code) == 0)
+                {
                     new Language { LanguageCode = code, LanguageName = name }.Save(databaseName);
+                }
                 // The Translations pages work on a language's file only once it exists.
                 DrabeniaGlobalization.Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, code));
             }
             var cities = new[] { ("Turkey", "Istanbul"), ("Turkey", "Ankara"), ("Spain", "Madrid"), ("Spain", "Barcelona") };
-            foreach (var (countryName, cityName) in cities)
+            foreach (var city in cities)
             {
+                string countryName = city.Item1, cityName = city.Item2;
                 var country = Model<Country>.Get(databaseName, c => c.CountryName == countryName).FirstOrDefault();
                 if (country == null)
                 {
@@ -64,7 +79,9 @@ namespace Drabenia.Models
                     country.CountryId = country.Save(databaseName);
                 }
                 if (Model<City>.GetCount(databaseName, c => c.CityName == cityName) == 0)
+                {
                     new City { CityName = cityName, Country = country }.Save(databaseName);
+                }
             }
             CreateUsers(databaseName);
             var author = Model<UserProfile>.Get(databaseName, u => u.Email == CommonMessages.UserEmail1).FirstOrDefault();
@@ -147,7 +164,9 @@ namespace Drabenia.Models
                 foreach (var row in rows)
                 {
                     if (getbyId.Invoke(null, new object[] { databaseName, key.GetValue(row) }) == null)
+                    {
                         modelBase.GetMethod("Save").Invoke(row, new object[] { databaseName });
+                    }
                 }
             }
         }
