@@ -34,12 +34,17 @@ namespace Drabenia.Tests
             TestSite.Place(db, page, widget);
         }
 
-        /// <summary>The next page that the list's "more" control asks for.</summary>
-        static async Task<string> More(TestSite site, string pageUrl)
+        /// <summary>
+        /// The permalinks of the list on a page: its first page, then each page that its "more" control asks for, as the
+        /// page's script does, until the answer says Finished.
+        /// </summary>
+        static async Task<List<string>> WholeList(TestSite site, string pageUrl)
         {
             string list = await site.GetString(pageUrl);
             string url = WebUtility.HtmlDecode(Regex.Match(list, "data-url=\"([^\"]+)\"").Groups[1].Value);
-            return await site.GetString(url + "&CurrentPageNo=2");
+            for (int page = 2; !list.Contains(">Finished</div>"); page++)
+                list += await site.GetString(url + "&CurrentPageNo=" + page);
+            return Regex.Matches(list, "<h3><a href=\"[^\"]*-details/([^\"]+)\"").Select(m => m.Groups[1].Value).ToList();
         }
 
         /// <summary>The controller of a request to the site that carries the given session, as CaptchaImage fills it.</summary>
@@ -64,30 +69,28 @@ namespace Drabenia.Tests
         }
 
         [Fact]
-        public async Task MoreBringsTheNextArticlesAndPrograms()
+        public async Task MoreBringsEachArticleAndProgramOnceInTheSortedOrder()
         {
             var site = await seeded.Value;
             string db = site.Database;
             var article = Model<Article>.Get(db, a => a.Permalink == "article-1").Single();
             var program = Model<TrainingProgram>.Get(db, p => p.Permalink == "program-1").Single();
-            var city = Model<City>.Get(db, c => c.CityName == "Istanbul").Single();
             var articles = new List<Article> { article };
             var programs = new List<TrainingProgram> { program };
-            for (int i = 2; i <= 3; i++)
+            for (int i = 2; i <= 5; i++)
             {
-                var more = new Article { ArticleTitle = "Article " + i, Permalink = "article-" + i, UserProfile = article.UserProfile, IsActive = true, OrderBy = i };
+                var more = new Article { ArticleTitle = "Article " + i, Permalink = "article-" + i, UserProfile = article.UserProfile, IsActive = true };
                 more.ArticleId = more.Save(db);
                 articles.Add(more);
-                var next = new TrainingProgram { ProgramTitle = "Program " + i, Permalink = "program-" + i, UserProfile = program.UserProfile, IsActive = true, OrderBy = i };
+                var next = new TrainingProgram { ProgramTitle = "Program " + i, Permalink = "program-" + i, UserProfile = program.UserProfile, IsActive = true };
                 next.ProgramId = next.Save(db);
                 programs.Add(next);
-            }
-            foreach (var item in articles)
-                new ArticleImage { Article = item, ImagesPath = item.Permalink + ".jpg", IsDefault = true, IsActive = true }.Save(db);
-            foreach (var item in programs)
-            {
-                new TrainingProgramImage { TrainingProgram = item, ImagesPath = item.Permalink + ".jpg", IsDefault = true, IsActive = true }.Save(db);
-                new TrainingProgramDateLocation { TrainingProgram = item, City = city, DateStart = new DateTime(DateTime.Now.Year, 12, 1), DateEnd = new DateTime(DateTime.Now.Year, 12, 3) }.Save(db);
+                // Every other item has a cover.
+                if (i % 2 == 1)
+                {
+                    new ArticleImage { Article = more, ImagesPath = more.Permalink + ".jpg", IsDefault = true, IsActive = true }.Save(db);
+                    new TrainingProgramImage { TrainingProgram = next, ImagesPath = next.Permalink + ".jpg", IsDefault = true, IsActive = true }.Save(db);
+                }
             }
             foreach (string name in new[] { "news", "الأخبار" })
             {
@@ -101,26 +104,22 @@ namespace Drabenia.Tests
                 programs.ForEach(p => new TrainingProgramPage { TrainingProgram = p, Page = page }.Save(db));
                 Place(db, page, "Programs");
             }
-
+            var articleLinks = articles.Select(a => a.Permalink).ToList();
+            var programLinks = programs.Select(p => p.Permalink).ToList();
             foreach (string url in new[] { "/en/news", "/ar/الأخبار" })
-            {
-                string next = await More(site, url);
-                Assert.Contains("/article-details/article-3\"", next);
-                Assert.DoesNotContain("article-2", next);
-                Assert.EndsWith("<div id=\"Result\" style=\"display:none;\">Finished</div>", next.Trim());
-            }
+                Assert.Equal(articleLinks.OrderBy(l => l), (await WholeList(site, url)).OrderBy(l => l));
             foreach (string url in new[] { "/en/addons", "/ar/الإضافات" })
-            {
-                string next = await More(site, url);
-                Assert.Contains("/program-details/program-3\"", next);
-                Assert.Contains("/" + db + "/programimages/program-3.jpg", next);
-                Assert.DoesNotContain("program-2", next);
-                Assert.EndsWith("<div id=\"Result\" style=\"display:none;\">Finished</div>", next.Trim());
-            }
-            var news = PageNamed(db, "news");
-            string middle = await site.GetString("/More/ShowMore/Articles?CurrentPageNo=2&PageId=" + news.Id + "&ArticleType=0&ArticleCount=1&ArticleTotalCount=3&SectionUrl=/en");
-            Assert.Contains("/en/article-details/article-2\"", middle);
-            Assert.Contains(">Continue</div>", middle);
+                Assert.Equal(programLinks.OrderBy(l => l), (await WholeList(site, url)).OrderBy(l => l));
+
+            // The sort gives the first of the list the highest rank; the public list runs from the lowest.
+            var admin = await site.LoginAsAdmin();
+            var order = new[] { 2, 4, 0, 3, 1 };
+            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticleSort", TestSite.Form("IdList", string.Join(",", order.Select(i => articles[i].ArticleId))), admin));
+            Assert.Contains("hidden>Success<", await site.Post("/Administrator/TrainingPrograms/TrainingProgramSort", TestSite.Form("IdList", string.Join(",", order.Select(i => programs[i].ProgramId))), admin));
+            foreach (string url in new[] { "/en/news", "/ar/الأخبار" })
+                Assert.Equal(order.Reverse().Select(i => articleLinks[i]), await WholeList(site, url));
+            foreach (string url in new[] { "/en/addons", "/ar/الإضافات" })
+                Assert.Equal(order.Reverse().Select(i => programLinks[i]), await WholeList(site, url));
         }
 
         [Fact]

@@ -69,7 +69,7 @@ namespace Drabenia.Tests
             string db = site.Database;
             var news = PageNamed(db, "news");
             var article = Model<Article>.Get(db, a => a.Permalink == "article-1").Single();
-            var second = new Article { ArticleTitle = "Article 2", Permalink = "article-2", UserProfile = article.UserProfile, IsActive = true };
+            var second = new Article { ArticleTitle = "Article 2", Permalink = "article-2", UserProfile = article.UserProfile, IsActive = true, OrderBy = article.OrderBy + 1 };
             second.ArticleId = second.Save(db);
             new ArticlePage { Article = article, Page = news }.Save(db);
             new ArticlePage { Article = second, Page = news }.Save(db);

@@ -40,10 +40,10 @@ namespace Drabenia.Components
             // lists hold only the first countPerPage.
             int totalCount = Model<Article>.GetCount().Join<Article, ArticlePage>(a => a.ArticleId, ap => ap.Article.ArticleId).Where<ArticlePage>(ap => ap.Page.Id == componentView.Page.Id).ToCount(databaseName);
 
-            // This list is fetched with no OrderBy, while the cover images below are ordered by
-            // Article.OrderBy, so the two lists may not line up item for item.
+            // This list and the cover images below are both ordered by Article.OrderBy, as the
+            // "more" pages are.
             List<Article> articles = Model<Article>.Join<ArticlePage>(a => a.ArticleId, ap => ap.Article.ArticleId).Join<Article, UserProfile>(a => a.UserProfile.UserId, u => u.UserId)
-                .Where<ArticlePage>(ap => ap.Page.Id == componentView.Page.Id).OffsetFetch(0, countPerPage).ToModelList<Article>(databaseName);
+                .Where<ArticlePage>(ap => ap.Page.Id == componentView.Page.Id).OrderBy<Article>(a => a.OrderBy).OffsetFetch(0, countPerPage).ToModelList<Article>(databaseName);
 
             // Only default images are fetched; an article with no default image has no entry, so
             // the view must not match covers by index.

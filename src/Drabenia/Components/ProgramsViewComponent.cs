@@ -33,7 +33,7 @@ public class ProgramsViewComponent : ViewComponent
         var programTotalCount = Model<TrainingProgram>.GetCount().Join<TrainingProgram, TrainingProgramPage>(a => a.ProgramId, ap => ap.TrainingProgram.ProgramId).Where<TrainingProgramPage>(ap => ap.Page.Id == componentView.Page.Id).ToCount(database);
 
         //Get Trainning Programs
-        var trainingPrograms = Model<TrainingProgram>.Join<TrainingProgramPage>(a => a.ProgramId, ap => ap.TrainingProgram.ProgramId).Join<TrainingProgram, UserProfile>(a => a.UserProfile.UserId, u => u.UserId).Where<TrainingProgramPage>(ap => ap.Page.Id == componentView.Page.Id).OffsetFetch(0, showItemCount).ToModelList<TrainingProgram>(database);
+        var trainingPrograms = Model<TrainingProgram>.Join<TrainingProgramPage>(a => a.ProgramId, ap => ap.TrainingProgram.ProgramId).Join<TrainingProgram, UserProfile>(a => a.UserProfile.UserId, u => u.UserId).Where<TrainingProgramPage>(ap => ap.Page.Id == componentView.Page.Id).OrderBy<TrainingProgram>(p => p.OrderBy).OffsetFetch(0, showItemCount).ToModelList<TrainingProgram>(database);
 
         //Get Trainning Program Images
         var trainingProgramCoverImages = Model<TrainingProgram>.Join<TrainingProgramPage>(a => a.ProgramId, ap => ap.TrainingProgram.ProgramId).Join<TrainingProgram, UserProfile>(a => a.UserProfile.UserId, u => u.UserId).Join<TrainingProgram, TrainingProgramImage>(p => p.ProgramId, ai => ai.TrainingProgram.ProgramId).Where<TrainingProgramImage, TrainingProgramPage>(ai => ai.IsDefault == true, ExpressionType.And, ap => ap.Page.Id == componentView.Page.Id).OrderBy<TrainingProgram>(p => p.OrderBy).OffsetFetch(0, showItemCount).ToModelList<TrainingProgramImage>(database);

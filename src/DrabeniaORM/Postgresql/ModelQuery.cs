@@ -94,7 +94,8 @@ namespace DrabeniaORM.Postgresql
                 columns.Add("t" + i + "." + Database.Quote(tables[i].Key.Name));
                 columns.AddRange(tables[i].Columns.Select(c => "t" + i + "." + Database.Quote(c.Name)));
             }
-            string order = Orders.Count > 0 ? string.Join(", ", Orders) : "t0." + Database.Quote(tables[0].Key.Name);
+            // Ties in the given order are broken by the key, so pages of the same query never overlap.
+            string order = string.Join(", ", Orders.Append("t0." + Database.Quote(tables[0].Key.Name)));
             string sql = "SELECT " + string.Join(", ", columns) + From() + " ORDER BY " + order + Paging;
 
             var result = new List<TX>();
