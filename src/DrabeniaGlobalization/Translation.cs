@@ -23,15 +23,10 @@ namespace DrabeniaGlobalization
 
         /// <summary>
         /// The value for key in a dictionary made by TranslationDocument.GetTranslationDictionary,
-        /// or the key itself when the dictionary has none. No key (the load-more programs view hands
-        /// in the city of a program with no date as null) gives an empty text.
+        /// or the key itself when the dictionary has none.
         /// </summary>
         public static string Translate(Dictionary<string, string> translations, string key)
         {
-            if (key == null)
-            {
-                return string.Empty;
-            }
             return translations.GetValueOrDefault(key, key);
         }
     }

@@ -135,7 +135,7 @@ namespace Drabenia.Tests
             Assert.Equal(("First", "Female", "555", "en", false), (user.FirstName, user.Gender, user.Phone, user.Language, user.IsSuperAdmin));
             Assert.Contains("Email Is Already exists!", await site.Post("/Administrator/Authorization/UserSave", UserForm("other", "writer@users.test"), admin));
             Assert.Contains("User Name Is Already exists!", await site.Post("/Administrator/Authorization/UserSave", UserForm("writer", "other@users.test"), admin));
-            Assert.Equal(0, Model<UserProfile>.GetCount(site.Database, u => u.UserName == "other" || u.Email == "other@users.test"));
+            Assert.Equal(0, Model<UserProfile>.GetCount(site.Database, u => u.UserName == "other") + Model<UserProfile>.GetCount(site.Database, u => u.Email == "other@users.test"));
 
             string list = await site.GetString("/Administrator/Authorization/Users?SearchText=WRITER@", admin);
             Assert.Contains("writer (writer@users.test)", list);

@@ -214,7 +214,7 @@ namespace DrabeniaORM.Postgresql
 
     /// <summary>
     /// Turns a predicate or a selector into SQL over the query's tables. The forms it knows: &amp;&amp;,
-    /// ||, bool members, and x.Prop, x.Nav.Key or x.Nav == a value that does not depend on the row,
+    /// bool members, and x.Prop, x.Nav.Key or x.Nav == a value that does not depend on the row,
     /// which becomes a parameter (a null value becomes IS NULL).
     /// </summary>
     internal class SqlExpression
@@ -249,8 +249,6 @@ namespace DrabeniaORM.Postgresql
             {
                 case ExpressionType.AndAlso:
                     return "(" + Condition(((BinaryExpression)e).Left) + " AND " + Condition(((BinaryExpression)e).Right) + ")";
-                case ExpressionType.OrElse:
-                    return "(" + Condition(((BinaryExpression)e).Left) + " OR " + Condition(((BinaryExpression)e).Right) + ")";
                 case ExpressionType.Equal:
                     var equal = (BinaryExpression)e;
                     var right = Strip(equal.Right);
