@@ -11,7 +11,6 @@ builder.Services.AddControllersWithViews(options => options.Conventions.Add(new 
     .AddJsonOptions(options => options.JsonSerializerOptions.PropertyNamingPolicy = null);
 builder.Services.AddDistributedMemoryCache();
 builder.Services.AddSession(options => options.Cookie.IsEssential = true);
-builder.Services.AddHttpContextAccessor();
 builder.Services.AddDetection();
 
 var app = builder.Build();

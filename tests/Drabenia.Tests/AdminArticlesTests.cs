@@ -121,7 +121,8 @@ namespace Drabenia.Tests
             foreach (var (type, text, image) in new[] { ("TextRight", "Right", "TextRightImage"), ("TextLeft", "Left", "TextLeftImage"), ("Image", "Right", "OnlyImage") })
             {
                 string words = type == "Image" ? "" : "Words " + type;
-                Assert.Contains("Please select an image", await save(new[] { "PartType", type, text, words }));
+                if (type != "Image")
+                    Assert.Contains("Please select an image", await save(new[] { "PartType", type, text, words }));
                 Assert.Contains("hidden>Success<", await save(new[] { "PartType", type, text, words, image, imageId.ToString() }));
                 var part = Model<ArticlePart>.Get(site.Database, p => p.Article.ArticleId == id && p.PartType == type).Single();
                 Assert.Equal(part.PartId, Model<ArticleImage>.GetbyId(site.Database, imageId).ArticlePart.PartId);

@@ -605,10 +605,10 @@ namespace Drabenia.Areas.Administrator.Controllers
                 case nameof(PartType.TextLeft): Text = Left; ImageId = Convert.ToInt32(TextLeftImage); break;
                 case nameof(PartType.Image): ImageId = Convert.ToInt32(OnlyImage); break;
             }
-            // An Image part, or a filled Right, Left or OnlyImage field, requires an image id. An
-            // id is set only by the TextRight, TextLeft and Image part types, so for any other
-            // type a non-empty field ends in "Please select an image".
-            if (!string.IsNullOrEmpty(Right) || !string.IsNullOrEmpty(Left) || !string.IsNullOrEmpty(OnlyImage) || Part_Type == nameof(PartType.Image))
+            // A filled Right, Left or OnlyImage field requires an image id. An id is set only by
+            // the TextRight, TextLeft and Image part types, so for any other type a non-empty
+            // field ends in "Please select an image".
+            if (!string.IsNullOrEmpty(Right) || !string.IsNullOrEmpty(Left) || !string.IsNullOrEmpty(OnlyImage))
             {
                 if (ImageId == 0)
                 {

@@ -37,27 +37,62 @@ function getItems(selector) {
     return $(selector).children("[id]").map(function () { return this.id; }).get().join(",");
 }
 
+// Sends DATA to an action that answers with a message card and shows the card; done runs after a success.
+function Send(type, url, DATA, done) {
+    $.ajax({
+        type: type,
+        url: url,
+        dataType: "html",
+        data: DATA,
+        cache: false,
+        success: function (data) {
+            var Result = $("<div />").append(data).find("#Result").html();
+            if (Result == "Success") {
+                notificate("success", data, true);
+                done();
+            } else if (Result == "Error") {
+                notificate("error", data, true);
+            } else { location.reload(); }
+        },
+        error: function () {
+            notificate("error", "A server-related error has occurred!", true);
+        }
+    });
+}
+
+// Reloads the list of a list page (isAppend false) or adds its next page (true), with the text of #search-text.
+// The page sets SearchList: url, the address of the list page with its own query ending in "?" or "&"; list, the
+// selector of the list; renew, the selector of the parts (such as the "more" control) that the answer replaces.
+var CurrentPageNo = 0;
+function Search(isAppend) {
+    CurrentPageNo = isAppend ? CurrentPageNo + 1 : 0;
+    $.ajax({
+        type: "GET",
+        url: SearchList.url + "CurrentPageNo=" + CurrentPageNo + "&SearchText=" + encodeURIComponent($("#search-text").val()),
+        dataType: "html",
+        cache: false,
+        success: function (data) {
+            var answer = $("<div />").append(data);
+            if (isAppend) {
+                $(SearchList.list).append(answer.find(SearchList.list).html());
+            } else {
+                $(SearchList.list).html(answer.find(SearchList.list).html());
+            }
+            $(SearchList.renew).each(function () { $(this).replaceWith(answer.find("#" + this.id)); });
+        },
+        error: function () {
+            notificate("error", "A server-related error has occurred!", true);
+        }
+    });
+}
+
 $(function () {
     $("#year").text(new Date().getFullYear());
 
     // Dragging a menu item stores the new order of its list.
     $("#side-menu-sortable, .sub-category-sortable").sortable({
         update: function () {
-            $.ajax({
-                type: "POST",
-                url: "/Administrator/Home/AdminPageSort",
-                dataType: "html",
-                data: "IdList=" + getItems(this),
-                cache: false,
-                success: function (data) {
-                    var Result = $("<div />").append(data).find("#Result").html();
-                    if (Result == "Success") {
-                        notificate("success", data, true);
-                    } else if (Result == "Error") {
-                        notificate("error", data, true);
-                    } else { location.reload(); }
-                }
-            });
+            Send("POST", "/Administrator/Home/AdminPageSort", "IdList=" + getItems(this), function () { });
         }
     });
 });
