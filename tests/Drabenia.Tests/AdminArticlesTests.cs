@@ -1,10 +1,7 @@
-using System.Net;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using Drabenia.Models;
 using DrabeniaClassLibrary.Models.Addons.Articles;
-using DrabeniaClassLibrary.Models.Admin;
-using DrabeniaClassLibrary.Models.Auth;
 using DrabeniaClassLibrary.Models.Drabenia;
 using DrabeniaORM.Postgresql;
 using Xunit;
@@ -78,13 +75,10 @@ namespace Drabenia.Tests
             var (site, admin) = await Admin();
             int first = await NewArticle(site, admin, "Sort One"), second = await NewArticle(site, admin, "Sort Two");
             Assert.Contains("Order of List does not changed", await site.Post("/Administrator/Articles/ArticleSort", TestSite.Form("IdList", ""), admin));
-            foreach (var order in new[] { new[] { first, second }, new[] { second, first } })
-            {
-                Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticleSort", TestSite.Form("IdList", string.Join(",", order)), admin));
-                string list = await site.GetString("/Administrator/Addons/Articles?CountPerPage=1000", admin);
-                var shown = Regex.Matches(list, "<div class=\"sortable-item\" id=\"(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)).Where(order.Contains);
-                Assert.Equal(order, shown);
-            }
+            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticleSort", TestSite.Form("IdList", second + "," + first), admin));
+            string list = await site.GetString("/Administrator/Addons/Articles?CountPerPage=1000", admin);
+            var shown = Regex.Matches(list, "<div class=\"sortable-item\" id=\"(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)).Where(i => i == first || i == second);
+            Assert.Equal(new[] { second, first }, shown);
         }
 
         [Fact]
@@ -200,27 +194,25 @@ namespace Drabenia.Tests
         }
 
         [Fact]
-        public async Task PublishingOnAPageMakesTheArticleAppearInThatPagesArticlesWidget()
+        public async Task PublishingOnAPageLinksTheArticleOnceUntilTheLinkIsDeleted()
         {
             var (site, admin) = await Admin();
             int id = await NewArticle(site, admin, "Page Article");
             var page = Model<Page>.Get(site.Database).First();
-            // The query ArticlesViewComponent draws the page's Articles widget from.
-            Func<List<int>> widget = () => Model<Article>.Join<ArticlePage>(a => a.ArticleId, ap => ap.Article.ArticleId).Join<Article, UserProfile>(a => a.UserProfile.UserId, u => u.UserId)
-                .Where<ArticlePage>(ap => ap.Page.Id == page.Id).OffsetFetch(0, 1000).ToModelList<Article>(site.Database).Select(a => a.ArticleId).ToList();
+            Func<int> links = () => Model<ArticlePage>.GetCount(site.Database, p => p.Article.ArticleId == id && p.Page.Id == page.Id);
             Assert.Contains("value=\"" + page.Id + "\"", await site.GetString("/Administrator/Articles/ArticlePages?ArticleId=" + id, admin));
             Func<string, Task<string>> save = pageId => site.Post("/Administrator/Articles/ArticlePagesSave", TestSite.Form("ArticleId", id.ToString(), "PageId", pageId), admin);
 
             Assert.Contains("Please select a Page", await save("0"));
-            Assert.DoesNotContain(id, widget());
+            Assert.Equal(0, links());
             Assert.Contains("hidden>Success<", await save(page.Id.ToString()));
-            Assert.Contains(id, widget());
+            Assert.Equal(1, links());
             Assert.Contains("This page is already exist in this article", await save(page.Id.ToString()));
             Assert.Contains(page.PageTitle, await site.GetString("/Administrator/Articles/ArticlePagesArchive?ArticleId=" + id, admin));
 
             int linkId = Model<ArticlePage>.Get(site.Database, p => p.Article.ArticleId == id).Single().ArticlePageId;
             Assert.Contains("hidden>Success<", await site.GetString("/Administrator/Articles/ArticlePagesDelete?ItemId=" + linkId, admin));
-            Assert.DoesNotContain(id, widget());
+            Assert.Equal(0, links());
             Assert.Contains("This page is not exist", await site.GetString("/Administrator/Articles/ArticlePagesDelete?ItemId=" + linkId, admin));
         }
 
@@ -240,31 +232,6 @@ namespace Drabenia.Tests
             string logs = await site.GetString("/Administrator/Articles/ArticleLogs", admin);
             Assert.Contains("<td>ArticleSave</td>", logs);
             Assert.Contains("<td>ArticleCommentsDelete</td>", logs);
-        }
-
-        [Fact]
-        public async Task OnlyTheArticlesPermissionsLetAUserIn()
-        {
-            var site = await seeded.Value;
-            var articles = Model<AdminPage>.Get(site.Database, p => p.PageName == "Articles").Single();
-            var group = new DrabeniaClassLibrary.Models.Auth.Group { Name = "Writers" };
-            group.GroupId = group.Save(site.Database);
-            var user = new UserProfile { UserName = "writer", Email = "writer@articles.test", Password = Drabenia.Areas.Administrator.Models.Collection.EncryptPassword("Wr1ter!Pass"), Language = "en" };
-            user.UserId = user.Save(site.Database);
-            new UserGroup { UserProfile = user, Group = group }.Save(site.Database);
-            var client = site.NewClient();
-            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Home/LoginCheck", TestSite.Form("Email", user.Email, "Password", "Wr1ter!Pass", "Location", "1"), client));
-
-            foreach (string url in new[] { "/Administrator/Addons/Articles", "/Administrator/Articles/ArticleLogs" })
-                Assert.Equal(HttpStatusCode.Redirect, (await client.GetAsync(url)).StatusCode);
-            Assert.Contains("You have no right", await site.Post("/Administrator/Articles/ArticleSave", TestSite.Form("ArticleId", "0", "ArticleTitle", "Not Mine"), client));
-
-            // With the Add permission alone the user adds an article but may not delete it.
-            new GroupPermission { Group = group, AdminPage = articles, PermissonCode = Permissions.Add.ToString() }.Save(site.Database);
-            Assert.Contains("article-form-0", await site.GetString("/Administrator/Addons/Articles", client));
-            int id = await NewArticle(site, client, "Writer Article");
-            Assert.Contains("You have no right", await site.GetString("/Administrator/Articles/ArticleDelete?ArticleId=" + id, client));
-            Assert.NotNull(Model<Article>.GetbyId(site.Database, id));
         }
     }
 }

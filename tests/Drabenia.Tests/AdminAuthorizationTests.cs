@@ -12,23 +12,7 @@ namespace Drabenia.Tests
     {
         const string Password = "Us3r!Pass";
 
-        static readonly Lazy<Task<TestSite>> seeded = new Lazy<Task<TestSite>>(async () =>
-        {
-            var site = new TestSite("adminauth");
-            await site.Seed();
-            // The Articles admin page, made as CreateAdminPages makes it from Addons/Articles.cshtml when that view is missing.
-            if (Model<AdminPage>.GetCount(site.Database, a => a.PageName == "Articles") == 0)
-            {
-                var addons = Model<AdminPage>.Get(site.Database, a => a.PageName == "Addons").FirstOrDefault();
-                if (addons == null)
-                {
-                    addons = new AdminPage { PageName = "Addons", PageTitle = "Addons", IsFile = false, PageFatherId = 0 };
-                    addons.AdminPageId = addons.Save(site.Database);
-                }
-                new AdminPage { PageName = "Articles", PageTitle = "Articles", PageFatherId = addons.AdminPageId, IsFile = true, Icon = "fe fe-slack" }.Save(site.Database);
-            }
-            return site;
-        });
+        static readonly Lazy<Task<TestSite>> seeded = TestSite.Seeded("adminauth");
 
         static int PageId(TestSite site, string name)
         {

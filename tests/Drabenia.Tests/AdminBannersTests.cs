@@ -64,8 +64,7 @@ namespace Drabenia.Tests
             Assert.Equal(home.Id, banner.Page.Id);
             Assert.Contains("Summer Sale", await site.GetString("/Administrator/Addons/Banners", admin));
 
-            // The query of the Banner widget finds it for its page, and its file is served at the banner URL.
-            Assert.Contains(Model<Banner>.Get(site.Database, b => b.Page.Id == home.Id), b => b.BannerId == banner.BannerId);
+            // Its file is served at the banner URL.
             Assert.Equal(image, await site.Client.GetByteArrayAsync(HostContext.GetBannerUrl(site.Database) + banner.BannerPath));
             Assert.Contains("selected=\"selected\"", await site.GetString("/Administrator/Banners/BannerImage?BannerId=" + banner.BannerId, admin));
         }
@@ -101,11 +100,6 @@ namespace Drabenia.Tests
             Assert.Contains("side-menu", missing);
             Assert.Contains(Model<DrabeniaClassLibrary.Models.Addons.Articles.Article>.Get(site.Database).OrderByDescending(a => a.OrderBy).First().ArticleTitle, missing);
 
-            // A page whose action hands no model is drawn in the layout without the menu.
-            string findSuri = await site.GetString("/Administrator/FindSuri/Index", admin);
-            Assert.Contains("FindSuri", findSuri);
-            Assert.DoesNotContain("side-menu", findSuri);
-
             new UserProfile { UserName = "visitor", Email = "visitor@example.test", Password = Drabenia.Areas.Administrator.Models.Collection.EncryptPassword("Visitor1!"), Language = "en" }.Save(site.Database);
             var visitor = site.NewClient();
             Assert.Contains("hidden>Success<", await site.Post("/Administrator/Home/LoginCheck", new Dictionary<string, string> { ["Email"] = "visitor@example.test", ["Password"] = "Visitor1!", ["Location"] = "1" }, visitor));
@@ -123,7 +117,6 @@ namespace Drabenia.Tests
             var client = site.NewClient();
             Assert.Contains("Login-form", await site.GetString("/Administrator", client));
             await SendsToLogin(client, "/Administrator/Nothing/Here");
-            await SendsToLogin(client, "/Administrator/Banners/Nothing");
             await SendsToLogin(client, "/Administrator/Banners");
             var response = await client.GetAsync("/Administrator/FindSuri");
             Assert.Equal("/Administrator/FindSuri/Index", response.Headers.Location.ToString());

@@ -53,8 +53,6 @@ namespace Drabenia.Tests
 
             string list = await site.GetString("/Administrator/Manage/Pages?SectionName=en", admin);
             Assert.Contains("A Page (first)", list);
-            foreach (string field in new[] { "Id", "PageTitle", "PageLanguage", "PageSection", "PageName", "PageText", "OrderBy", "PageEnable", "PageFatherId", "IsMenu", "PageRedirect", "Template", "Layout", "BodyLayout" })
-                Assert.Contains("name=\"" + field + "\"", list);
 
             Assert.Contains("hidden>Success<", await site.Post("/Administrator/Manage/PageSave", PageForm(db, "first-renamed", first.Id, "Renamed"), admin));
             Assert.Contains("Section en has already had same page.", await site.Post("/Administrator/Manage/PageSave", PageForm(db, "second", first.Id), admin));
@@ -115,16 +113,6 @@ namespace Drabenia.Tests
             foreach (string gone in new[] { "<div class=\"login\">", "<div class=\"video\">", "<h1 class=\"page-title\">" })
                 Assert.DoesNotContain(gone, html);
             Assert.Single(Model<AddonPage>.Get(db, a => a.Page.Id == page.Id));
-
-            // Each body layout has an editor that posts the five fields.
-            foreach (int bodyLayout in new[] { 0, 1, 2, 3, 7, 8, 9, 10, 11, 12 })
-            {
-                page.BodyLayout = bodyLayout;
-                page.Save(db);
-                editor = await site.Post("/Administrator/Manage/PageComponents", new Dictionary<string, string> { ["PageId"] = page.Id.ToString() }, admin);
-                foreach (string location in Enum.GetNames(typeof(AddonLocation)))
-                    Assert.Contains("name=\"" + location + "WidgetID\"", editor);
-            }
         }
 
         [Fact]

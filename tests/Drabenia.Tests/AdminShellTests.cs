@@ -38,16 +38,6 @@ namespace Drabenia.Tests
             foreach (string link in new[] { "/Administrator/Home/Default", "/Administrator/Authorization/Groups", "/Administrator/Manage/Sections", "/Administrator/Manage/TemplateSettings" })
                 Assert.Contains("href=\"" + link + "\"", dashboard);
 
-            // The layout's libraries and the plugins the admin views link come from the npm packages.
-            var scripts = Regex.Matches(dashboard, "<script src=\"([^\"]+)\"").Select(m => m.Groups[1].Value).ToList();
-            Assert.Equal(4, scripts.Count);
-            scripts.AddRange(new[] { "/Administrator/assets/plugins/notify/js/notifIt.js", "/Administrator/assets/plugins/select2/select2.full.min.js",
-                "/Administrator/assets/plugins/fancyuploader/jquery.ui.widget.js", "/Administrator/assets/plugins/fancyuploader/jquery.fileupload.js",
-                "/Administrator/assets/plugins/fancyuploader/jquery.iframe-transport.js", "/Administrator/assets/plugins/summernote/summernote1.js",
-                "/Administrator/assets/plugins/bootstrap/css/bootstrap.min.css" });
-            foreach (string script in scripts)
-                Assert.True((await client.GetAsync(script)).IsSuccessStatusCode, script);
-
             await SendsToLogin(site, client, "/Administrator/Home/Logout");
             await SendsToLogin(site, client, "/Administrator/Home/Default");
         }

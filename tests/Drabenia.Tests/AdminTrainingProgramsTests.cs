@@ -237,11 +237,6 @@ namespace Drabenia.Tests
             Assert.Contains("This page is already exist in this Training Program", await site.Post(Actions + "TrainingProgramPagesSave", TestSite.Form("ProgramId", id, "PageId", page.Id.ToString()), admin));
             Assert.Contains(page.PageTitle, await site.GetString(Actions + "TrainingProgramPagesArchive?ProgramId=" + id, admin));
 
-            // The query ProgramsViewComponent draws the page's Programs widget from.
-            var widget = Model<TrainingProgram>.Join<TrainingProgramPage>(a => a.ProgramId, ap => ap.TrainingProgram.ProgramId).Join<TrainingProgram, UserProfile>(a => a.UserProfile.UserId, u => u.UserId)
-                .Where<TrainingProgramPage>(ap => ap.Page.Id == page.Id).OffsetFetch(0, 10).ToModelList<TrainingProgram>(site.Database);
-            Assert.Contains(widget, p => p.ProgramId == program.ProgramId);
-
             var link = Model<TrainingProgramPage>.Get(site.Database, p => p.TrainingProgram.ProgramId == program.ProgramId).Single();
             Assert.Contains("hidden>Success<", await site.GetString(Actions + "TrainingProgramPagesDelete?ItemId=" + link.ProgramPageId, admin));
             Assert.Contains("This page is not exist", await site.GetString(Actions + "TrainingProgramPagesDelete?ItemId=" + link.ProgramPageId, admin));

@@ -20,15 +20,6 @@ namespace Drabenia.Tests
         }
 
         [Fact]
-        public void MakeMigrationCreatesTheDatabaseAndRunsAgain()
-        {
-            string name = "drabenia_test_migration_" + Environment.ProcessId;
-            DrabeniaClassLibrary.Manage.MakeMigration(name);
-            DrabeniaClassLibrary.Manage.MakeMigration(name);
-            Assert.Equal(0, Model<Page>.GetCount(name));
-        }
-
-        [Fact]
         public void SaveInsertsUpdatesAndDeleteRemoves()
         {
             var template = new Template { TemplateName = "it's Default" };

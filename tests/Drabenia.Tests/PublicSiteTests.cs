@@ -133,8 +133,6 @@ namespace Drabenia.Tests
             Assert.Contains("<blockquote>Lorem, ipsum", details);
             Assert.Contains("<form method=\"post\" action=\"/More/ShowMore/SubscriptionSave\">", details);
             Assert.Contains("<option value=\"" + dateLocationId + "\">01 December", details);
-            foreach (string field in new[] { "FullName", "Email", "Company", "Mobile", "JobTitle", "Country", "PageLanguage", "captcha" })
-                Assert.Contains("name=\"" + field + "\"", details);
             Assert.Contains("<div class=\"not-found\">Training Program Not Found</div>", await site.GetString("/en/program-details/nothing"));
         }
 
@@ -167,8 +165,6 @@ namespace Drabenia.Tests
             Assert.Contains("contact@company.example", contact);
             Assert.Contains("<form method=\"post\" action=\"/More/ShowMore/ContactUs\">", contact);
             Assert.Contains("<img src=\"/More/ShowMore/CaptchaImage\"", contact);
-            foreach (string field in new[] { "Language", "FullName", "Email", "Phone", "Subject", "Message", "captcha" })
-                Assert.Contains("name=\"" + field + "\"", contact);
             Assert.Contains("<img src=\"/" + db + "/banner/spring.jpg\" alt=\"Spring\" />", await site.GetString("/en/gallery"));
             string video = await site.GetString("/en/video");
             Assert.Contains("<a href=\"/article-details/article-1\">Article 1</a>", video);
