@@ -224,7 +224,7 @@ namespace Drabenia.Tests
         }
 
         [Fact]
-        public async Task APageLinkPutsTheProgramInThatPagesProgramsWidget()
+        public async Task APageLinkIsSavedOnceListedAndDeleted()
         {
             var (site, admin) = await seeded.Value;
             var program = await NewProgram(site, admin, "Team Building");
