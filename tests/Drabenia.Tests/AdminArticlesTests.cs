@@ -133,18 +133,21 @@ namespace Drabenia.Tests
         }
 
         [Fact]
-        public async Task APartsPictureFromAnyUploadedImageIsDrawnOnTheDetailsPage()
+        public async Task ThePinnedImageIsTheDetailsPagesCoverAndAPartsPicture()
         {
             var (site, admin) = await Admin();
             int id = await NewArticle(site, admin, "Pictured Article");
             await Upload(site, admin, id, "a.png", "true");
             int second = await Upload(site, admin, id, "b.png", "true");
+            Assert.Contains("hidden>Success<", await site.GetString($"/Administrator/Articles/ArticleImagesPin?ArticleId={id}&ImageId={second}", admin));
             Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticlePartsSave", TestSite.Form("ArticleId", id.ToString(), "PartType", "TextRight", "Right", "Beside", "TextRightImage", second.ToString()), admin));
             var page = Model<Page>.Get(site.Database, p => p.PageName == "article-details").Single();
             TestSite.Place(site.Database, page, TestSite.Widget(site.Database, page, "ArticleDetails"));
 
             string details = await site.GetString("/en/article-details/pictured-article");
-            Assert.Contains("<img src=\"" + HostContext.GetArticleImagesUrl(site.Database) + Model<ArticleImage>.GetbyId(site.Database, second).ImagesPath + "\" alt=\"\" />", details);
+            string url = HostContext.GetArticleImagesUrl(site.Database) + Model<ArticleImage>.GetbyId(site.Database, second).ImagesPath;
+            Assert.Contains("<img src=\"" + url + "\" alt=\"Pictured Article\" />", details);
+            Assert.Contains("<img src=\"" + url + "\" alt=\"\" />", details);
         }
 
         [Fact]

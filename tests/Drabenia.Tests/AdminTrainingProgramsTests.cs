@@ -165,17 +165,23 @@ namespace Drabenia.Tests
         }
 
         [Fact]
-        public async Task UploadedImagesBesideTheCoverAreDrawnInTheDetailsPagesGallery()
+        public async Task ThePinnedImageIsTheDetailsPagesCoverAndAPartsPictureAndTheOthersAreItsGallery()
         {
             var (site, admin) = await seeded.Value;
             var program = await NewProgram(site, admin, "Gallery Program");
             Assert.Contains("true", await Upload(site, admin, program.ProgramId, "one.png"));
             Assert.Contains("true", await Upload(site, admin, program.ProgramId, "two.png"));
+            int second = Model<TrainingProgramImage>.Get(site.Database, i => i.ImagesPath == "gallery-program2.png").Single().ImageId;
+            Assert.Contains("hidden>Success<", await site.GetString(Actions + "TrainingProgramImagesPin?ProgramId=" + program.ProgramId + "&ImageId=" + second, admin));
+            Assert.Contains("hidden>Success<", await site.Post(Actions + "TrainingProgramPartsSave", TestSite.Form("ProgramId", program.ProgramId.ToString(), "PartType", "Image", "OnlyImage", second.ToString()), admin));
             var page = Model<Page>.Get(site.Database, p => p.PageName == "program-details").Single();
             TestSite.Place(site.Database, page, TestSite.Widget(site.Database, page, "ProgramDetails"));
 
             string details = await site.GetString("/en/program-details/" + program.Permalink);
-            Assert.Contains("<img src=\"" + HostContext.GetProgramImagesUrl(site.Database) + "gallery-program2.png\" alt=\"Gallery Program\" />", details);
+            string url = HostContext.GetProgramImagesUrl(site.Database);
+            Assert.Contains("<img src=\"" + url + "gallery-program2.png\" alt=\"Gallery Program\" />", details);
+            Assert.Contains("<img src=\"" + url + "gallery-program2.png\" alt=\"\" />", details);
+            Assert.Contains("<img src=\"" + url + "gallery-program1.png\" alt=\"Gallery Program\" />", details);
         }
 
         [Fact]

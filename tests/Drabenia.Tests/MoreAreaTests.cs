@@ -35,16 +35,16 @@ namespace Drabenia.Tests
         }
 
         /// <summary>
-        /// The permalinks of the list on a page: its first page, then each page that its "more" control asks for, as the
-        /// page's script does, until the answer says Finished.
+        /// The permalink and cover file ("" for none) of each item of the list on a page: its first page, then each page
+        /// that its "more" control asks for, as the page's script does, until the answer says Finished.
         /// </summary>
-        static async Task<List<string>> WholeList(TestSite site, string pageUrl)
+        static async Task<List<(string Link, string Cover)>> WholeList(TestSite site, string pageUrl)
         {
             string list = await site.GetString(pageUrl);
             string url = WebUtility.HtmlDecode(Regex.Match(list, "data-url=\"([^\"]+)\"").Groups[1].Value);
             for (int page = 2; !list.Contains(">Finished</div>"); page++)
                 list += await site.GetString(url + "&CurrentPageNo=" + page);
-            return Regex.Matches(list, "<h3><a href=\"[^\"]*-details/([^\"]+)\"").Select(m => m.Groups[1].Value).ToList();
+            return Regex.Matches(list, "(?:<img src=\"[^\"]*/([^\"/]+)\" alt=\"[^\"]*\" />\\s*)?<h3><a href=\"[^\"]*-details/([^\"]+)\"").Select(m => (m.Groups[2].Value, m.Groups[1].Value)).ToList();
         }
 
         /// <summary>The controller of a request to the site that carries the given session, as CaptchaImage fills it.</summary>
@@ -69,7 +69,7 @@ namespace Drabenia.Tests
         }
 
         [Fact]
-        public async Task MoreBringsEachArticleAndProgramOnceInTheSortedOrder()
+        public async Task MoreBringsEachArticleAndProgramOnceWithItsCoverInTheSortedOrder()
         {
             var site = await seeded.Value;
             string db = site.Database;
@@ -77,6 +77,8 @@ namespace Drabenia.Tests
             var program = Model<TrainingProgram>.Get(db, p => p.Permalink == "program-1").Single();
             var articles = new List<Article> { article };
             var programs = new List<TrainingProgram> { program };
+            var articleItems = new List<(string Link, string Cover)> { (article.Permalink, "") };
+            var programItems = new List<(string Link, string Cover)> { (program.Permalink, "") };
             for (int i = 2; i <= 5; i++)
             {
                 var more = new Article { ArticleTitle = "Article " + i, Permalink = "article-" + i, UserProfile = article.UserProfile, IsActive = true };
@@ -86,7 +88,10 @@ namespace Drabenia.Tests
                 next.ProgramId = next.Save(db);
                 programs.Add(next);
                 // Every other item has a cover.
-                if (i % 2 == 1)
+                bool covered = i % 2 == 1;
+                articleItems.Add((more.Permalink, covered ? more.Permalink + ".jpg" : ""));
+                programItems.Add((next.Permalink, covered ? next.Permalink + ".jpg" : ""));
+                if (covered)
                 {
                     new ArticleImage { Article = more, ImagesPath = more.Permalink + ".jpg", IsDefault = true, IsActive = true }.Save(db);
                     new TrainingProgramImage { TrainingProgram = next, ImagesPath = next.Permalink + ".jpg", IsDefault = true, IsActive = true }.Save(db);
@@ -104,12 +109,10 @@ namespace Drabenia.Tests
                 programs.ForEach(p => new TrainingProgramPage { TrainingProgram = p, Page = page }.Save(db));
                 Place(db, page, "Programs");
             }
-            var articleLinks = articles.Select(a => a.Permalink).ToList();
-            var programLinks = programs.Select(p => p.Permalink).ToList();
             foreach (string url in new[] { "/en/news", "/ar/الأخبار" })
-                Assert.Equal(articleLinks.OrderBy(l => l), (await WholeList(site, url)).OrderBy(l => l));
+                Assert.Equal(articleItems.OrderBy(l => l), (await WholeList(site, url)).OrderBy(l => l));
             foreach (string url in new[] { "/en/addons", "/ar/الإضافات" })
-                Assert.Equal(programLinks.OrderBy(l => l), (await WholeList(site, url)).OrderBy(l => l));
+                Assert.Equal(programItems.OrderBy(l => l), (await WholeList(site, url)).OrderBy(l => l));
 
             // The sort gives the first of the list the highest rank; the public list runs from the lowest.
             var admin = await site.LoginAsAdmin();
@@ -117,9 +120,9 @@ namespace Drabenia.Tests
             Assert.Contains("hidden>Success<", await site.Post("/Administrator/Articles/ArticleSort", TestSite.Form("IdList", string.Join(",", order.Select(i => articles[i].ArticleId))), admin));
             Assert.Contains("hidden>Success<", await site.Post("/Administrator/TrainingPrograms/TrainingProgramSort", TestSite.Form("IdList", string.Join(",", order.Select(i => programs[i].ProgramId))), admin));
             foreach (string url in new[] { "/en/news", "/ar/الأخبار" })
-                Assert.Equal(order.Reverse().Select(i => articleLinks[i]), await WholeList(site, url));
+                Assert.Equal(order.Reverse().Select(i => articleItems[i]), await WholeList(site, url));
             foreach (string url in new[] { "/en/addons", "/ar/الإضافات" })
-                Assert.Equal(order.Reverse().Select(i => programLinks[i]), await WholeList(site, url));
+                Assert.Equal(order.Reverse().Select(i => programItems[i]), await WholeList(site, url));
         }
 
         [Fact]

@@ -54,9 +54,8 @@ namespace Drabenia.Components
                 }
             }
 
-            // The cover is the first image of the article, with no IsDefault filter, so it may
-            // also appear among articleImages only if that one is non-default.
-            ArticleImage? articleCoverImage = Model<ArticleImage>.Get(databaseName, a=>a.Article.ArticleId == article.ArticleId).FirstOrDefault();
+            // The cover is the article's default image; articleImages holds the others.
+            ArticleImage? articleCoverImage = Model<ArticleImage>.Get(databaseName, a=>a.Article.ArticleId == article.ArticleId && a.IsDefault == true).FirstOrDefault();
 
             List<ArticlePart> articleParts = Model<ArticlePart>.Get(databaseName, a => a.Article.ArticleId == article.ArticleId);
 

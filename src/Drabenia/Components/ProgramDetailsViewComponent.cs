@@ -50,7 +50,7 @@ public class ProgramDetailsViewComponent : ViewComponent
         var userProfile = Authentication.GetUserProfile(ref js, HttpContext);
 
         //Get Cover Images
-        var trainingProgramCoverImage = Model<TrainingProgramImage>.Get(database, a => a.TrainingProgram.ProgramId == trainingProgram.ProgramId).FirstOrDefault();
+        var trainingProgramCoverImage = Model<TrainingProgramImage>.Get(database, a => a.TrainingProgram.ProgramId == trainingProgram.ProgramId && a.IsDefault == true).FirstOrDefault();
 
         //Get Trainnig Parts
         var trainingProgramParts = Model<TrainingProgramPart>.Get(database, a => a.TrainingProgram.ProgramId == trainingProgram.ProgramId);

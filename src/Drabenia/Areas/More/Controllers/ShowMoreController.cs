@@ -42,7 +42,7 @@ namespace Drabenia.Areas.More.Controllers
                                                   .OffsetFetch(index, ArticleCount)
                                                   .ToModelList(DomainName);
 
-            List<ArticleImage> articleCoverImages = Model<Article>.Join<ArticlePage>(a => a.ArticleId, ap => ap.Article.ArticleId).Join<UserProfile>(a => a.UserProfile.UserId, u => u.UserId).Join<ArticleImage>(a => a.ArticleId, ai => ai.Article.ArticleId).Where<ArticleImage, ArticlePage>(ai => ai.IsDefault == true, ExpressionType.And, ap => ap.Page.Id == PageId).OrderBy(a => a.OrderBy).OffsetFetch(index, ArticleCount).ToModelList<ArticleImage>(DomainName);
+            List<ArticleImage> articleCoverImages = Model<Article>.Join<ArticlePage>(a => a.ArticleId, ap => ap.Article.ArticleId).Join<UserProfile>(a => a.UserProfile.UserId, u => u.UserId).Join<ArticleImage>(a => a.ArticleId, ai => ai.Article.ArticleId).Where<ArticleImage, ArticlePage>(ai => ai.IsDefault == true, ExpressionType.And, ap => ap.Page.Id == PageId).OrderBy(a => a.OrderBy).ToModelList<ArticleImage>(DomainName);
 
             Page pageDetail = Model<Page>.Get(DomainName, p => p.Id == PageId).FirstOrDefault();
             Section pageSection = Model<Section>.Get(DomainName, s => s.SectionName == pageDetail.PageSection).FirstOrDefault();
@@ -86,7 +86,7 @@ namespace Drabenia.Areas.More.Controllers
                                                   .OffsetFetch(index, ProgramCount)
                                                   .ToModelList(DomainName);
 
-            List<TrainingProgramImage> trainingProgramCoverImages = Model<TrainingProgram>.Join<TrainingProgramPage>(a => a.ProgramId, ap => ap.TrainingProgram.ProgramId).Join<UserProfile>(a => a.UserProfile.UserId, u => u.UserId).Join<TrainingProgramImage>(a => a.ProgramId, ai => ai.TrainingProgram.ProgramId).Where<TrainingProgramImage, TrainingProgramPage>(ai => ai.IsDefault == true, ExpressionType.And, ap => ap.Page.Id == PageId).OrderBy(a => a.OrderBy).OffsetFetch(index, ProgramCount).ToModelList<TrainingProgramImage>(DomainName);
+            List<TrainingProgramImage> trainingProgramCoverImages = Model<TrainingProgram>.Join<TrainingProgramPage>(a => a.ProgramId, ap => ap.TrainingProgram.ProgramId).Join<UserProfile>(a => a.UserProfile.UserId, u => u.UserId).Join<TrainingProgramImage>(a => a.ProgramId, ai => ai.TrainingProgram.ProgramId).Where<TrainingProgramImage, TrainingProgramPage>(ai => ai.IsDefault == true, ExpressionType.And, ap => ap.Page.Id == PageId).OrderBy(a => a.OrderBy).ToModelList<TrainingProgramImage>(DomainName);
 
             List<TrainingProgramDateLocation> upcomingProgramDates = Model<TrainingProgramDateLocation>.Join<City>(dl => dl.City.CityId, c => c.CityId).ToModelList(DomainName).Where(a => a.DateStart.Year == DateTime.Now.Year).OrderBy(a => a.DateStart).ToList();
 
