@@ -197,12 +197,16 @@ namespace Drabenia.Tests
         public async Task DomainIsCheckedThenItsServerBlockIsWritten()
         {
             var site = await seeded.Value;
-            Assert.Equal("Domain can not be empty!", await site.Post("/More/ShowMore/RegisterDomain", new Dictionary<string, string> { ["Domain"] = "" }));
-            Assert.Equal("Domain is not valid!", await site.Post("/More/ShowMore/RegisterDomain", new Dictionary<string, string> { ["Domain"] = "bad_domain!" }));
+            var admin = await site.LoginAsAdmin();
+            Assert.Equal("Domain can not be empty!", await site.Post("/More/ShowMore/RegisterDomain", new Dictionary<string, string> { ["Domain"] = "" }, admin));
+            Assert.Equal("Domain is not valid!", await site.Post("/More/ShowMore/RegisterDomain", new Dictionary<string, string> { ["Domain"] = "bad_domain!" }, admin));
 
             string domain = "shop-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".example";
             string file = "/var/uploads/domain/sites/" + domain + ".conf";
-            string answer = await site.Post("/More/ShowMore/RegisterDomain", new Dictionary<string, string> { ["Domain"] = "www." + domain.ToUpperInvariant() });
+            // Only the signed-in super administrator registers a domain.
+            Assert.Equal(Messages.SystemMessages.FailLoginError, await site.Post("/More/ShowMore/RegisterDomain", new Dictionary<string, string> { ["Domain"] = domain }));
+            Assert.False(File.Exists(file));
+            string answer = await site.Post("/More/ShowMore/RegisterDomain", new Dictionary<string, string> { ["Domain"] = "www." + domain.ToUpperInvariant() }, admin);
             try
             {
                 Assert.StartsWith("Created " + file, answer);

@@ -477,6 +477,13 @@ namespace Drabenia.Areas.More.Controllers
         {
             string DomainName = (string)form["Domain"];
             string result = "";
+            string LogonedNationalId = "";
+            UserProfile User = Authentication.GetUserProfile(ref LogonedNationalId, this.HttpContext);
+            if (User == null || !User.IsSuperAdmin)
+            {
+                result = SystemMessages.FailLoginError;
+                return this.Content(result, "text/html");
+            }
             if (string.IsNullOrEmpty(DomainName))
             {
                 result = "Domain can not be empty!";
