@@ -139,6 +139,8 @@ namespace Drabenia.Tests
                 string refused = await site.Post("/More/ShowMore/" + action, form);
                 Assert.Contains("Captcha Code is not correct.", refused);
                 Assert.Contains("hidden>Error<", refused);
+                // A form sent without ever loading the captcha image has no code in its session to match.
+                Assert.Contains("Captcha Code is not correct.", await site.Post("/More/ShowMore/" + action, new Dictionary<string, string>(form) { ["captcha"] = "" }, site.NewClient()));
                 Assert.Empty(Model<Contactus>.Get(site.Database, c => c.FullName == "Sender " + action));
                 string empty = await site.Post("/More/ShowMore/" + action, new Dictionary<string, string> { ["Language"] = "en", ["Email"] = "not an email" });
                 Assert.Contains("Full Name is Empty<br />Please write valid email<br />Message is Empty<br />Captcha Code is not correct.", empty);
@@ -159,8 +161,12 @@ namespace Drabenia.Tests
             var form = new Dictionary<string, string> { ["FullName"] = "Subscriber", ["Email"] = "subscriber@example.org", ["Company"] = "Acme", ["Mobile"] = "555", ["JobTitle"] = "Engineer", ["Country"] = "Turkey", ["PageLanguage"] = "en", ["ProgramDateLocationId"] = dateLocationId.ToString(), ["captcha"] = "wrong" };
 
             Assert.Contains("Captcha Code is not correct.", await site.Post("/More/ShowMore/SubscriptionSave", form));
+            Assert.Contains("Captcha Code is not correct.", await site.Post("/More/ShowMore/SubscriptionSave", new Dictionary<string, string>(form) { ["captcha"] = "" }, site.NewClient()));
             Assert.Contains("Mobile is Empty", await site.Post("/More/ShowMore/SubscriptionSave", new Dictionary<string, string> { ["FullName"] = "Subscriber", ["Email"] = "subscriber@example.org", ["ProgramDateLocationId"] = dateLocationId.ToString() }));
             Assert.Empty(Model<TrainingProgramSubscription>.Get(db));
+            // A date that is not a number is refused with its message alone.
+            string refused = await site.Post("/More/ShowMore/SubscriptionSave", new Dictionary<string, string>(form) { ["ProgramDateLocationId"] = "abc" });
+            Assert.Contains("<p class='card-text'>The input string 'abc' was not in a correct format.</p>", refused);
 
             Assert.Contains("hidden>Success<", SendWithCaptcha(site, form, (c, f) => c.SubscriptionSave(f)));
             var saved = Model<TrainingProgramSubscription>.Get(db).Single();

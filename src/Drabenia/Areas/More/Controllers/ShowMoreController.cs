@@ -183,7 +183,7 @@ namespace Drabenia.Areas.More.Controllers
                 }
                 catch (Exception ex)
                 {
-                    MsgSystem = MessageCard.ErrorMessage("Fail", ex.ToString());
+                    MsgSystem = MessageCard.ErrorMessage("Fail", ex.Message);
                 }
             }
             return this.Content(MsgSystem);
@@ -236,7 +236,7 @@ namespace Drabenia.Areas.More.Controllers
                 {
                     captchaCode = this.HttpContext.Session.GetString("CaptchaCode").ToString();
                 }
-                if (strCaptcha != captchaCode)
+                if (string.IsNullOrEmpty(captchaCode) || strCaptcha != captchaCode)
                 {
                     MsgSystem += Translation.Translate(dictionary, "Captcha Code is not correct.") + "<br />";
                     fieldError = true;
@@ -261,7 +261,7 @@ namespace Drabenia.Areas.More.Controllers
             }
             catch (Exception ex)
             {
-                MsgSystem = MessageCard.ErrorMessage("Fail", ex.ToString());
+                MsgSystem = MessageCard.ErrorMessage("Fail", ex.Message);
             }
             return this.Content(MsgSystem);
         }
@@ -307,7 +307,7 @@ namespace Drabenia.Areas.More.Controllers
                 catch (Exception ex)
                 {
 
-                    MsgSystem = MessageCard.ErrorMessage("", ex.ToString());
+                    MsgSystem = MessageCard.ErrorMessage("", ex.Message);
                 }
             }
             return this.Content(MsgSystem);
@@ -379,7 +379,7 @@ namespace Drabenia.Areas.More.Controllers
                 }
                 catch (Exception ex)
                 {
-                    MsgSystem = MessageCard.ErrorMessage("Fail", ex.ToString());
+                    MsgSystem = MessageCard.ErrorMessage("Fail", ex.Message);
                 }
             }
             return this.Content(MsgSystem);
@@ -437,7 +437,7 @@ namespace Drabenia.Areas.More.Controllers
                 {
                     captchaCode = this.HttpContext.Session.GetString("CaptchaCode").ToString();
                 }
-                if (strCaptcha != captchaCode)
+                if (string.IsNullOrEmpty(captchaCode) || strCaptcha != captchaCode)
                 {
                     MsgSystem += Translation.Translate(dictionary, "Captcha Code is not correct.") + "<br />";
                     fieldError = true;
@@ -469,7 +469,7 @@ namespace Drabenia.Areas.More.Controllers
             }
             catch (Exception ex)
             {
-                MsgSystem = MessageCard.ErrorMessage("Fail", ex.ToString());
+                MsgSystem = MessageCard.ErrorMessage("Fail", ex.Message);
             }
             return this.Content(MsgSystem);
         }
@@ -555,7 +555,7 @@ namespace Drabenia.Areas.More.Controllers
                 {
                     captchaCode = this.HttpContext.Session.GetString("CaptchaCode").ToString();
                 }
-                if (strCaptcha != captchaCode)
+                if (string.IsNullOrEmpty(captchaCode) || strCaptcha != captchaCode)
                 {
                     MsgSystem += Translation.Translate(dictionary, "Captcha Code is not correct.") + "<br />";
                     fieldError = true;
@@ -580,7 +580,7 @@ namespace Drabenia.Areas.More.Controllers
             }
             catch (Exception ex)
             {
-                MsgSystem = MessageCard.ErrorMessage("Fail", ex.ToString());
+                MsgSystem = MessageCard.ErrorMessage("Fail", ex.Message);
             }
             return this.Content(MsgSystem);
         }
