@@ -45,6 +45,10 @@ namespace Drabenia.Areas.More.Controllers
             List<ArticleImage> articleCoverImages = Model<Article>.Join<ArticlePage>(a => a.ArticleId, ap => ap.Article.ArticleId).Join<UserProfile>(a => a.UserProfile.UserId, u => u.UserId).Join<ArticleImage>(a => a.ArticleId, ai => ai.Article.ArticleId).Where<ArticleImage, ArticlePage>(ai => ai.IsDefault == true, ExpressionType.And, ap => ap.Page.Id == PageId).OrderBy(a => a.OrderBy).ToModelList<ArticleImage>(DomainName);
 
             Page pageDetail = Model<Page>.Get(DomainName, p => p.Id == PageId).FirstOrDefault();
+            if (pageDetail == null)
+            {
+                return this.NotFound();
+            }
             Section pageSection = Model<Section>.Get(DomainName, s => s.SectionName == pageDetail.PageSection).FirstOrDefault();
             Template templateInfo = Model<Template>.Get(DomainName, t => t.TemplateId == pageDetail.Template.TemplateId).FirstOrDefault();
 
@@ -91,6 +95,10 @@ namespace Drabenia.Areas.More.Controllers
             List<TrainingProgramDateLocation> upcomingProgramDates = Model<TrainingProgramDateLocation>.Join<City>(dl => dl.City.CityId, c => c.CityId).ToModelList(DomainName).Where(a => a.DateStart.Year == DateTime.Now.Year).OrderBy(a => a.DateStart).ToList();
 
             Page pageDetail = Model<Page>.Get(DomainName, p => p.Id == PageId).FirstOrDefault();
+            if (pageDetail == null)
+            {
+                return this.NotFound();
+            }
             Section pageSection = Model<Section>.Get(DomainName, s => s.SectionName == pageDetail.PageSection).FirstOrDefault();
             Template templateInfo = Model<Template>.Get(DomainName, t => t.TemplateId == pageDetail.Template.TemplateId).FirstOrDefault();
 
@@ -460,7 +468,10 @@ namespace Drabenia.Areas.More.Controllers
                         subscription.Save(DomainName);
                         MsgSystem = MessageCard.SuccessfullyMessage("Success", Translation.Translate(dictionary, "Message Has been sent"));
                     }
-
+                    else
+                    {
+                        MsgSystem = MessageCard.ErrorMessage("Fail", Translation.Translate(dictionary, "Choose a date & place that suits you"));
+                    }
                 }
                 else
                 {
