@@ -39,6 +39,8 @@ namespace Drabenia.Tests
 
             new Template { TemplateName = "Added later" }.Save(db);
             await site.Client.GetAsync("/Administrator/Home/CreateDataFromDatabase");
+            Assert.DoesNotContain("Added later", File.ReadAllText(folder + "/Template.json"));
+            await (await site.LoginAsAdmin()).GetAsync("/Administrator/Home/CreateDataFromDatabase");
             Assert.Contains("Added later", File.ReadAllText(folder + "/Template.json"));
 
             var other = new TestSite("seedjson");
@@ -46,7 +48,10 @@ namespace Drabenia.Tests
             foreach (string file in Directory.GetFiles(folder))
                 File.Copy(file, Path.Combine("/var/uploads/" + other.Database + "/JSONData", Path.GetFileName(file)));
             await other.Client.GetAsync("/Administrator/Home/CreateData");
+            Model<Template>.Get(other.Database).First().Delete(other.Database);
             await other.Client.GetAsync("/Administrator/Home/CreateData");
+            Assert.Equal(Model<Template>.GetCount(db) - 1, Model<Template>.GetCount(other.Database));
+            await (await other.LoginAsAdmin()).GetAsync("/Administrator/Home/CreateData");
 
             Assert.Equal(Model<Page>.GetCount(db), Model<Page>.GetCount(other.Database));
             Assert.Equal(Model<Template>.GetCount(db), Model<Template>.GetCount(other.Database));

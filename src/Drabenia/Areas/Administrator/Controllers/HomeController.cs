@@ -50,6 +50,10 @@ public class HomeController : Controller
         string database = HostContext.getDatabaseFromHost(Host);
         try
         {
+            string sessionId = "";
+            UserProfile? up = Drabenia.Areas.Administrator.Models.Authentication.GetUserProfile(ref sessionId, HttpContext);
+            if (Model<UserProfile>.GetCount(database) > 0 && (up == null || !up.IsSuperAdmin))
+                return RedirectToAction("Login");
             CreateDefaultData.CreateUsers(database);
             CreateDefaultData.CreateDataFromJson(database);
         }
@@ -64,6 +68,10 @@ public class HomeController : Controller
     {
         string Host = HttpContext.Request.Host.Host;
         string database = HostContext.getDatabaseFromHost(Host);
+        string sessionId = "";
+        UserProfile? up = Drabenia.Areas.Administrator.Models.Authentication.GetUserProfile(ref sessionId, HttpContext);
+        if (Model<UserProfile>.GetCount(database) > 0 && (up == null || !up.IsSuperAdmin))
+            return RedirectToAction("Login");
         CreateDefaultData.CreateAllData(database);
         return RedirectToAction("Login");
     }
@@ -72,6 +80,10 @@ public class HomeController : Controller
     {
         string Host = HttpContext.Request.Host.Host;
         string database = HostContext.getDatabaseFromHost(Host);
+        string sessionId = "";
+        UserProfile? up = Drabenia.Areas.Administrator.Models.Authentication.GetUserProfile(ref sessionId, HttpContext);
+        if (Model<UserProfile>.GetCount(database) > 0 && (up == null || !up.IsSuperAdmin))
+            return RedirectToAction("Login");
         CreateDefaultData.CreateJsonFilesFromMigrations(database);
         return RedirectToAction("Login");
     }
