@@ -40,6 +40,15 @@ namespace Drabenia.Tests
 
             await SendsToLogin(site, client, "/Administrator/Home/Logout");
             await SendsToLogin(site, client, "/Administrator/Home/Default");
+
+            var remembered = Login(CommonMessages.UserPassword1);
+            remembered["RememberMe"] = "true";
+            var login = await client.PostAsync("/Administrator/Home/LoginCheck", new FormUrlEncodedContent(remembered));
+            string cookie = login.Headers.GetValues("Set-Cookie").Last(c => c.StartsWith("ckCurrentCookies=")).Split(';')[0];
+            await SendsToLogin(site, client, "/Administrator/Home/Logout");
+            var replay = site.NewClient();
+            replay.DefaultRequestHeaders.Add("Cookie", cookie);
+            Assert.Equal(HttpStatusCode.Redirect, (await replay.GetAsync("/Administrator/Home/Default")).StatusCode);
         }
 
         [Fact]

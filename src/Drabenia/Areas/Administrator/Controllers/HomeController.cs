@@ -201,7 +201,7 @@ public class HomeController : Controller
                 Password = EncryptedKey
             };
             Session.Save(database);
-            Session = Model<Session>.Get(database, s => s.UserProfile.UserId == up.UserId).LastOrDefault();
+            Session = Model<Session>.GetbyId(database, Session.SessionId);
 
 
                 var httpContext = HttpContext;

@@ -41,7 +41,7 @@ namespace Drabenia.Areas.Administrator.Models
 
 			if (!string.IsNullOrEmpty(SessionId))
 			{
-				Session currentSession = DrabeniaORM.Postgresql.Model<Session>.Get(databaseName, s => s.SessionCode == SessionId).FirstOrDefault();
+				Session currentSession = DrabeniaORM.Postgresql.Model<Session>.Get(databaseName, s => s.SessionCode == SessionId && s.LogoutDate == null).FirstOrDefault();
 
 				if (currentSession != null)
 				{
@@ -113,7 +113,7 @@ namespace Drabenia.Areas.Administrator.Models
 				return userProfile;
 			}
 
-			Session currentSession = DrabeniaORM.Postgresql.Model<Session>.Get(databaseName, s => s.SessionCode == SessionId).FirstOrDefault();
+			Session currentSession = DrabeniaORM.Postgresql.Model<Session>.Get(databaseName, s => s.SessionCode == SessionId && s.LogoutDate == null).FirstOrDefault();
 
 			if (currentSession != null)
 			{
