@@ -4,6 +4,8 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
 using DrabeniaClassLibrary.Models.Addons;
+using DrabeniaClassLibrary.Models.Admin;
+using DrabeniaClassLibrary.Models.Auth;
 using DrabeniaClassLibrary.Models.Drabenia;
 using DrabeniaORM.Postgresql;
 using Xunit;
@@ -95,6 +97,14 @@ namespace Drabenia.Tests
         public static void Place(string db, Page page, AddonFile widget)
         {
             new AddonPage { Page = page, AddonFile = widget, AddonsLocation = "Content", IsActive = true, OrderBy = 1 }.Save(db);
+        }
+
+        /// <summary>Gives a user a permission of their own on an administration page.</summary>
+        public void Grant(UserProfile user, string pageName)
+        {
+            var permission = new GroupPermission { AdminPage = Model<AdminPage>.Get(Database, a => a.PageName == pageName).Single(), PermissonCode = "Edit" };
+            permission.Save(Database);
+            new UserGroup { UserProfile = user, GroupPermission = permission }.Save(Database);
         }
 
         /// <summary>A form from name and value pairs.</summary>

@@ -244,7 +244,7 @@ public class HomeController : Controller
         string Host = HttpContext.Request.Host.Host;
         string database = HostContext.getDatabaseFromHost(Host);
         List<PagePermissionViewModel> lst = Drabenia.Areas.Administrator.Models.Authentication.getAdminPagesByPermission(database, up);
-        List<GroupPermission> lstgp = Drabenia.Areas.Administrator.Models.Authentication.GetPermissionsbyAdminPage(database, up, "Articles");
+        List<GroupPermission> lstgp = Drabenia.Areas.Administrator.Models.Authentication.GetPermissionsbyAdminPage(database, up, "Default");
         if (lstgp.Count == 0 && !up.IsSuperAdmin)
         {
             return RedirectToAction("Login", "Home");
