@@ -108,6 +108,12 @@ namespace Drabenia.Tests
                 await SendsToLogin(client, "/Administrator/Recovery/Backup");
                 await SendsToLogin(client, "/Administrator/Addons/MissingPeopleList");
             }
+
+            var user = Model<UserProfile>.Get(site.Database, u => u.Email == "visitor@example.test").Single();
+            site.Grant(user, "Banners");
+            await SendsToLogin(visitor, "/Administrator/Recovery/Backup");
+            site.Grant(user, "Backup");
+            Assert.Contains(site.Database, await site.GetString("/Administrator/Recovery/Backup", visitor));
         }
 
         [Fact]

@@ -50,7 +50,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             string DomainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
 
             List<PagePermissionViewModel> adminPages = Authentication.getAdminPagesByPermission(DomainName, profile);
-            List<GroupPermission> permission = Authentication.GetPermissionsbyAdminPage(DomainName, profile, "Banners");
+            List<GroupPermission> permission = Authentication.GetPermissionsbyAdminPage(DomainName, profile, "Backup");
 
             if (permission.Count == 0 && !profile.IsSuperAdmin)
             {
