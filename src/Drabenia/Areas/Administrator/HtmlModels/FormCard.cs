@@ -26,11 +26,11 @@ namespace Drabenia.Areas.Administrator.HtmlModels
         {
             string prettyLabel = FieldName;
 
-            for (int i = 1; i < FieldName.Length; i++)
+            for (int i = FieldName.Length - 1; i > 0; i--)
             {
                 if (char.IsUpper(FieldName, i))
                 {
-                    prettyLabel = FieldName.Substring(0, i) + " " + FieldName.Substring(i, FieldName.Length - i);
+                    prettyLabel = prettyLabel.Substring(0, i) + " " + prettyLabel.Substring(i, prettyLabel.Length - i);
                 }
             }
 
@@ -155,7 +155,7 @@ namespace Drabenia.Areas.Administrator.HtmlModels
 
         public static string FormEditor(string FieldName, string FieldValue, bool IsHidden, bool IsRequired, string DataId)
         {
-            return $"<textarea class='content' name='{FieldName}'>{WebUtility.HtmlEncode(FieldValue)}</textarea>";
+            return $"<textarea class='content' name='{FieldName}' {(IsHidden ? "hidden=''" : "")}>{WebUtility.HtmlEncode(FieldValue)}</textarea>";
         }
 
         public static string FormGroup(string Elements)
