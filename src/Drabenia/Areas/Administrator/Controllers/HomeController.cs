@@ -50,6 +50,10 @@ public class HomeController : Controller
         string database = HostContext.getDatabaseFromHost(Host);
         try
         {
+            string sessionId = "";
+            UserProfile? up = Drabenia.Areas.Administrator.Models.Authentication.GetUserProfile(ref sessionId, HttpContext);
+            if (Model<UserProfile>.GetCount(database) > 0 && (up == null || !up.IsSuperAdmin))
+                return RedirectToAction("Login");
             CreateDefaultData.CreateUsers(database);
             CreateDefaultData.CreateDataFromJson(database);
         }
@@ -64,6 +68,10 @@ public class HomeController : Controller
     {
         string Host = HttpContext.Request.Host.Host;
         string database = HostContext.getDatabaseFromHost(Host);
+        string sessionId = "";
+        UserProfile? up = Drabenia.Areas.Administrator.Models.Authentication.GetUserProfile(ref sessionId, HttpContext);
+        if (Model<UserProfile>.GetCount(database) > 0 && (up == null || !up.IsSuperAdmin))
+            return RedirectToAction("Login");
         CreateDefaultData.CreateAllData(database);
         return RedirectToAction("Login");
     }
@@ -72,6 +80,10 @@ public class HomeController : Controller
     {
         string Host = HttpContext.Request.Host.Host;
         string database = HostContext.getDatabaseFromHost(Host);
+        string sessionId = "";
+        UserProfile? up = Drabenia.Areas.Administrator.Models.Authentication.GetUserProfile(ref sessionId, HttpContext);
+        if (Model<UserProfile>.GetCount(database) > 0 && (up == null || !up.IsSuperAdmin))
+            return RedirectToAction("Login");
         CreateDefaultData.CreateJsonFilesFromMigrations(database);
         return RedirectToAction("Login");
     }
@@ -189,7 +201,7 @@ public class HomeController : Controller
                 Password = EncryptedKey
             };
             Session.Save(database);
-            Session = Model<Session>.Get(database, s => s.UserProfile.UserId == up.UserId).LastOrDefault();
+            Session = Model<Session>.GetbyId(database, Session.SessionId);
 
 
                 var httpContext = HttpContext;
@@ -232,7 +244,7 @@ public class HomeController : Controller
         string Host = HttpContext.Request.Host.Host;
         string database = HostContext.getDatabaseFromHost(Host);
         List<PagePermissionViewModel> lst = Drabenia.Areas.Administrator.Models.Authentication.getAdminPagesByPermission(database, up);
-        List<GroupPermission> lstgp = Drabenia.Areas.Administrator.Models.Authentication.GetPermissionsbyAdminPage(database, up, "Articles");
+        List<GroupPermission> lstgp = Drabenia.Areas.Administrator.Models.Authentication.GetPermissionsbyAdminPage(database, up, "Default");
         if (lstgp.Count == 0 && !up.IsSuperAdmin)
         {
             return RedirectToAction("Login", "Home");
