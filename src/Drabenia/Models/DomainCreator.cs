@@ -34,7 +34,7 @@ namespace Drabenia.Models
                 return "Error: Invalid domain";
             }
             var command = string.Format(createNginxFileCommand, domain, 5000);
-            // Each wait stage is given at most one second.
+            // Each wait stage is given one second, then the script is waited for to its end.
             var result = RunCommand(command, 1000, string.Empty).ToString();
             return result; 
         }
@@ -89,14 +89,17 @@ namespace Drabenia.Models
                     process.BeginOutputReadLine();
                     process.BeginErrorReadLine();
 
-                    // Each wait gets the full timeout, so the total wait can reach three times
-                    // that value.
+                    // Each wait gets the full timeout before the full wait below.
                     if (process.WaitForExit(timeout) &&
                         outputWaitHandle.WaitOne(timeout) &&
                         errorWaitHandle.WaitOne(timeout))
                     {
                         int result = process.ExitCode;
                     }
+                    // Bash and both output streams are then waited for to their end, so no output
+                    // callback touches the wait handles or the builders once they are read or
+                    // disposed.
+                    process.WaitForExit();
                     // Any output on standard error counts as failure, whatever the exit code.
                     if (error.Length > 0)
                     {
