@@ -8,8 +8,40 @@ using Xunit;
 
 namespace Drabenia.Tests
 {
+    /// <summary>The seed tests add views below the add-on folders, which every seeding reads, so they run apart.</summary>
+    [CollectionDefinition("Seed", DisableParallelization = true)]
+    public class SeedCollection
+    {
+    }
+
+    [Collection("Seed")]
     public class SeedTests
     {
+        [Fact]
+        public async Task NumberedSubViewsGoUnderTheirOwnAddonsViewAndOnesWithoutAParentAreSkipped()
+        {
+            string folder = Path.Combine(WebApp.ContentRoot, "Views", "Shared", "Addons", "inct", "Articles");
+            string[] views = { Path.Combine(folder, "_articles02.cshtml"), Path.Combine(folder, "_nothing02.cshtml") };
+            var site = new TestSite("subviews");
+            try
+            {
+                foreach (string view in views)
+                    File.WriteAllText(view, "@* Two Columns *@\n");
+                await site.Seed();
+            }
+            finally
+            {
+                foreach (string view in views)
+                    File.Delete(view);
+            }
+            string db = site.Database;
+            var inct = Model<Template>.Get(db, t => t.TemplateName == "inct").Single();
+            var addon = Model<DrabeniaClassLibrary.Models.Addons.Addon>.Get(db, a => a.AddonName == "Articles" && a.Template.TemplateId == inct.TemplateId).Single();
+            var subView = Model<DrabeniaClassLibrary.Models.Addons.AddonSubFile>.Get(db, f => f.WidgetFile == "_articles02.cshtml").Single();
+            Assert.Equal(addon.AddonId, Model<DrabeniaClassLibrary.Models.Addons.AddonFile>.GetbyId(db, subView.Widget.WidgetId).Addon.AddonId);
+            Assert.Equal(0, Model<DrabeniaClassLibrary.Models.Addons.AddonSubFile>.GetCount(db, f => f.WidgetFile == "_nothing02.cshtml"));
+        }
+
         [Fact]
         public async Task SeedFromCodeThenDumpThenLoadIntoAnotherSite()
         {

@@ -58,6 +58,8 @@ namespace Drabenia.Models
 
 
             string[] fileEntries = Directory.GetFiles( directoryPath, "*.cshtml", SearchOption.AllDirectories );
+            // In name order a view comes before its numbered sub-views ("." sorts before digits).
+            Array.Sort( fileEntries, StringComparer.Ordinal );
 
             foreach( string fileEntry in fileEntries )
             {
@@ -74,7 +76,7 @@ namespace Drabenia.Models
                 {
                     string AddonsFileName = pathParts[2];
                     Template template = Model<Template>.Get( databaseName, t => t.TemplateName == TemplateName )?.FirstOrDefault();
-                    Addon addon = Model<Addon>.Get( databaseName, a => a.Template.TemplateId == template.TemplateId && a.AddonName == AddonName )?.FirstOrDefault();
+                    Addon addon = template == null ? null : Model<Addon>.Get( databaseName, a => a.Template.TemplateId == template.TemplateId && a.AddonName == AddonName )?.FirstOrDefault();
 
                     if( addon != null )
                     {
@@ -93,11 +95,13 @@ namespace Drabenia.Models
                         {
                             // Removing the two digits gives the parent view's file name, so
                             // "_gallery02.cshtml" maps to "_gallery.cshtml"; the parent must
-                            // already be recorded as an AddonFile.
+                            // already be recorded as an AddonFile, else the sub-view is skipped.
                             string FatherAddonName = AddonsFileName.Substring( 0, AddonsFileName.IndexOf( ".cshtml" ) - 2 ) + ".cshtml";
-                            // The lookup matches on file name only, not on template or add-on, so
-                            // the first match is taken when several templates share a view name.
-                            AddonFile addonFile = Model<AddonFile>.Get( databaseName, a => a.WidgetFile == FatherAddonName )?.FirstOrDefault();
+                            // The parent is looked up in the same add-on, so templates that share
+                            // a view name each keep their own.
+                            AddonFile addonFile = Model<AddonFile>.Get( databaseName, a => a.WidgetFile == FatherAddonName && a.Addon.AddonId == addon.AddonId )?.FirstOrDefault();
+                            if( addonFile == null )
+                                continue;
 
                             string[] widgetContent = File.ReadAllLines( fileEntry );
                             // Falls back to the parent's file name when the view has no first-line
