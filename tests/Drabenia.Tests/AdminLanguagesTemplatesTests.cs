@@ -33,6 +33,7 @@ namespace Drabenia.Tests
             Assert.Contains("hidden>Success<", await site.Post("/Administrator/Manage/TranslationCreator", TestSite.Form("LanguageCode", "es"), admin));
             int messages = SystemMessages.GetMessageList().Concat(ComponentMessages.GetMessageList()).Where(m => !string.IsNullOrEmpty(m)).Distinct().Count();
             Assert.Contains("Total: " + messages + "<", await site.GetString("/Administrator/Manage/Translations?LanguageCode=es", admin));
+            Assert.Contains("<Statement>From</Statement>", File.ReadAllText("/var/uploads/" + site.Database + "/Locale/es.xml"));
 
             string id = Assert.Single(await Rows(site, admin, "es", ComponentMessages.SiteName));
             Assert.Contains("hidden>Success<", await site.Post("/Administrator/Manage/TranslationSave", TestSite.Form("LanguageCode", "es", "Id", id, "StatementValue", ComponentMessages.SiteName, "TranslationValue", "Nombre del Sitio"), admin));

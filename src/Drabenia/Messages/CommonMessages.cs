@@ -16,9 +16,9 @@ namespace Drabenia.Messages
 
         public const string ReadMore = "Read More";
 
-        public const string From = "Read More";
+        public const string From = "From";
 
-        public const string To = "Read More";
+        public const string To = "To";
 
         public const string PostedOn = "Posted On";
 
@@ -42,7 +42,7 @@ namespace Drabenia.Messages
 
         public const string GroupName = "Group Name";
 
-        public const string GroupEdit = "Group Name";
+        public const string GroupEdit = "Edit Group";
 
         public const string Manage = "Manage";
 

@@ -172,7 +172,7 @@ namespace Drabenia.Messages
         public const string FailTrainingProgramPageNull = "Please select a Page";
         public const string FailTrainingProgramPageExists = "This page is already exist in this Training Program";
         public const string FailTrainingProgramPageNotExists = "This page is not exist";
-        public const string FailTrainingProgramSubscriptionNotExists = "This comment is not exist";
+        public const string FailTrainingProgramSubscriptionNotExists = "This subscription is not exist";
         public const string FailTrainingProgramTextPartNotExists = "This part is not exist";
         public const string FailTrainingProgramText = "Text is empty";
         public const string FailTrainingProgramCityNull = "Please select a City";
