@@ -157,5 +157,48 @@ namespace Drabenia.Tests
             Assert.Contains("hidden>Success<", await site.GetString("/Administrator/Authorization/UserGroupPermissionsDelete?UserGroupId=" + userGroup.UserGroupId, admin));
             Assert.Contains("You have no right", await delete());
         }
+
+        [Fact]
+        public async Task GroupAndUserActionsRefuseAUserWithoutRightsAndAskAVisitorToLogIn()
+        {
+            var site = await seeded.Value;
+            var admin = await site.LoginAsAdmin();
+            var user = await AddUser(site, admin, "plain");
+            var other = await AddUser(site, admin, "bystander");
+            Assert.Contains("hidden>Success<", await GroupSave(site, admin, "Admins", 0));
+            var group = Model<Group>.Get(site.Database, g => g.Name == "Admins").Single();
+            int page = PageId(site, "Groups");
+            Assert.Contains("hidden>Success<", await GroupPermissionSave(site, admin, group.GroupId, 0, "Add-" + page));
+            var permission = Model<GroupPermission>.Get(site.Database, p => p.Group.GroupId == group.GroupId).Single();
+            int member = new UserGroup { UserProfile = other, Group = group }.Save(site.Database);
+            var edit = UserForm("bystander", "bystander@users.test");
+            edit["UserId"] = other.UserId.ToString();
+            edit["FirstName"] = "Changed";
+            Func<HttpClient, Task<string>>[] calls =
+            {
+                c => GroupPermissionSave(site, c, group.GroupId, 0, "Edit-" + page),
+                c => GroupPermissionSave(site, c, group.GroupId, permission.GroupPermissionId, "Add-" + page),
+                c => site.Post("/Administrator/Authorization/UserSave", UserForm("newcomer", "newcomer@users.test"), c),
+                c => site.Post("/Administrator/Authorization/UserSave", edit, c),
+                c => site.Post("/Administrator/Authorization/UserGroupPermissionsSave", TestSite.Form("GroupId", group.GroupId.ToString(), "UserId", user.UserId.ToString()), c),
+                c => site.GetString("/Administrator/Authorization/UserGroupPermissionsDelete?UserGroupId=" + member, c),
+                c => site.Post("/Administrator/Authorization/UserPermissionSave", TestSite.Form("AdminPageId", page.ToString(), "PermissionCode", "Edit", "UserId", user.UserId.ToString()), c),
+                c => site.GetString("/Administrator/Authorization/UserPermissions?UserId=" + other.UserId, c),
+                c => site.GetString("/Administrator/Authorization/UserGroupPermissions?UserId=" + other.UserId, c)
+            };
+            var plain = await LoginAs(site, user);
+            foreach (var call in calls)
+            {
+                Assert.Contains("You have no right", await call(plain));
+                Assert.Contains("Refresh Page and Login!", await call(site.NewClient()));
+            }
+            Assert.Contains("Refresh Page and Login!", await GroupSave(site, site.NewClient(), "Visitors", 0));
+            Assert.DoesNotContain("user-form-", await site.GetString("/Administrator/Authorization/Users", plain));
+
+            Assert.Equal(new[] { permission.GroupPermissionId }, Model<GroupPermission>.Get(site.Database, p => p.Group.GroupId == group.GroupId).Select(p => p.GroupPermissionId));
+            Assert.Equal((0, 1), (Model<UserGroup>.GetCount(site.Database, u => u.UserProfile.UserId == user.UserId), Model<UserGroup>.GetCount(site.Database, u => u.UserGroupId == member)));
+            Assert.Equal("First", Model<UserProfile>.GetbyId(site.Database, other.UserId).FirstName);
+            Assert.Equal(0, Model<UserProfile>.GetCount(site.Database, u => u.UserName == "newcomer"));
+        }
     }
 }

@@ -63,6 +63,11 @@ namespace Drabenia.Areas.Administrator.Controllers
             UserProfile UserProfile = Authentication.GetUserProfile(ref SessionId, HttpContext);
             HostString hostString = HttpContext.Request.Host;
             string DomainName = HostContext.getDatabaseFromHost(hostString.Host);
+            if (UserProfile == null)
+            {
+                Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
+                return Content(Message, "text/html");
+            }
             var pagePermissions = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             List<GroupPermission> groupPermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Groups");
             var perm_edit = groupPermissions.Where(p => p.PermissonCode == Permissions.Edit.ToString()).FirstOrDefault();
@@ -78,11 +83,6 @@ namespace Drabenia.Areas.Administrator.Controllers
             avm.AdminPagePermissions = groupPermissions;
             avm.DomainName = DomainName;
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName,UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
-            if (UserProfile == null)
-            {
-                Message = MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), Translation.Translate(messageList, "Failed! Please, Refresh Page and Login!"));
-                return Content(Message, "text/html");
-            }
             string Action = ControllerContext.RouteData.Values["action"].ToString();
             string Controller = ControllerContext.RouteData.Values["controller"].ToString();
 
@@ -125,7 +125,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 if (perm_edit != null || UserProfile.IsSuperAdmin == true)
                 {
                     group = Model<Group>.GetbyId(DomainName, GroupId);
-                    if (group.Name != GroupName)
+                    if (group != null && group.Name != GroupName)
                     {
                         if (Model<Group>.GetCount(DomainName, g => g.Name == GroupName) == 0)
                         {
@@ -163,12 +163,12 @@ namespace Drabenia.Areas.Administrator.Controllers
             UserProfile UserProfile = Authentication.GetUserProfile(ref SessionId, HttpContext);
             HostString hostString = HttpContext.Request.Host;
             string DomainName = HostContext.getDatabaseFromHost(hostString.Host);
-            Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             if (UserProfile == null)
             {
-                Message = MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), Translation.Translate(messageList, "Failed! Please, Refresh Page and Login!"));
+                Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
+            Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var pagePermissions = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             List<GroupPermission> groupPermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Groups");
             var perm_delete = groupPermissions.Where(p => p.PermissonCode == Permissions.Delete.ToString()).FirstOrDefault();
@@ -210,12 +210,12 @@ namespace Drabenia.Areas.Administrator.Controllers
             string MessageContent = "";
             UserProfile UserProfile = Authentication.GetUserProfile(ref Message, HttpContext);
             string DomainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
-            Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName,UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             if (UserProfile == null)
             {
-                MessageContent = MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), Translation.Translate(messageList, "Failed! Please, Refresh Page and Login!"));
+                MessageContent = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(MessageContent, "text/html");
             }
+            Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName,UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var pagePermissions = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             List<GroupPermission> groupPermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Groups");
             if (groupPermissions.Count == 0 && UserProfile.IsSuperAdmin == false)
@@ -242,15 +242,22 @@ namespace Drabenia.Areas.Administrator.Controllers
             string Message = "";
             UserProfile UserProfile = Authentication.GetUserProfile(ref SessionId, HttpContext);
             string DomainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
-            Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             if (UserProfile == null)
             {
-                Message = MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), Translation.Translate(messageList, "Failed! Please, Refresh Page and Login!"));
+                Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
+            Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             List<Permissions> permissions = Enum.GetValues(typeof(Permissions)).Cast<Permissions>().ToList();
             string Action = ControllerContext.RouteData.Values["action"].ToString();
             string Controller = ControllerContext.RouteData.Values["controller"].ToString();
+            List<GroupPermission> groupPermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Groups");
+            var perm_edit = groupPermissions.Where(p => p.PermissonCode == Permissions.Edit.ToString()).FirstOrDefault();
+            if (perm_edit == null && UserProfile.IsSuperAdmin == false)
+            {
+                Message += MessageCard.ErrorMessage("Attention", "You have no right to view this page!");
+                return Content(Message, "text/html");
+            }
             string Permission = PermissionCode.Split("-")[0];
             int AdminPageId = Convert.ToInt32(PermissionCode.Split("-")[1]);
             GroupPermission groupPermission = null;
@@ -278,7 +285,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 else
                 {
                     groupPermission = Model<GroupPermission>.GetbyId(DomainName, GroupPermissionId);
-                    groupPermission.Delete(DomainName);
+                    groupPermission?.Delete(DomainName);
                     Message += MessageCard.SuccessfullyMessage(Translation.Translate(messageList, "Success"), Translation.Translate(messageList, "Successfully Deleted"));
                     new UserLog
                     {
@@ -303,6 +310,11 @@ namespace Drabenia.Areas.Administrator.Controllers
             }
             string DomainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
             var pagePermissions = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
+            List<GroupPermission> groupPermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Users");
+            if (groupPermissions.Count == 0 && UserProfile.IsSuperAdmin == false)
+            {
+                return RedirectToAction("Login", "Home");
+            }
             AdminViewModel avm = new AdminViewModel();
             avm.UserProfile = UserProfile;
             avm.AdminPages = pagePermissions;
@@ -348,12 +360,12 @@ namespace Drabenia.Areas.Administrator.Controllers
             string MessageContent = "";
             UserProfile UserProfile = Authentication.GetUserProfile(ref SessionId, HttpContext);
             string DomainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
-            var messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             if (UserProfile == null)
             {
-                Message = MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), Translation.Translate(messageList, "Failed! Please, Refresh Page and Login!"));
+                Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
+            var messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             string Action = ControllerContext.RouteData.Values["action"].ToString();
             string Controller = ControllerContext.RouteData.Values["controller"].ToString();
             
@@ -367,6 +379,13 @@ namespace Drabenia.Areas.Administrator.Controllers
             string Phone = form["Phone"];
             string Language = form["Language"];
             string Password = form["Password"];
+            List<GroupPermission> groupPermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Users");
+            var perm_save = groupPermissions.Where(p => p.PermissonCode == (UserId == 0 ? Permissions.Add : Permissions.Edit).ToString()).FirstOrDefault();
+            if (perm_save == null && UserProfile.IsSuperAdmin == false)
+            {
+                Message += MessageCard.ErrorMessage("Attention", "You have no right to view this page!");
+                return Content(Message, "text/html");
+            }
             
             if (string.IsNullOrEmpty(UserName))
             {
@@ -533,13 +552,19 @@ namespace Drabenia.Areas.Administrator.Controllers
             string MessageContent = "";
             UserProfile UserProfile = Authentication.GetUserProfile(ref SessionId, HttpContext);
             string DomainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
-            var messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             if (UserProfile == null)
             {
-                MessageContent = MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), Translation.Translate(messageList, "Failed! Please, Refresh Page and Login!"));
+                MessageContent = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(MessageContent, "text/html");
             }
+            var messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var pagePermissions = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
+            List<GroupPermission> groupPermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Users");
+            if (groupPermissions.Count == 0 && UserProfile.IsSuperAdmin == false)
+            {
+                MessageContent += MessageCard.ErrorMessage("Attention", "You have no right to view this page!");
+                return Content(MessageContent, "text/html");
+            }
             AdminViewModel avm = new AdminViewModel();
             avm.UserProfile = UserProfile;
             avm.AdminPages = pagePermissions;
@@ -559,14 +584,21 @@ namespace Drabenia.Areas.Administrator.Controllers
             string MessageContent = "";
             UserProfile UserProfile = Authentication.GetUserProfile(ref SessionId, HttpContext);
             string DomainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
-            var messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             if (UserProfile == null)
             {
-                MessageContent = MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), Translation.Translate(messageList, "Failed! Please, Refresh Page and Login!"));
+                MessageContent = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(MessageContent, "text/html");
             }
+            var messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var Action = ControllerContext.RouteData.Values["action"].ToString();
             string Controller = ControllerContext.RouteData.Values["controller"].ToString();
+            List<GroupPermission> groupPermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Users");
+            var perm_edit = groupPermissions.Where(p => p.PermissonCode == Permissions.Edit.ToString()).FirstOrDefault();
+            if (perm_edit == null && UserProfile.IsSuperAdmin == false)
+            {
+                MessageContent += MessageCard.ErrorMessage("Attention", "You have no right to view this page!");
+                return Content(MessageContent, "text/html");
+            }
             
             int GroupId = Convert.ToInt32(form["GroupId"]);
             int UserId = Convert.ToInt32(form["UserId"]);
@@ -605,14 +637,21 @@ namespace Drabenia.Areas.Administrator.Controllers
             string MessageContent = "";
             string DomainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
             UserProfile UserProfile = Authentication.GetUserProfile(ref Message, HttpContext);
-            var messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             if (UserProfile == null)
             {
-                MessageContent = MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), Translation.Translate(messageList, "Failed! Please, Refresh Page and Login!"));
+                MessageContent = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(MessageContent, "text/html");
             }
+            var messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var Action = ControllerContext.RouteData.Values["action"].ToString();
             string Controller = ControllerContext.RouteData.Values["controller"].ToString();
+            List<GroupPermission> groupPermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Users");
+            var perm_edit = groupPermissions.Where(p => p.PermissonCode == Permissions.Edit.ToString()).FirstOrDefault();
+            if (perm_edit == null && UserProfile.IsSuperAdmin == false)
+            {
+                MessageContent += MessageCard.ErrorMessage("Attention", "You have no right to view this page!");
+                return Content(MessageContent, "text/html");
+            }
             if (UserGroupId == 0)
             {
                 MessageContent = MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), "Please, Choose Group!");
@@ -640,13 +679,19 @@ namespace Drabenia.Areas.Administrator.Controllers
             string MessageContent = "";
             UserProfile UserProfile = Authentication.GetUserProfile(ref Message, HttpContext);
             string DomainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
-            var messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             if (UserProfile == null)
             {
-                MessageContent = MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), Translation.Translate(messageList, "Failed! Please, Refresh Page and Login!"));
+                MessageContent = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(MessageContent, "text/html");
             }
+            var messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var pagePermissions = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
+            List<GroupPermission> groupPermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Users");
+            if (groupPermissions.Count == 0 && UserProfile.IsSuperAdmin == false)
+            {
+                MessageContent += MessageCard.ErrorMessage("Attention", "You have no right to view this page!");
+                return Content(MessageContent, "text/html");
+            }
             AdminViewModel avm = new AdminViewModel();
             avm.UserProfile = UserProfile;
             avm.AdminPages = pagePermissions;
@@ -674,14 +719,21 @@ namespace Drabenia.Areas.Administrator.Controllers
             string MessageContent = "";
             UserProfile UserProfile = Authentication.GetUserProfile(ref Message, HttpContext);
             string DomainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
-            var messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             if (UserProfile == null)
             {
-                MessageContent = MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), Translation.Translate(messageList, "Failed! Please, Refresh Page and Login!"));
+                MessageContent = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(MessageContent, "text/html");
             }
+            var messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var Action = ControllerContext.RouteData.Values["action"].ToString();
             string Controller = ControllerContext.RouteData.Values["controller"].ToString();
+            List<GroupPermission> groupPermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Users");
+            var perm_edit = groupPermissions.Where(p => p.PermissonCode == Permissions.Edit.ToString()).FirstOrDefault();
+            if (perm_edit == null && UserProfile.IsSuperAdmin == false)
+            {
+                MessageContent += MessageCard.ErrorMessage("Attention", "You have no right to view this page!");
+                return Content(MessageContent, "text/html");
+            }
             int AdminPageId = Convert.ToInt32(form["AdminPageId"]);
             string PermissionCode = form["PermissionCode"];
             int UserId = Convert.ToInt32(form["UserId"]);
