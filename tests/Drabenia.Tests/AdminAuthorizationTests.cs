@@ -120,6 +120,12 @@ namespace Drabenia.Tests
             Assert.Contains("Email Is Already exists!", await site.Post("/Administrator/Authorization/UserSave", UserForm("other", "writer@users.test"), admin));
             Assert.Contains("User Name Is Already exists!", await site.Post("/Administrator/Authorization/UserSave", UserForm("writer", "other@users.test"), admin));
             Assert.Equal(0, Model<UserProfile>.GetCount(site.Database, u => u.UserName == "other") + Model<UserProfile>.GetCount(site.Database, u => u.Email == "other@users.test"));
+            await AddUser(site, admin, "r&d");
+            var edit = UserForm("writer", "r&d@users.test");
+            edit["UserId"] = user.UserId.ToString();
+            Assert.Contains("Email: r&amp;d@users.test has been already used", await site.Post("/Administrator/Authorization/UserSave", edit, admin));
+            edit["UserName"] = "r&d";
+            Assert.Contains("Email: r&amp;d@users.test or User Name: r&amp;d has been already used", await site.Post("/Administrator/Authorization/UserSave", edit, admin));
 
             string list = await site.GetString("/Administrator/Authorization/Users?SearchText=WRITER@", admin);
             Assert.Contains("writer (writer@users.test)", list);

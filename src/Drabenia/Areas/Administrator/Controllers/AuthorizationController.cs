@@ -488,7 +488,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                         else
                         {
                             Message += MessageCard.ErrorMessage(Translation.Translate(messageList, "Error"), 
-                                Translation.Translate(messageList, $"Email: {Email} has been already used by another user!"));
+                                Translation.Translate(messageList, $"Email: {System.Net.WebUtility.HtmlEncode(Email)} has been already used by another user!"));
                         }
                     }
                     else if(user.Email == Email)
@@ -510,7 +510,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                         else
                         {
                             Message += MessageCard.ErrorMessage(Translation.Translate(messageList, "Error"),
-                                Translation.Translate(messageList, $"User Name: {UserName} has been already used by another user!"));
+                                Translation.Translate(messageList, $"User Name: {System.Net.WebUtility.HtmlEncode(UserName)} has been already used by another user!"));
                         }
                     }
                     else
@@ -534,7 +534,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                         else
                         {
                             Message += MessageCard.ErrorMessage(Translation.Translate(messageList, "Error"),
-                                string.Format("Email: {0} or User Name: {1} has been already used by another user!", Email, UserName));
+                                string.Format("Email: {0} or User Name: {1} has been already used by another user!", System.Net.WebUtility.HtmlEncode(Email), System.Net.WebUtility.HtmlEncode(UserName)));
                         }
                     }
                 }
