@@ -120,6 +120,12 @@ namespace Drabenia.Tests
             Assert.Contains("Email Is Already exists!", await site.Post("/Administrator/Authorization/UserSave", UserForm("other", "writer@users.test"), admin));
             Assert.Contains("User Name Is Already exists!", await site.Post("/Administrator/Authorization/UserSave", UserForm("writer", "other@users.test"), admin));
             Assert.Equal(0, Model<UserProfile>.GetCount(site.Database, u => u.UserName == "other") + Model<UserProfile>.GetCount(site.Database, u => u.Email == "other@users.test"));
+            await AddUser(site, admin, "r&d");
+            var edit = UserForm("writer", "r&d@users.test");
+            edit["UserId"] = user.UserId.ToString();
+            Assert.Contains("Email: r&amp;d@users.test has been already used", await site.Post("/Administrator/Authorization/UserSave", edit, admin));
+            edit["UserName"] = "r&d";
+            Assert.Contains("Email: r&amp;d@users.test or User Name: r&amp;d has been already used", await site.Post("/Administrator/Authorization/UserSave", edit, admin));
 
             string list = await site.GetString("/Administrator/Authorization/Users?SearchText=WRITER@", admin);
             Assert.Contains("writer (writer@users.test)", list);
@@ -156,6 +162,49 @@ namespace Drabenia.Tests
             var userGroup = Model<UserGroup>.Get(site.Database, u => u.UserProfile.UserId == user.UserId).Single();
             Assert.Contains("hidden>Success<", await site.GetString("/Administrator/Authorization/UserGroupPermissionsDelete?UserGroupId=" + userGroup.UserGroupId, admin));
             Assert.Contains("You have no right", await delete());
+        }
+
+        [Fact]
+        public async Task GroupAndUserActionsRefuseAUserWithoutRightsAndAskAVisitorToLogIn()
+        {
+            var site = await seeded.Value;
+            var admin = await site.LoginAsAdmin();
+            var user = await AddUser(site, admin, "plain");
+            var other = await AddUser(site, admin, "bystander");
+            Assert.Contains("hidden>Success<", await GroupSave(site, admin, "Admins", 0));
+            var group = Model<Group>.Get(site.Database, g => g.Name == "Admins").Single();
+            int page = PageId(site, "Groups");
+            Assert.Contains("hidden>Success<", await GroupPermissionSave(site, admin, group.GroupId, 0, "Add-" + page));
+            var permission = Model<GroupPermission>.Get(site.Database, p => p.Group.GroupId == group.GroupId).Single();
+            int member = new UserGroup { UserProfile = other, Group = group }.Save(site.Database);
+            var edit = UserForm("bystander", "bystander@users.test");
+            edit["UserId"] = other.UserId.ToString();
+            edit["FirstName"] = "Changed";
+            Func<HttpClient, Task<string>>[] calls =
+            {
+                c => GroupPermissionSave(site, c, group.GroupId, 0, "Edit-" + page),
+                c => GroupPermissionSave(site, c, group.GroupId, permission.GroupPermissionId, "Add-" + page),
+                c => site.Post("/Administrator/Authorization/UserSave", UserForm("newcomer", "newcomer@users.test"), c),
+                c => site.Post("/Administrator/Authorization/UserSave", edit, c),
+                c => site.Post("/Administrator/Authorization/UserGroupPermissionsSave", TestSite.Form("GroupId", group.GroupId.ToString(), "UserId", user.UserId.ToString()), c),
+                c => site.GetString("/Administrator/Authorization/UserGroupPermissionsDelete?UserGroupId=" + member, c),
+                c => site.Post("/Administrator/Authorization/UserPermissionSave", TestSite.Form("AdminPageId", page.ToString(), "PermissionCode", "Edit", "UserId", user.UserId.ToString()), c),
+                c => site.GetString("/Administrator/Authorization/UserPermissions?UserId=" + other.UserId, c),
+                c => site.GetString("/Administrator/Authorization/UserGroupPermissions?UserId=" + other.UserId, c)
+            };
+            var plain = await LoginAs(site, user);
+            foreach (var call in calls)
+            {
+                Assert.Contains("You have no right", await call(plain));
+                Assert.Contains("Refresh Page and Login!", await call(site.NewClient()));
+            }
+            Assert.Contains("Refresh Page and Login!", await GroupSave(site, site.NewClient(), "Visitors", 0));
+            Assert.DoesNotContain("user-form-", await site.GetString("/Administrator/Authorization/Users", plain));
+
+            Assert.Equal(new[] { permission.GroupPermissionId }, Model<GroupPermission>.Get(site.Database, p => p.Group.GroupId == group.GroupId).Select(p => p.GroupPermissionId));
+            Assert.Equal((0, 1), (Model<UserGroup>.GetCount(site.Database, u => u.UserProfile.UserId == user.UserId), Model<UserGroup>.GetCount(site.Database, u => u.UserGroupId == member)));
+            Assert.Equal("First", Model<UserProfile>.GetbyId(site.Database, other.UserId).FirstName);
+            Assert.Equal(0, Model<UserProfile>.GetCount(site.Database, u => u.UserName == "newcomer"));
         }
     }
 }
