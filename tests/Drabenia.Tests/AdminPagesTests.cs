@@ -53,6 +53,10 @@ namespace Drabenia.Tests
 
             string list = await site.GetString("/Administrator/Manage/Pages?SectionName=en", admin);
             Assert.Contains("A Page (first)", list);
+            string trail = "<li class='breadcrumb-item '><a href='/Administrator/Manage/Pages?PageId=" + second.Id + "'>A Page</a></li>";
+            Func<string, Task<string>> children = breadcrumb => site.GetString("/Administrator/Manage/Pages?SectionName=en&PageId=" + first.Id + "&Breadcrumb=" + Uri.EscapeDataString(breadcrumb), admin);
+            Assert.Contains(trail + "<li class='breadcrumb-item active'>", await children(trail));
+            Assert.DoesNotContain("<em>Home</em>", await children(trail + "<em>Home</em>"));
 
             Assert.Contains("hidden>Success<", await site.Post("/Administrator/Manage/PageSave", PageForm(db, "first-renamed", first.Id, "Renamed"), admin));
             Assert.Contains("Section en has already had same page.", await site.Post("/Administrator/Manage/PageSave", PageForm(db, "second", first.Id), admin));
@@ -176,6 +180,47 @@ namespace Drabenia.Tests
             Assert.Equal("es-logo.png", Model<Section>.GetbyId(db, es.SectionId).Logo);
             Assert.Equal(image, await admin.GetByteArrayAsync("/" + db + "/logos/es-logo.png"));
             Assert.Contains("src=\"/" + db + "/logos/es-logo.png\"", await site.GetString("/Administrator/Manage/SectionLogo?SectionId=" + es.SectionId, admin));
+
+            // upload reads es when it runs: now a section whose name holds a separator.
+            es = Model<Section>.GetbyId(db, new Section { SectionName = "en/gb", SectionTitle = "GB", IsLeaf = true }.Save(db));
+            Assert.Equal("gb-logo.png", (string)(await upload("logo.png"))["filename"]);
+            Assert.Equal(image, await admin.GetByteArrayAsync("/" + db + "/logos/gb-logo.png"));
+        }
+
+        [Fact]
+        public async Task AUserWithoutTheRightOfAnActionIsRefusedAndNothingChanges()
+        {
+            var site = await seeded.Value;
+            string db = site.Database;
+            var admin = await site.LoginAsAdmin();
+            await site.Post("/Administrator/Manage/PageSave", PageForm(db, "guarded"), admin);
+            var page = PageNamed(db, "guarded");
+            TestSite.Place(db, page, TestSite.Widget(db, page, "Contact"));
+            int placed = Model<AddonPage>.Get(db, a => a.Page.Id == page.Id).Single().AddonPageId;
+            int section = new Section { SectionName = "guarded", SectionTitle = "Guarded", IsLeaf = true }.Save(db);
+            string translations = "/var/uploads/" + db + "/Locale/en.xml";
+
+            // A user who may only enable and disable pages.
+            var (client, _) = await site.LoginWithRight("enabler", "Pages", "enable");
+            Assert.Contains("hidden>Success<", await site.GetString("/Administrator/Manage/PageEnable?PageId=" + page.Id, client));
+            string before = File.ReadAllText(translations);
+
+            foreach (var request in new Func<Task<string>>[]
+            {
+                () => site.GetString("/Administrator/Manage/PageDelete?PageId=" + page.Id, client),
+                () => site.Post("/Administrator/Manage/PageComponentSave", TestSite.Form("PageId", page.Id.ToString(), "HeaderWidgetID", "", "LeftWidgetID", "", "ContentWidgetID", "", "RightWidgetID", "", "FooterWidgetID", ""), client),
+                () => site.Post("/Administrator/Manage/PageComponentDelete", TestSite.Form("Id", placed.ToString()), client),
+                () => site.Post("/Administrator/Manage/SectionSave", TestSite.Form("SectionId", "0", "SectionName", "refused", "SectionTitle", "Refused", "SectionFatherId", "0", "DefaultPage", ""), client),
+                () => site.GetString("/Administrator/Manage/SectionDelete?SectionId=" + section, client),
+                () => site.Post("/Administrator/Manage/TranslationSave", TestSite.Form("LanguageCode", "en", "Id", "0", "StatementValue", "Refused", "TranslationValue", "Refused"), client),
+                () => site.GetString("/Administrator/Manage/TranslationDelete?LanguageCode=en&Id=1", client)
+            })
+                Assert.Contains("You have no right to view this page!", await request());
+
+            Assert.NotNull(Model<Page>.GetbyId(db, page.Id));
+            Assert.Equal(placed, Model<AddonPage>.Get(db, a => a.Page.Id == page.Id).Single().AddonPageId);
+            Assert.Equal((0, true), (Model<Section>.GetCount(db, s => s.SectionName == "refused"), Model<Section>.GetbyId(db, section) != null));
+            Assert.Equal(before, File.ReadAllText(translations));
         }
     }
 }

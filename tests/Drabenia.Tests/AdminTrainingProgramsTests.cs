@@ -1,6 +1,5 @@
 using System.Net;
 using System.Text.RegularExpressions;
-using Drabenia.Areas.Administrator.Models;
 using Drabenia.Models;
 using DrabeniaClassLibrary.Models.Addons.TrainingPrograms;
 using DrabeniaClassLibrary.Models.Admin;
@@ -336,14 +335,7 @@ namespace Drabenia.Tests
         {
             var (site, admin) = await seeded.Value;
             string db = site.Database;
-            var user = new UserProfile { UserName = "editor", Email = "editor@example.com", Password = Collection.EncryptPassword("Editor!234"), FirstName = "Ed", LastName = "Itor", Language = "en", IsSuperAdmin = false };
-            user.UserId = user.Save(db);
-            var group = new DrabeniaClassLibrary.Models.Auth.Group { Name = "Editors" };
-            group.GroupId = group.Save(db);
-            new UserGroup { UserProfile = user, Group = group }.Save(db);
-            new GroupPermission { Group = group, AdminPage = Model<AdminPage>.Get(db, a => a.PageName == "Groups").Single(), PermissonCode = "insert" }.Save(db);
-            var client = site.NewClient();
-            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Home/LoginCheck", TestSite.Form("Email", user.Email, "Password", "Editor!234", "Location", "1"), client));
+            var (client, group) = await site.LoginWithRight("editor", "Groups", "insert");
 
             var response = await client.GetAsync("/Administrator/Addons/TrainingPrograms");
             Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);

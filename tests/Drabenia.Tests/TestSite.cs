@@ -4,6 +4,8 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
 using DrabeniaClassLibrary.Models.Addons;
+using DrabeniaClassLibrary.Models.Admin;
+using DrabeniaClassLibrary.Models.Auth;
 using DrabeniaClassLibrary.Models.Drabenia;
 using DrabeniaORM.Postgresql;
 using Xunit;
@@ -119,6 +121,20 @@ namespace Drabenia.Tests
             string answer = await Post("/Administrator/Home/LoginCheck", new Dictionary<string, string> { ["Email"] = Drabenia.Messages.CommonMessages.UserEmail1, ["Password"] = Drabenia.Messages.CommonMessages.UserPassword1, ["Location"] = "1" }, client);
             Assert.Contains("hidden>Success<", answer);
             return client;
+        }
+
+        /// <summary>A client of its own, logged in as a new user whose group holds one permission code on one admin page.</summary>
+        public async Task<(HttpClient client, Group group)> LoginWithRight(string userName, string adminPage, string code)
+        {
+            var user = new UserProfile { UserName = userName, Email = userName + "@example.com", Password = Drabenia.Areas.Administrator.Models.Collection.EncryptPassword("Us3r!Pass"), Language = "en" };
+            user.UserId = user.Save(Database);
+            var group = new Group { Name = userName };
+            group.GroupId = group.Save(Database);
+            new UserGroup { UserProfile = user, Group = group }.Save(Database);
+            new GroupPermission { Group = group, AdminPage = Model<AdminPage>.Get(Database, a => a.PageName == adminPage).Single(), PermissonCode = code }.Save(Database);
+            var client = NewClient();
+            Assert.Contains("hidden>Success<", await Post("/Administrator/Home/LoginCheck", Form("Email", user.Email, "Password", "Us3r!Pass", "Location", "1"), client));
+            return (client, group);
         }
 
         public async Task<string> GetString(string url, HttpClient client = null)

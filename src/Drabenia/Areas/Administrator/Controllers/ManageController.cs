@@ -150,9 +150,13 @@ namespace Drabenia.Areas.Administrator.Controllers
                 if (!string.IsNullOrEmpty(Breadcrumb))
                 {
                     Breadcrumb = Breadcrumb.Replace("active", "");
+                    if (!System.Text.RegularExpressions.Regex.IsMatch(Breadcrumb, "^(<li class='breadcrumb-item '><a href='/Administrator/Manage/Pages\\?PageId=\\d+'>[^<>]*</a></li>)*$"))
+                    {
+                        Breadcrumb = System.Net.WebUtility.HtmlEncode(Breadcrumb);
+                    }
                 }
                 model.FilterView.Breadcrumb = string.Format("{0}<li class='breadcrumb-item active'><a href='/Administrator/Manage/Pages?PageId={1}'>{2}</a></li>",
-                                                Breadcrumb, PageId, page_.ToString());
+                                                Breadcrumb, PageId, System.Net.WebUtility.HtmlEncode(page_?.ToString()));
             }
 
             return View(model);
@@ -573,7 +577,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
 
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Pages");
-            var deletePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.enable.ToString())));
+            var deletePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.delete.ToString())));
 
             if (deletePermission == null && !user.IsSuperAdmin)
             {
@@ -662,6 +666,13 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, user.Language))
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
+            var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Pages");
+            var editPermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.edit.ToString())));
+            if (editPermission == null && !user.IsSuperAdmin)
+            {
+                message += MessageCard.ErrorMessage(Translation.Translate(messageList, "Attention"), Translation.Translate(messageList, "You have no right to view this page!"));
+                return Content(message, "text/html");
+            }
 
             var action = ControllerContext.RouteData.Values["action"].ToString();
             var controller = ControllerContext.RouteData.Values["controller"].ToString();
@@ -760,6 +771,13 @@ namespace Drabenia.Areas.Administrator.Controllers
             }
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, user.Language))
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
+            var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Pages");
+            var deletePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.delete.ToString())));
+            if (deletePermission == null && !user.IsSuperAdmin)
+            {
+                html += MessageCard.ErrorMessage(Translation.Translate(messageList, "Attention"), Translation.Translate(messageList, "You have no right to view this page!"));
+                return Content(html, "text/html");
+            }
 
             var action = ControllerContext.RouteData.Values["action"].ToString();
             var controller = ControllerContext.RouteData.Values["controller"].ToString();
@@ -826,6 +844,13 @@ namespace Drabenia.Areas.Administrator.Controllers
             int DefaultPage = 0;
             int.TryParse(form["DefaultPage"], out DefaultPage);
             var pageDefault = new Page { Id = DefaultPage };
+            var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Sections");
+            var savePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == (SectionId == 0 ? Permissions.add : Permissions.edit).ToString())));
+            if (savePermission == null && !user.IsSuperAdmin)
+            {
+                message += MessageCard.ErrorMessage(Translation.Translate(messageList, "Attention"), Translation.Translate(messageList, "You have no right to view this page!"));
+                return Content(message, "text/html");
+            }
 
             var section = Enumerable.FirstOrDefault(Model<DrabeniaClassLibrary.Models.Drabenia.Section>.Get(databaseName, (s => s.SectionName == SectionName)));
             if (SectionId == 0)
@@ -920,6 +945,13 @@ namespace Drabenia.Areas.Administrator.Controllers
             }
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, user.Language))
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
+            var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Sections");
+            var deletePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.delete.ToString())));
+            if (deletePermission == null && !user.IsSuperAdmin)
+            {
+                html += MessageCard.ErrorMessage(Translation.Translate(messageList, "Attention"), Translation.Translate(messageList, "You have no right to view this page!"));
+                return Content(html, "text/html");
+            }
             var action = ControllerContext.RouteData.Values["action"].ToString();
             var controller = ControllerContext.RouteData.Values["controller"].ToString();
 
@@ -1033,7 +1065,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                                     message = message, error_code = ErrorCode.extension_error.ToString() });
                 }
                 var section = Model<DrabeniaClassLibrary.Models.Drabenia.Section>.GetbyId(databaseName, SectionId);
-                string fileName = section.SectionName + "-logo" +  extension;
+                string fileName = Path.GetFileName(section.SectionName + "-logo" +  extension);
 
                 using (FileStream stream = new FileStream(Path.Combine(HostContext.GetSectionLogoFolderPath(databaseName), fileName), FileMode.Create, FileAccess.Write))
                 {
@@ -1180,6 +1212,13 @@ namespace Drabenia.Areas.Administrator.Controllers
             }
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, user.Language))
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
+            var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Translations");
+            var savePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == (Id == 0 ? Permissions.add : Permissions.edit).ToString())));
+            if (savePermission == null && !user.IsSuperAdmin)
+            {
+                message += MessageCard.ErrorMessage(Translation.Translate(messageList, "Attention"), Translation.Translate(messageList, "You have no right to view this page!"));
+                return Content(message, "text/html");
+            }
             var action = ControllerContext.RouteData.Values["action"].ToString();
             var controller = ControllerContext.RouteData.Values["controller"].ToString();
 
@@ -1278,12 +1317,13 @@ namespace Drabenia.Areas.Administrator.Controllers
 
         public IActionResult TranslationDelete(string LanguageCode, long Id)
         {
+            var SessionId = "";
             var message = "";
             var html = "";
 
             var databaseName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
 
-            var user = Models.Authentication.GetUserProfile(ref message, HttpContext);
+            var user = Models.Authentication.GetUserProfile(ref SessionId, HttpContext);
             if (user == null)
             {
                 html = MessageCard.ErrorMessage("Error", "An error has occurred, please contact site administrator.");
@@ -1291,6 +1331,13 @@ namespace Drabenia.Areas.Administrator.Controllers
             }
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, user.Language))
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
+            var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Translations");
+            var deletePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.delete.ToString())));
+            if (deletePermission == null && !user.IsSuperAdmin)
+            {
+                html += MessageCard.ErrorMessage(Translation.Translate(messageList, "Attention"), Translation.Translate(messageList, "You have no right to view this page!"));
+                return Content(html, "text/html");
+            }
             var action = ControllerContext.RouteData.Values["action"].ToString();
             var controller = ControllerContext.RouteData.Values["controller"].ToString();
             var FilePath = HostContext.GetTranslationFilePath(databaseName, LanguageCode);
@@ -1314,12 +1361,13 @@ namespace Drabenia.Areas.Administrator.Controllers
 
         public IActionResult TranslationCreator(string LanguageCode)
         {
+            var SessionId = "";
             var message = "";
             var html = "";
 
             var databaseName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
 
-            var user = Models.Authentication.GetUserProfile(ref message, HttpContext);
+            var user = Models.Authentication.GetUserProfile(ref SessionId, HttpContext);
             if (user == null)
             {
                 html = MessageCard.ErrorMessage("Error", "An error has occurred, please contact site administrator.");
@@ -1327,6 +1375,13 @@ namespace Drabenia.Areas.Administrator.Controllers
             }
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, user.Language))
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
+            var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Translations");
+            var addPermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.add.ToString())));
+            if (addPermission == null && !user.IsSuperAdmin)
+            {
+                html += MessageCard.ErrorMessage(Translation.Translate(messageList, "Attention"), Translation.Translate(messageList, "You have no right to view this page!"));
+                return Content(html, "text/html");
+            }
             var action = ControllerContext.RouteData.Values["action"].ToString();
             var controller = ControllerContext.RouteData.Values["controller"].ToString();
             var FilePath = HostContext.GetTranslationFilePath(databaseName, LanguageCode);
