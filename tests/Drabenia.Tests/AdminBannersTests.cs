@@ -88,6 +88,10 @@ namespace Drabenia.Tests
 
             Assert.Contains("hidden>Success<", await site.GetString("/Administrator/Banners/BannerDelete?BannerId=" + id, admin));
             Assert.Null(Model<Banner>.GetbyId(site.Database, id));
+            Assert.Contains("Banner does not exist!", await site.GetString("/Administrator/Banners/BannerDelete?BannerId=" + id, admin));
+            var late = new MultipartFormDataContent { { new ByteArrayContent(image), "postedFile", "late.png" }, { new StringContent(id.ToString()), "BannerId" } };
+            var answer = JsonDocument.Parse(await (await admin.PostAsync("/Administrator/Banners/BannerImagesUpload", late)).Content.ReadAsStringAsync()).RootElement;
+            Assert.Equal((false, "Banner does not exist!"), (answer.GetProperty("flag").GetBoolean(), answer.GetProperty("message").GetString()));
         }
 
         [Fact]

@@ -233,8 +233,13 @@ namespace Drabenia.Areas.Administrator.Controllers
             if (BannerId != 0)
             {
                 var Banner = DrabeniaORM.Postgresql.Model<DrabeniaClassLibrary.Models.Addons.MediaPress.Banner>.GetbyId(domainName, BannerId);
-                // GetbyId for an id that does not exist gives whatever the ORM returns. Delete is
-                // called on it without a null check.
+                // GetbyId gives null for an id that does not exist, which answers with the "does
+                // not exist" card.
+                if (Banner == null)
+                {
+                    displayMessage = MessageCard.ErrorMessage(Translation.Translate(TranslationDictionary, "Fail"), Translation.Translate(TranslationDictionary, "Banner does not exist!"));
+                    return Content(displayMessage, "text/html");
+                }
                 Banner.Delete(domainName);
                 displayMessage += MessageCard.SuccessfullyMessage(Translation.Translate(TranslationDictionary, "Success"), Translation.Translate(TranslationDictionary, "Successfully Deleted"));
                 new DrabeniaClassLibrary.Models.Auth.UserLog
@@ -386,9 +391,13 @@ namespace Drabenia.Areas.Administrator.Controllers
                             errorcode = ErrorCode.permission_error.ToString()
                         });
                     }
-                    // A missing banner is not checked for null here, so the next line dereferences
-                    // it.
+                    // A missing banner answers with the "does not exist" message and writes no file.
                     var banner = DrabeniaORM.Postgresql.Model<DrabeniaClassLibrary.Models.Addons.MediaPress.Banner>.GetbyId(domainName, BannerId);
+                    if (banner == null)
+                    {
+                        displayMessage = MessageCard.ErrorMessage(Translation.Translate(TranslationDictionary, "Fail"), Translation.Translate(TranslationDictionary, "Banner does not exist!"));
+                        return Json(new { flag = false, message = Translation.Translate(TranslationDictionary, "Banner does not exist!"), messageHtml = displayMessage, errorcode = ErrorCode.upload_error.ToString() });
+                    }
                     // The name comes from the current title and the real id. An image with a new
                     // extension gets a new file and the old file is left in place. An image with
                     // the same extension overwrites the old one.
