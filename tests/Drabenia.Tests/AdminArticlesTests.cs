@@ -129,6 +129,7 @@ namespace Drabenia.Tests
             Assert.Contains("Plain words", archive);
 
             Assert.Contains("hidden>Success<", await site.GetString("/Administrator/Articles/ArticlePartsDelete?ItemId=" + parts[0], admin));
+            Assert.Null(Model<ArticleImage>.GetbyId(site.Database, imageId).ArticlePart);
             Assert.Contains("This part is not exist", await site.GetString("/Administrator/Articles/ArticlePartsDelete?ItemId=" + parts[0], admin));
         }
 
@@ -177,6 +178,8 @@ namespace Drabenia.Tests
             Assert.Contains("hidden>Success<", await site.GetString("/Administrator/Articles/ArticleImagesDelete?ItemId=" + first, admin));
             Assert.False(File.Exists(Path.Combine(HostContext.GetArticleImagesFolderPath(site.Database), image.ImagesPath)));
             Assert.Contains("This image is not exist", await site.GetString("/Administrator/Articles/ArticleImagesDelete?ItemId=" + first, admin));
+            int third = await Upload(site, admin, id, "c.webp", "true");
+            Assert.Equal("image-article3.webp", Model<ArticleImage>.GetbyId(site.Database, third).ImagesPath);
         }
 
         [Fact]

@@ -143,9 +143,13 @@ namespace Drabenia.Areas.Administrator.Controllers
                     // status and order are left as stored.
                     if (PagePermissionEdit != null || UserProfile.IsSuperAdmin == true)
                     {
-                        // GetbyId is assumed to return an article for a non-zero id. The status
-                        // and pin actions check for null, but this action does not.
+                        // An id that no longer exists answers with the "does not exist" card, as
+                        // the status and pin actions do.
                         var Article = Model<Article>.GetbyId(DomainName, ArticleId);
+                        if (Article == null)
+                        {
+                            return Content(MessageCard.ErrorMessage(Translation.Translate(Dictionary, "Fail"), Translation.Translate(Dictionary, "This article does not exist")), "text/html");
+                        }
                         Article.ArticleTitle = ArticleTitle;
                         Article.Description = Description;
                         Article.Keywords = Keywords;
@@ -391,6 +395,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 var ArticleImage = Model<ArticleImage>.Get(DomainName, a => a.Article.ArticleId == ArticleId);
                 foreach (var image in ArticleImage)
                 {
+                    System.IO.File.Delete(Path.Combine(HostContext.GetArticleImagesFolderPath(DomainName), image.ImagesPath));
                     image.Delete(DomainName);
                 }
                 var ArticleTag = Model<ArticleTag>.Get(DomainName, a => a.Article.ArticleId == ArticleId);
@@ -682,7 +687,8 @@ namespace Drabenia.Areas.Administrator.Controllers
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
-            // Deleting a part removes only the part row. An image linked to it is not touched.
+            // Deleting a part removes the part row and unlinks the images linked to it, so they
+            // are back in the gallery.
             GroupPermission? PagePermission = AdminPagePermissions.Where(p => p.PermissonCode == Permissions.Delete.ToString()).FirstOrDefault();
 
             if (PagePermission == null && UserProfile.IsSuperAdmin == false)
@@ -695,6 +701,11 @@ namespace Drabenia.Areas.Administrator.Controllers
             if (num_Exist != 0)
             {
                 var Part = Model<ArticlePart>.GetbyId(DomainName, ItemId);
+                foreach (var image in Model<ArticleImage>.Get(DomainName, a => a.ArticlePart.PartId == ItemId))
+                {
+                    image.ArticlePart = null;
+                    image.Save(DomainName);
+                }
                 Part.Delete(DomainName);
 
                 Message += MessageCard.SuccessfullyMessage(Translation.Translate(Dictionary, "Success"), Translation.Translate(Dictionary, "Successfully Deleted"));
@@ -1296,7 +1307,11 @@ namespace Drabenia.Areas.Administrator.Controllers
                 // The file name is the title permalink, then the current image count plus one,
                 // then the lower-cased extension. A title that becomes "my-article" and already
                 // has 2 images gives "my-article3.jpg". FileMode.Create replaces any file that
-                // already has that name.
+                // already has that name, so the number goes up while a file of that name exists.
+                while (System.IO.File.Exists(Path.Combine(HostContext.GetArticleImagesFolderPath(DomainName), ImagesName + (imageCount + 1).ToString() + Extension)))
+                {
+                    imageCount++;
+                }
                 ImagesName = ImagesName + (imageCount + 1).ToString() + Extension;
 
                 // The file is written to disk before the ArticleImage row is saved. If the row
