@@ -161,6 +161,8 @@ namespace Drabenia.Tests
             Assert.Contains("hidden>Success<", await site.GetString(Actions + "TrainingProgramPartsDelete?ItemId=" + parts[0].PartId, admin));
             Assert.DoesNotContain("<p>Opening</p>", await site.GetString(Actions + "TrainingProgramPartsArchive?ProgramId=" + id, admin));
             Assert.Contains("This part is not exist", await site.GetString(Actions + "TrainingProgramPartsDelete?ItemId=" + parts[0].PartId, admin));
+            Assert.Contains("hidden>Success<", await site.GetString(Actions + "TrainingProgramPartsDelete?ItemId=" + parts[1].PartId, admin));
+            Assert.Null(Model<TrainingProgramImage>.GetbyId(site.Database, image.ImageId).TrainingProgramPart);
         }
 
         [Fact]
@@ -208,6 +210,8 @@ namespace Drabenia.Tests
             Assert.Contains("hidden>Success<", await site.GetString(Actions + "TrainingProgramImagesDelete?ItemId=" + images[0].ImageId, admin));
             Assert.False(File.Exists(file));
             Assert.Contains("This image is not exist", await site.GetString(Actions + "TrainingProgramImagesDelete?ItemId=" + images[0].ImageId, admin));
+            Assert.Contains("true", await Upload(site, admin, program.ProgramId, "three.webp"));
+            Assert.Equal("data-literacy3.webp", Model<TrainingProgramImage>.Get(site.Database, i => i.TrainingProgram.ProgramId == program.ProgramId).Last().ImagesPath);
         }
 
         [Fact]

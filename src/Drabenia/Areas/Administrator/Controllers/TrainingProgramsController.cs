@@ -610,6 +610,11 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 TrainingProgramPart trainingProgramPart = TrainingProgramPart.GetbyId(CrmDomainName, ItemId);
                 List<TrainingProgramImage> relatedImages = TrainingProgramImage.Get(CrmDomainName, tpi => tpi.TrainingProgramPart.PartId == ItemId);
+                foreach (TrainingProgramImage relatedImage in relatedImages)
+                {
+                    relatedImage.TrainingProgramPart = null;
+                    relatedImage.Save(CrmDomainName);
+                }
                 trainingProgramPart.Delete(CrmDomainName);
                 message += MessageCard.SuccessfullyMessage(Translation.Translate(translateDictionary, "Success"), Translation.Translate(translateDictionary, "Successfully Deleted"));
                 UserLog log = new UserLog {
@@ -1079,7 +1084,12 @@ namespace Drabenia.Areas.Administrator.Controllers
                 int imageCount = TrainingProgramImage.GetCount(CrmDomainName, a => a.TrainingProgram.ProgramId == ProgramId);
                 // The file name is the program permalink plus the image count plus one, with the
                 // extension. A program with permalink "intro" and 2 images, uploading a .png,
-                // gives "intro3.png".
+                // gives "intro3.png". The number goes up while a file of that name exists, so an
+                // image left after a delete is not overwritten.
+                while (System.IO.File.Exists(System.IO.Path.Combine(HostContext.GetProgramImagesFolderPath(CrmDomainName), Permalink + (imageCount + 1).ToString() + imageFormat)))
+                {
+                    imageCount++;
+                }
                 string fileName = Permalink + (imageCount + 1).ToString() + imageFormat;
                 // FileMode.Create overwrites a file that already has the same name.
                 using (var stream = new FileStream(System.IO.Path.Combine(HostContext.GetProgramImagesFolderPath(CrmDomainName), fileName), FileMode.Create, FileAccess.Write))
