@@ -1,6 +1,5 @@
 using System.Net;
 using System.Text.RegularExpressions;
-using Drabenia.Areas.Administrator.Models;
 using Drabenia.Models;
 using DrabeniaClassLibrary.Models.Addons.TrainingPrograms;
 using DrabeniaClassLibrary.Models.Admin;
@@ -162,6 +161,8 @@ namespace Drabenia.Tests
             Assert.Contains("hidden>Success<", await site.GetString(Actions + "TrainingProgramPartsDelete?ItemId=" + parts[0].PartId, admin));
             Assert.DoesNotContain("<p>Opening</p>", await site.GetString(Actions + "TrainingProgramPartsArchive?ProgramId=" + id, admin));
             Assert.Contains("This part is not exist", await site.GetString(Actions + "TrainingProgramPartsDelete?ItemId=" + parts[0].PartId, admin));
+            Assert.Contains("hidden>Success<", await site.GetString(Actions + "TrainingProgramPartsDelete?ItemId=" + parts[1].PartId, admin));
+            Assert.Null(Model<TrainingProgramImage>.GetbyId(site.Database, image.ImageId).TrainingProgramPart);
         }
 
         [Fact]
@@ -209,6 +210,8 @@ namespace Drabenia.Tests
             Assert.Contains("hidden>Success<", await site.GetString(Actions + "TrainingProgramImagesDelete?ItemId=" + images[0].ImageId, admin));
             Assert.False(File.Exists(file));
             Assert.Contains("This image is not exist", await site.GetString(Actions + "TrainingProgramImagesDelete?ItemId=" + images[0].ImageId, admin));
+            Assert.Contains("true", await Upload(site, admin, program.ProgramId, "three.webp"));
+            Assert.Equal("data-literacy3.webp", Model<TrainingProgramImage>.Get(site.Database, i => i.TrainingProgram.ProgramId == program.ProgramId).Last().ImagesPath);
         }
 
         [Fact]
@@ -336,14 +339,7 @@ namespace Drabenia.Tests
         {
             var (site, admin) = await seeded.Value;
             string db = site.Database;
-            var user = new UserProfile { UserName = "editor", Email = "editor@example.com", Password = Collection.EncryptPassword("Editor!234"), FirstName = "Ed", LastName = "Itor", Language = "en", IsSuperAdmin = false };
-            user.UserId = user.Save(db);
-            var group = new DrabeniaClassLibrary.Models.Auth.Group { Name = "Editors" };
-            group.GroupId = group.Save(db);
-            new UserGroup { UserProfile = user, Group = group }.Save(db);
-            new GroupPermission { Group = group, AdminPage = Model<AdminPage>.Get(db, a => a.PageName == "Groups").Single(), PermissonCode = "insert" }.Save(db);
-            var client = site.NewClient();
-            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Home/LoginCheck", TestSite.Form("Email", user.Email, "Password", "Editor!234", "Location", "1"), client));
+            var (client, group) = await site.LoginWithRight("editor", "Groups", "insert");
 
             var response = await client.GetAsync("/Administrator/Addons/TrainingPrograms");
             Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);

@@ -131,6 +131,20 @@ namespace Drabenia.Tests
             return client;
         }
 
+        /// <summary>A client of its own, logged in as a new user whose group holds one permission code on one admin page.</summary>
+        public async Task<(HttpClient client, Group group)> LoginWithRight(string userName, string adminPage, string code)
+        {
+            var user = new UserProfile { UserName = userName, Email = userName + "@example.com", Password = Drabenia.Areas.Administrator.Models.Collection.EncryptPassword("Us3r!Pass"), Language = "en" };
+            user.UserId = user.Save(Database);
+            var group = new Group { Name = userName };
+            group.GroupId = group.Save(Database);
+            new UserGroup { UserProfile = user, Group = group }.Save(Database);
+            new GroupPermission { Group = group, AdminPage = Model<AdminPage>.Get(Database, a => a.PageName == adminPage).Single(), PermissonCode = code }.Save(Database);
+            var client = NewClient();
+            Assert.Contains("hidden>Success<", await Post("/Administrator/Home/LoginCheck", Form("Email", user.Email, "Password", "Us3r!Pass", "Location", "1"), client));
+            return (client, group);
+        }
+
         public async Task<string> GetString(string url, HttpClient client = null)
         {
             var response = await (client ?? Client).GetAsync(url);
