@@ -448,9 +448,10 @@ WriteAttributeValue("", 8186, group.GroupId, 8186, 16, false);
             var groupId = $(this).attr(""data-id"");
             var DATA = $(""#group-form-"" + groupId).serialize();
             var url = ""/Administrator/Authorization/GroupSave"";
-            Save(DATA, url);
-            $(""#search-text"").val("""");
-            Search(false);
+            Save(DATA, url, function () {
+                $(""#search-text"").val("""");
+                Search(false);
+            });
         });
 
    ");
@@ -480,8 +481,8 @@ WriteAttributeValue("", 8186, group.GroupId, 8186, 16, false);
                         location.reload(); 
                ");
         // Search re-requests this same page with SearchText URL-encoded and takes only
-        // #page-sortable from the reply. isAppend false replaces the list and true adds to it. The
-        // save handler empties the search box first, so that refresh shows every group.
+        // #page-sortable from the reply. isAppend false replaces the list and true adds to it. After a
+        // successful save the search box is emptied first, so that refresh shows every group.
         WriteLiteral(@"     }
                 },
                 error: function () {
@@ -532,7 +533,7 @@ WriteAttributeValue("", 8186, group.GroupId, 8186, 16, false);
             });
         }
 
-        function Save(DATA, url) {
+        function Save(DATA, url, done) {
             $.ajax({
                 type: ""POST"",
                 url: url,
@@ -558,6 +559,7 @@ WriteAttributeValue("", 8186, group.GroupId, 8186, 16, false);
                     if (Result == ""Success"") {
                         notificate(""success"", data, true);
                         //setInterval(function() { location.reload(); }, 1700);
+                        done();
                     }
                     else if (Result == ""Error"") { notificate(""erro");
         // A Save reply without a recognised #Result reloads the page, the same as the other
