@@ -137,6 +137,7 @@ namespace Drabenia.Tests
             Assert.Contains("Section es is already exist!", await save(child.SectionId, "es", en.SectionId));
             Assert.Equal("child-renamed", Model<Section>.GetbyId(db, child.SectionId).SectionName);
             Assert.Contains("Title child-renamed (child-renamed)", await site.GetString("/Administrator/Manage/Sections", admin));
+            Assert.Contains("<div id=\"formcard-section-logo-" + child.SectionId + "\"", await site.GetString("/Administrator/Manage/Sections", admin));
 
             Assert.Contains("hidden>Success<", await site.GetString("/Administrator/Manage/SectionDelete?SectionId=" + child.SectionId, admin));
             Assert.Null(Model<Section>.GetbyId(db, child.SectionId));

@@ -322,7 +322,9 @@ WriteAttributeValue("", 5118, section0.SectionId, 5118, 21, false);
                 Write(Html.Raw(FormCard.GetForm(editFormModel, Model.DomainName)));
                 WriteLiteral("\r\n                    ");
             });
-            WriteLiteral("\r\n                </div>\r\n");
+            WriteLiteral("\r\n                    <div id=\"formcard-section-logo-");
+            Write(section1.SectionId);
+            WriteLiteral("\" style=\"display:none;\"></div>\r\n                </div>\r\n");
 #nullable restore
 #line 136 "/home/runner/Drabenia/Areas/Administrator/Views/Manage/Sections.cshtml"
                  foreach (var section2 in subSections2)
@@ -360,7 +362,9 @@ WriteAttributeValue("", 5118, section0.SectionId, 5118, 21, false);
                 Write(Html.Raw(FormCard.GetForm(editFormModel, Model.DomainName)));
                 WriteLiteral("\r\n                        ");
             });
-            WriteLiteral("\r\n                    </div>\r\n");
+            WriteLiteral("\r\n                        <div id=\"formcard-section-logo-");
+            Write(section2.SectionId);
+            WriteLiteral("\" style=\"display:none;\"></div>\r\n                    </div>\r\n");
 #nullable restore
 #line 158 "/home/runner/Drabenia/Areas/Administrator/Views/Manage/Sections.cshtml"
                      foreach (var section3 in subSections3)
@@ -398,7 +402,9 @@ WriteAttributeValue("", 5118, section0.SectionId, 5118, 21, false);
                 Write(Html.Raw(FormCard.GetForm(editFormModel, Model.DomainName)));
                 WriteLiteral("\r\n                                ");
             });
-            WriteLiteral("\r\n                            </div>\r\n                        </div>\r\n");
+            WriteLiteral("\r\n                                <div id=\"formcard-section-logo-");
+            Write(section3.SectionId);
+            WriteLiteral("\" style=\"display:none;\"></div>\r\n                            </div>\r\n                        </div>\r\n");
 #nullable restore
 #line 186 "/home/runner/Drabenia/Areas/Administrator/Views/Manage/Sections.cshtml"
                          // Level 4 is the deepest level shown. Its cards get no add-child button
@@ -408,7 +414,10 @@ WriteAttributeValue("", 5118, section0.SectionId, 5118, 21, false);
                             archiveModel.Title = string.Format("{0} ({1})", section4.SectionTitle, section4.SectionName);
                             archiveModel.HeaderCssClass = "bg-danger text-white";
                             archiveModel.DataId = section4.SectionId.ToString();
-                            archiveModel.Buttons.Clear();
+                            // The card takes its own button list, and the shared one is put back
+                            // once it is written, so the level 1 to 3 cards after it keep theirs.
+                            var sectionButtons = archiveModel.Buttons;
+                            archiveModel.Buttons = new List<ButtonModel>();
                             archiveModel.Buttons.Add(new ButtonModel { Title = "<i class='fa fa-trash-o'></i>", CssClass = "btn-danger btn-delete-section" });
                             archiveModel.Buttons.Add(new ButtonModel { Title = "<i class='fa fa-edit'></i>", CssClass = "btn-primary me-2 btn-edit-section" });
                             // This logo button uses the same icon as edit, but its class still
@@ -425,6 +434,7 @@ WriteAttributeValue("", 5118, section0.SectionId, 5118, 21, false);
 #nullable restore
 #line 202 "/home/runner/Drabenia/Areas/Administrator/Views/Manage/Sections.cshtml"
                            Write(Html.Raw(ArchiveCard.ArchiveCardElement(archiveModel)));
+                           archiveModel.Buttons = sectionButtons;
 
 #line default
 #line hidden
@@ -436,7 +446,9 @@ WriteAttributeValue("", 5118, section0.SectionId, 5118, 21, false);
                 Write(Html.Raw(FormCard.GetForm(editFormModel, Model.DomainName)));
                 WriteLiteral("\r\n                                ");
             });
-            WriteLiteral("\r\n                            </div>\r\n");
+            WriteLiteral("\r\n                                <div id=\"formcard-section-logo-");
+            Write(section4.SectionId);
+            WriteLiteral("\" style=\"display:none;\"></div>\r\n                            </div>\r\n");
 #nullable restore
 #line 209 "/home/runner/Drabenia/Areas/Administrator/Views/Manage/Sections.cshtml"
                         }
