@@ -180,7 +180,9 @@ using DrabeniaGlobalization;
                                 </div>
                                 <div class=""col-xl-5 col-lg-6 col-md-7 col-sm-7"">
                                     <div class=""float-sm-end float-none my-1"">
-                                        <a href=""javascript:void(0)"" class=""btn btn-primary me-2 add-subsection"">Add Sub Section</a>
+                                        <a href=""javascript:void(0)"" class=""btn btn-primary me-2 add-subsection"" data-id=""");
+            Write(section0.SectionId);
+            WriteLiteral(@""">Add Sub Section</a>
                                     </div>
                                 </div>
                             </div>
@@ -189,10 +191,12 @@ using DrabeniaGlobalization;
                 </div> 
                 <div class=""col-xl-12"">
                     ");
-            // This add form is emitted inside every top-level card, with its father id set from
-            // the current section0.
+            // This add form is emitted inside every top-level card, with its ids and father id set
+            // from the current section0.
             __tagHelperExecutionContext = __tagHelperScopeManager.Begin("form", global::Microsoft.AspNetCore.Razor.TagHelpers.TagMode.StartTagAndEndTag, "646608aa639e74311bdf93bba2039f88bc9742187fe275690af69d435b647eb512648", async() => {
-                WriteLiteral("\r\n                        <div class=\"card\" id=\"add-form-element0\" style=\"display:none;\">\r\n                            <div class=\"card-header bg-info-gradient text-white\"><h3 class=\"card-title\">");
+                WriteLiteral("\r\n                        <div class=\"card\" id=\"add-form-element");
+                Write(section0.SectionId);
+                WriteLiteral("\" style=\"display:none;\">\r\n                            <div class=\"card-header bg-info-gradient text-white\"><h3 class=\"card-title\">");
 #nullable restore
 #line 107 "D:\Drabenia\ProjectSourceCode\Areas\Administrator\Views\Shared\ViewRes\Sections.cshtml"
                                                                                     Write("Add Section");
@@ -200,7 +204,9 @@ using DrabeniaGlobalization;
 #line default
 #line hidden
 #nullable disable
-                WriteLiteral("</h3></div>\r\n                            <div class=\"card-body\" id=\"add-card-body0\">\r\n            \r\n                            </div>\r\n                            <input name=\"SectionId\" value=\"0\"");
+                WriteLiteral("</h3></div>\r\n                            <div class=\"card-body\" id=\"add-card-body");
+                Write(section0.SectionId);
+                WriteLiteral("\">\r\n            \r\n                            </div>\r\n                            <input name=\"SectionId\" value=\"0\"");
                 BeginWriteAttribute("hidden", " hidden=\"", 5098, "\"", 5107, 0);
                 EndWriteAttribute();
                 WriteLiteral(" />\r\n                            <input name=\"SectionFatherId\"");
@@ -437,10 +443,10 @@ WriteAttributeValue("", 5178, section0.SectionId, 5178, 19, false);
                 // and the form makes the lookup empty, and the post then carries no fields. The
                 // page's own hidden inputs supply SectionId and SectionFatherId, and both are
                 // named in excludes along with IsLeaf and DefaultPage. beforeSend clicks every
-                // Cancel link first, which hides and empties both add forms, so only the form
+                // Cancel link first, which hides and empties every add form, so only the form
                 // being loaded holds fetched fields. On success the page reloads, which rebuilds
                 // the tree with the new entry and discards the result markup just written.
-                WriteLiteral("\",\r\n                instance: {SectionId: 0},\r\n                excludes: [\"SectionId\", \"IsLeaf\", \"SectionFatherId\", \"DefaultPage\"]\r\n            };\r\n            $.ajax({\r\n                type: \"POST\",\r\n                data: JSON.stringify(formModel),\r\n                url: \"/Administrator/Home/GetForm\",\r\n                contentType: \"application/json\",\r\n                cache: false,\r\n                beforeSend: function () {\r\n                    $(\".form-btn-close\").click();\r\n                },\r\n                success: function (data) {\r\n                    $(\"#add-card-body\").html(data);\r\n                    $(\"#add-form-element\").show(\"slow\");\r\n                }\r\n            });\r\n        });\r\n        $(\".add-subsection\").click(function(){\r\n            var formModel = {\r\n                fullName: \"");
+                WriteLiteral("\",\r\n                instance: {SectionId: 0},\r\n                excludes: [\"SectionId\", \"IsLeaf\", \"SectionFatherId\", \"DefaultPage\"]\r\n            };\r\n            $.ajax({\r\n                type: \"POST\",\r\n                data: JSON.stringify(formModel),\r\n                url: \"/Administrator/Home/GetForm\",\r\n                contentType: \"application/json\",\r\n                cache: false,\r\n                beforeSend: function () {\r\n                    $(\".form-btn-close\").click();\r\n                },\r\n                success: function (data) {\r\n                    $(\"#add-card-body\").html(data);\r\n                    $(\"#add-form-element\").show(\"slow\");\r\n                }\r\n            });\r\n        });\r\n        $(\".add-subsection\").click(function(){\r\n            var sectionId = $(this).attr(\"data-id\");\r\n            var formModel = {\r\n                fullName: \"");
 #nullable restore
 #line 296 "D:\Drabenia\ProjectSourceCode\Areas\Administrator\Views\Shared\ViewRes\Sections.cshtml"
                       Write(FullName);
@@ -448,7 +454,7 @@ WriteAttributeValue("", 5178, section0.SectionId, 5178, 19, false);
 #line default
 #line hidden
 #nullable disable
-                WriteLiteral("\",\r\n                instance: {SectionId: 0},\r\n                excludes: [\"SectionId\", \"IsLeaf\", \"SectionFatherId\", \"DefaultPage\"]\r\n            };\r\n            $.ajax({\r\n                type: \"POST\",\r\n                data: JSON.stringify(formModel),\r\n                url: \"/Administrator/Home/GetForm\",\r\n                contentType: \"application/json\",\r\n                cache: false,\r\n                beforeSend: function () {\r\n                    $(\".form-btn-close\").click();\r\n                },\r\n                success: function (data) {\r\n                    $(\"#add-card-body0\").html(data);\r\n                    $(\"#add-form-element0\").show(\"slow\");\r\n                }\r\n            });\r\n        });\r\n        $(\".form-btn-close\").click(function() {\r\n            $(\"#add-form-element\").hide(\"slow\");\r\n            $(\"#add-card-body\").html(\"\");\r\n            $(\"#add-form-element0\").hide(\"slow\");\r\n            $(\"#add-card-body0\").html(\"\");\r\n        });\r\n        $(\".form-btn-save\").click(function() {\r\n            var form =" +
+                WriteLiteral("\",\r\n                instance: {SectionId: 0},\r\n                excludes: [\"SectionId\", \"IsLeaf\", \"SectionFatherId\", \"DefaultPage\"]\r\n            };\r\n            $.ajax({\r\n                type: \"POST\",\r\n                data: JSON.stringify(formModel),\r\n                url: \"/Administrator/Home/GetForm\",\r\n                contentType: \"application/json\",\r\n                cache: false,\r\n                beforeSend: function () {\r\n                    $(\".form-btn-close\").click();\r\n                },\r\n                success: function (data) {\r\n                    $(\"#add-card-body\" + sectionId).html(data);\r\n                    $(\"#add-form-element\" + sectionId).show(\"slow\");\r\n                }\r\n            });\r\n        });\r\n        $(\".form-btn-close\").click(function() {\r\n            $(\"#add-form-element\").hide(\"slow\");\r\n            $(\"#add-card-body\").html(\"\");\r\n            $(\"[id^=add-form-element]\").hide(\"slow\");\r\n            $(\"[id^=add-card-body]\").html(\"\");\r\n        });\r\n        $(\".form-btn-save\").click(function() {\r\n            var form =" +
                     " $(this).parent().parent().parent(\"form\");\r\n            var DATA = $(form).serialize();\r\n            //alert(DATA);\r\n            \r\n            $.ajax({\r\n                type: \"POST\",\r\n                url: \"/Administrator/Page/SectionSave\",\r\n                dataType: \"html\",\r\n                data: DATA,\r\n                cache: false,\r\n                beforeSend: function () {\r\n                    $(\"#form-loading-addsave\").show();\r\n                    $(\"#form-result-addsave\").hide();\r\n                    $(\".btn-success\").css(\"background-color\", \"gray\");\r\n                    $(\".btn-success\").html(\"<i class='fa fa-spinner fa-spin' style='color:white;left: 317px;'></i> Loading\");\r\n                    $(\".btn-success\").attr(\"disabled\", true);\r\n                },\r\n                success: function (data) {\r\n                    var Result = $(\"<div />\").append(data).find(\"#Result\").html();\r\n                    $(\"#form-result-addsave\").html(data);\r\n                    $(\"#form-loading-addsave\").hide();\r\n        " +
                     "            $(\"#form-result-addsave\").show();\r\n                    $(\".btn-success\").html(\"Submit\");\r\n                    $(\".btn-success\").attr(\"disabled\", false);\r\n                    $(\".btn-success\").css(\"background-color\", \"#0c5d1f\");\r\n                    location.reload();\r\n                }\r\n            });\r\n            /**/\r\n        });\r\n    </script>\r\n");
             }
