@@ -341,6 +341,7 @@ WriteAttributeValue("", 3438, Translation.Translate(translations, "Loading"), 34
     <script src=""/Administrator/assets/js/show-password.min.js""></script>
     <script>
         $(""#UpdatePassword"").click(function(){
+            if ($(""#UpdatePassword"").attr(""disabled"")) { return; }
             var DATA = $(""#ChangePassword-form"").serialize();
             $.ajax({
                 type: ""post"",
@@ -383,11 +384,22 @@ Write(Translation.Translate(translations, "Update"));
 #line default
 #line hidden
 #nullable disable
+                // A failed request puts the loader and the button back the same way and shows a
+                // notice.
+                WriteLiteral(@""");
+                    $(""#UpdatePassword"").attr(""disabled"", false);
+                    $(""#UpdatePassword"").css(""background-color"", ""#0c5d1f"");
+                },
+                error: function () {
+                    $(""#from-loading"").hide();
+                    $(""#UpdatePassword"").html(""");
+                Write(Translation.Translate(translations, "Update"));
                 // Cancel only empties the three password inputs. It leaves the last server reply
                 // on screen.
                 WriteLiteral(@""");
                     $(""#UpdatePassword"").attr(""disabled"", false);
                     $(""#UpdatePassword"").css(""background-color"", ""#0c5d1f"");
+                    notificate(""error"", ""A server-related error has occurred!"", true);
                 }
             });
         });
