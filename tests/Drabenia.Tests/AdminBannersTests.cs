@@ -104,19 +104,14 @@ namespace Drabenia.Tests
             Assert.Contains("side-menu", missing);
             Assert.Contains(Model<DrabeniaClassLibrary.Models.Addons.Articles.Article>.Get(site.Database).OrderByDescending(a => a.OrderBy).First().ArticleTitle, missing);
 
-            new UserProfile { UserName = "visitor", Email = "visitor@example.test", Password = Drabenia.Areas.Administrator.Models.Collection.EncryptPassword("Visitor1!"), Language = "en" }.Save(site.Database);
-            var visitor = site.NewClient();
-            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Home/LoginCheck", new Dictionary<string, string> { ["Email"] = "visitor@example.test", ["Password"] = "Visitor1!", ["Location"] = "1" }, visitor));
+            var (visitor, _) = await site.LoginWithRight("visitor", "Banners", "Edit");
             foreach (var client in new[] { site.NewClient(), visitor })
             {
                 await SendsToLogin(client, "/Administrator/Recovery/Backup");
                 await SendsToLogin(client, "/Administrator/Addons/MissingPeopleList");
             }
 
-            var user = Model<UserProfile>.Get(site.Database, u => u.Email == "visitor@example.test").Single();
-            site.Grant(user, "Banners");
-            await SendsToLogin(visitor, "/Administrator/Recovery/Backup");
-            site.Grant(user, "Backup");
+            (visitor, _) = await site.LoginWithRight("backup", "Backup", "Edit");
             Assert.Contains(site.Database, await site.GetString("/Administrator/Recovery/Backup", visitor));
         }
 

@@ -64,13 +64,9 @@ namespace Drabenia.Tests
             string dashboard = await site.GetString("/Administrator/Home/Default", client);
             Assert.Equal(ids, Regex.Matches(dashboard, "side-menu-item me-5\" id=\"(\\d+)\"").Select(m => m.Groups[1].Value));
 
-            var sorter = new UserProfile { UserName = "sorter", Email = "sorter@example.test", Password = Drabenia.Areas.Administrator.Models.Collection.EncryptPassword("Sorter1!"), Language = "en" };
-            sorter.Save(site.Database);
-            var sorterClient = site.NewClient();
-            Assert.Contains("hidden>Success<", await site.Post("/Administrator/Home/LoginCheck", new Dictionary<string, string> { ["Email"] = sorter.Email, ["Password"] = "Sorter1!", ["Location"] = "1" }, sorterClient));
-            site.Grant(sorter, "Articles");
+            var (sorterClient, _) = await site.LoginWithRight("sorter", "Articles", "Edit");
             Assert.DoesNotContain("Success", await site.Post("/Administrator/Home/AdminPageSort", new Dictionary<string, string> { ["IdList"] = string.Join(",", ids) }, sorterClient));
-            site.Grant(sorter, "Default");
+            (sorterClient, _) = await site.LoginWithRight("menu", "Default", "Edit");
             Assert.Contains("hidden>Success<", await site.Post("/Administrator/Home/AdminPageSort", new Dictionary<string, string> { ["IdList"] = string.Join(",", ids) }, sorterClient));
         }
 

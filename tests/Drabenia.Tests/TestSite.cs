@@ -99,14 +99,6 @@ namespace Drabenia.Tests
             new AddonPage { Page = page, AddonFile = widget, AddonsLocation = "Content", IsActive = true, OrderBy = 1 }.Save(db);
         }
 
-        /// <summary>Gives a user a permission of their own on an administration page.</summary>
-        public void Grant(UserProfile user, string pageName)
-        {
-            var permission = new GroupPermission { AdminPage = Model<AdminPage>.Get(Database, a => a.PageName == pageName).Single(), PermissonCode = "Edit" };
-            permission.Save(Database);
-            new UserGroup { UserProfile = user, GroupPermission = permission }.Save(Database);
-        }
-
         /// <summary>A form from name and value pairs.</summary>
         public static Dictionary<string, string> Form(params string[] pairs)
         {
