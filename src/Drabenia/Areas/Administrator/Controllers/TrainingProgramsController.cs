@@ -343,6 +343,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 var images = TrainingProgramImage.Get(CrmDomainName, a => a.TrainingProgram.ProgramId == ProgramId);
                 foreach (TrainingProgramImage image in images)
                 {
+                    System.IO.File.Delete(System.IO.Path.Combine(HostContext.GetProgramImagesFolderPath(CrmDomainName), image.ImagesPath));
                     image.Delete(CrmDomainName);
                 }
                 var tags = TrainingProgramTag.Get(CrmDomainName, a => a.TrainingProgram.ProgramId == ProgramId);
