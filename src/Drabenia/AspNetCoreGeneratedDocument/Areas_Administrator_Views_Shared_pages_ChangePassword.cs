@@ -14,13 +14,6 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
     using Microsoft.AspNetCore.Html;
     using Microsoft.AspNetCore.Mvc.Razor.TagHelpers;
-    using DrabeniaGlobalization;
-    using Drabenia;
-    using Drabenia.Messages;
-    using Drabenia.Controllers;
-    using Drabenia.Models;
-    using Drabenia.Areas.Administrator.Models;
-    using Drabenia.Areas.Administrator.Controllers;
 #nullable restore
 #line (1,2)-(1,45) "/Areas/Administrator/Views/_ViewImports.cshtml"
 using DrabeniaGlobalization
