@@ -38,7 +38,7 @@ using Drabenia.Messages;
 #nullable disable
 #nullable restore
 #line 4 "/home/runner/Drabenia/Areas/Administrator/Views/Manage/Sections.cshtml"
-using _GLOB_ = DrabeniaGlobalization.Translation;
+using DrabeniaGlobalization;
 
 #line default
 #line hidden
@@ -103,7 +103,7 @@ using Drabenia.Areas.Administrator.Models;
 
 	var language = Model.UserProfile.Language;
 	var translationFilePath = HostContext.GetTranslationFilePath(Model.DomainName, language);
-	var translationDict = _GLOB_.GetDocument(translationFilePath).GetTranslationDictionary(SystemMessages.GetMessageList());
+	var translationDict = Translation.GetDocument(translationFilePath).GetTranslationDictionary(SystemMessages.GetMessageList());
 
 
 #line default
