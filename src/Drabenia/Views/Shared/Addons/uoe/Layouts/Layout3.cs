@@ -25,7 +25,7 @@ namespace Drabenia.Views.Shared.Addons.uoe.Layouts
             {
                 // Each add-on gets a fresh model; only the tuple parts differ, and the page
                 // context is shared across all three columns.
-                var items = new ComponentViewModel
+                var componentModel = new ComponentViewModel
                 {
                     AddonFile = item.Item1,
                     AddonSubFile = item.Item2,
@@ -36,13 +36,13 @@ namespace Drabenia.Views.Shared.Addons.uoe.Layouts
                     Translations = Model.Translations
                 };
                 // The first tuple part's ComponentName picks which view component draws the block.
-                Write(await Component.InvokeAsync(item.Item1.ComponentName, items));
+                Write(await Component.InvokeAsync(item.Item1.ComponentName, componentModel));
             }
             WriteLiteral("        </div>\r\n        <div class=\"col-12 col-md-6\">\r\n");
             // An empty list still writes the column's div, so the grid keeps its shape.
             foreach (var item in Model.ContentAddons)
             {
-                var items = new ComponentViewModel
+                var componentModel = new ComponentViewModel
                 {
                     AddonFile = item.Item1,
                     AddonSubFile = item.Item2,
@@ -52,12 +52,12 @@ namespace Drabenia.Views.Shared.Addons.uoe.Layouts
                     Permalink = Model.DetailPermalink,
                     Translations = Model.Translations
                 };
-                Write(await Component.InvokeAsync(item.Item1.ComponentName, items));
+                Write(await Component.InvokeAsync(item.Item1.ComponentName, componentModel));
             }
             WriteLiteral("        </div>\r\n        <div class=\"col-6 col-md-3\">\r\n");
             foreach (var item in Model.RightAddons)
             {
-                var items = new ComponentViewModel
+                var componentModel = new ComponentViewModel
                 {
                     AddonFile = item.Item1,
                     AddonSubFile = item.Item2,
@@ -67,7 +67,7 @@ namespace Drabenia.Views.Shared.Addons.uoe.Layouts
                     Permalink = Model.DetailPermalink,
                     Translations = Model.Translations
                 };
-                Write(await Component.InvokeAsync(item.Item1.ComponentName, items));
+                Write(await Component.InvokeAsync(item.Item1.ComponentName, componentModel));
             }
             WriteLiteral("        </div>\r\n    </div>\r\n</div>");
         }
