@@ -59,7 +59,7 @@ namespace AspNetCoreGeneratedDocument
   
     // The translation dictionary is loaded on every render, using the domain and the profile
     // language. Model.UserProfile must not be null.
-    Dictionary<string, string> Dictionary = Translation.GetDocument(Drabenia.Models.HostContext.GetTranslationFilePath(Model.DomainName, Model.UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
+    Dictionary<string, string> translations = Translation.GetDocument(Drabenia.Models.HostContext.GetTranslationFilePath(Model.DomainName, Model.UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
     // Every item in FilterView.ModelList must be a TemplateSetting, or Cast throws
     // InvalidCastException when the list is enumerated. Each setting also needs a non-null
     // Template, because the Headers and Footers tests below read t.Template.TemplateId.
@@ -71,7 +71,7 @@ namespace AspNetCoreGeneratedDocument
             WriteLiteral("\r\n<div class=\"page-header\">\r\n    <h1 class=\"page-title\">Template Settings</h1>\r\n    <div>\r\n        <ol class=\"breadcrumb\">\r\n            <li class=\"breadcrumb-item\"><a href=\"javascript:void(0)\">");
 #nullable restore
 #line 10 "D:\Github\DrabeniaProAdmin\Areas\Administrator\Views\Manage\TemplateSettings.cshtml"
-                                                                Write(Translation.Translate(Dictionary, "Manage"));
+                                                                Write(Translation.Translate(translations, "Manage"));
 
 #line default
 #line hidden
@@ -95,7 +95,7 @@ namespace AspNetCoreGeneratedDocument
                                                 // The key must match the dictionary entry character
                                                 // for character, or the lookup does not find this
                                                 // text.
-                                                Write(Translation.Translate(Dictionary, "No records was founded"));
+                                                Write(Translation.Translate(translations, "No records was founded"));
 
 #line default
 #line hidden
