@@ -1148,11 +1148,9 @@ namespace Drabenia.Areas.Administrator.Controllers
             }
             var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
             var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
-            // Here AdminPages holds the permission list for "Articles", not the admin page list
-            // used by the other actions.
-            var AdminPages = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
+            var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
-            GroupPermission? PagePermission = AdminPages.Where(p => p.PermissonCode == Permissions.Sort.ToString()).FirstOrDefault();
+            GroupPermission? PagePermission = AdminPagePermissions.Where(p => p.PermissonCode == Permissions.Sort.ToString()).FirstOrDefault();
 
             if (PagePermission == null && UserProfile.IsSuperAdmin == false)
             {
