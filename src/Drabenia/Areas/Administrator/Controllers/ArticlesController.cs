@@ -380,8 +380,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             }
             // Existence is checked by count before loading, so a missing id returns the "not
             // exist" message instead of loading nothing.
-            int num_Exist = Model<Article>.GetCount(DomainName, a => a.ArticleId == ArticleId);
-            if (num_Exist != 0)
+            if (Model<Article>.GetCount(DomainName, a => a.ArticleId == ArticleId) != 0)
             {
                 var Article = Model<Article>.GetbyId(DomainName, ArticleId);
 
@@ -697,8 +696,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 return Content(Message, "text/html");
             }
             // Existence is checked by count before loading, as in the other delete actions.
-            int num_Exist = Model<ArticlePart>.GetCount(DomainName, a => a.PartId == ItemId);
-            if (num_Exist != 0)
+            if (Model<ArticlePart>.GetCount(DomainName, a => a.PartId == ItemId) != 0)
             {
                 var Part = Model<ArticlePart>.GetbyId(DomainName, ItemId);
                 foreach (var image in Model<ArticleImage>.Get(DomainName, a => a.ArticlePart.PartId == ItemId))
