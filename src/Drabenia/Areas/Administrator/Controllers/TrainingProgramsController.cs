@@ -275,14 +275,14 @@ namespace Drabenia.Areas.Administrator.Controllers
             string IdList = form["IdList"];
             if (!string.IsNullOrEmpty(IdList))
             {
-                List<string> portIdList = IdList.Split(",", StringSplitOptions.RemoveEmptyEntries).ToList();
+                List<string> IdArray = IdList.Split(",", StringSplitOptions.RemoveEmptyEntries).ToList();
                 // Program order counts down from the total number of programs, so the first id in
                 // the list gets the highest value. With 3 programs and "7,2,9": 7 gets 3, 2 gets
                 // 2, 9 gets 1.
                 int orderInt = TrainingProgram.GetCount(CrmDomainName);
-                foreach (string portId in portIdList)
+                foreach (string Id in IdArray)
                 {
-                    TrainingProgram trainingProgram = TrainingProgram.GetbyId(CrmDomainName, Convert.ToInt32(portId));
+                    TrainingProgram trainingProgram = TrainingProgram.GetbyId(CrmDomainName, Convert.ToInt32(Id));
                     trainingProgram.OrderBy = orderInt;
                     trainingProgram.Save(CrmDomainName);
                     orderInt--;
@@ -661,11 +661,11 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 // Part order counts up from 1 in list order. This is the opposite direction to
                 // program sorting.
-                List<string> portIdList = IdList.Split(",", StringSplitOptions.RemoveEmptyEntries).ToList();
+                List<string> IdArray = IdList.Split(",", StringSplitOptions.RemoveEmptyEntries).ToList();
                 int orderInt = 1;
-                foreach (string portId in portIdList)
+                foreach (string Id in IdArray)
                 {
-                    TrainingProgramPart trainingProgramPart = TrainingProgramPart.GetbyId(CrmDomainName, Convert.ToInt32(portId));
+                    TrainingProgramPart trainingProgramPart = TrainingProgramPart.GetbyId(CrmDomainName, Convert.ToInt32(Id));
                     trainingProgramPart.OrderBy = orderInt;
                     trainingProgramPart.Save(CrmDomainName);
                     orderInt++;
@@ -978,11 +978,11 @@ namespace Drabenia.Areas.Administrator.Controllers
             string IdList = form["IdList"];
             if (!string.IsNullOrEmpty(IdList))
             {
-                List<string> portIdList = IdList.Split(",", StringSplitOptions.RemoveEmptyEntries).ToList();
+                List<string> IdArray = IdList.Split(",", StringSplitOptions.RemoveEmptyEntries).ToList();
                 int orderInt = 1;
-                foreach (string portId in portIdList)
+                foreach (string Id in IdArray)
                 {
-                    TrainingProgramImage tpImage = TrainingProgramImage.GetbyId(CrmDomainName, Convert.ToInt32(portId));
+                    TrainingProgramImage tpImage = TrainingProgramImage.GetbyId(CrmDomainName, Convert.ToInt32(Id));
                     tpImage.OrderBy = orderInt;
                     tpImage.Save(CrmDomainName);
                     orderInt++;
