@@ -940,8 +940,8 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 TrainingProgramImage tpImage = TrainingProgramImage.GetbyId(CrmDomainName, ItemId);
                 // The image file is removed from disk first, and then the database row.
-                string fileName = System.IO.Path.Combine(HostContext.GetProgramImagesFolderPath(CrmDomainName), tpImage.ImagesPath);
-                System.IO.File.Delete(fileName);
+                string fullPath = System.IO.Path.Combine(HostContext.GetProgramImagesFolderPath(CrmDomainName), tpImage.ImagesPath);
+                System.IO.File.Delete(fullPath);
                 tpImage.Delete(CrmDomainName);
                 message += MessageCard.SuccessfullyMessage(Translation.Translate(translateDictionary, "Success"), Translation.Translate(translateDictionary, "Successfully Deleted"));
                 UserLog log = new UserLog {
@@ -1023,19 +1023,19 @@ namespace Drabenia.Areas.Administrator.Controllers
                 message += MessageCard.ErrorMessage(Translation.Translate(translateDictionary, "Attention"), Translation.Translate(translateDictionary, "You have no right to view this page!"));
                 return Content(message, "text/html");
             }
-            TrainingProgramImage gallery = TrainingProgramImage.GetbyId(CrmDomainName, ImageId);
-            if (gallery != null)
+            TrainingProgramImage tpImage = TrainingProgramImage.GetbyId(CrmDomainName, ImageId);
+            if (tpImage != null)
             {
                 // Clearing IsDefault on every image of the program first leaves the chosen image
                 // as the only default.
-                List<TrainingProgramImage> galleries = TrainingProgramImage.Get(CrmDomainName, a => a.TrainingProgram.ProgramId == ProgramId);
-                foreach (TrainingProgramImage gallery1 in galleries)
+                List<TrainingProgramImage> tpImages = TrainingProgramImage.Get(CrmDomainName, a => a.TrainingProgram.ProgramId == ProgramId);
+                foreach (TrainingProgramImage img in tpImages)
                 {
-                    gallery1.IsDefault = false;
-                    gallery1.Save(CrmDomainName);
+                    img.IsDefault = false;
+                    img.Save(CrmDomainName);
                 }
-                gallery.IsDefault = true;
-                gallery.Save(CrmDomainName);
+                tpImage.IsDefault = true;
+                tpImage.Save(CrmDomainName);
                 message += MessageCard.SuccessfullyMessage(Translation.Translate(translateDictionary, "Success"), Translation.Translate(translateDictionary, "Successfully Updated"));
                 UserLog log = new UserLog {
                     Session = Model<Session>.Get(CrmDomainName, s => s.SessionCode == SessionId).FirstOrDefault(),
@@ -1097,8 +1097,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 {
                     postedFile.CopyTo(stream);
                 }
-                TrainingProgramImage gallery = new TrainingProgramImage { TrainingProgram = trainingProgram, ImagesPath = fileName, IsActive = true };
-                int Id = gallery.Save(CrmDomainName);
+                TrainingProgramImage tpImage = new TrainingProgramImage { TrainingProgram = trainingProgram, ImagesPath = fileName, IsActive = true };
+                int Id = tpImage.Save(CrmDomainName);
                 UserLog log = new UserLog {
                     Session = Model<Session>.Get(CrmDomainName, s => s.SessionCode == SessionId).FirstOrDefault(),
                     Title = LogType.upload.ToString(), ControllerName = this.ControllerContext.RouteData.Values["controller"].ToString(), ActionName = this.ControllerContext.RouteData.Values["action"].ToString(), Parameters = "ProgramId=" + ProgramId.ToString() + ", ImageId=" + Id.ToString()
