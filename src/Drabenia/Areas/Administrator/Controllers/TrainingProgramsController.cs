@@ -1136,9 +1136,9 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
 
-            List<DrabeniaClassLibrary.Models.Drabenia.Page> root = DrabeniaClassLibrary.Models.Drabenia.Page.Get(CrmDomainName);
+            List<DrabeniaClassLibrary.Models.Drabenia.Page> pages = DrabeniaClassLibrary.Models.Drabenia.Page.Get(CrmDomainName);
             model.FilterView = new FilterViewModel { Id = ProgramId };
-            model.FilterView.ModelList.AddRange(root);
+            model.FilterView.ModelList.AddRange(pages);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_Pages.cshtml", model);
         }
         public IActionResult TrainingProgramPagesArchive(int ProgramId)
@@ -1292,9 +1292,9 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
 
-            List<DrabeniaClassLibrary.Models.Drabenia.City> root = DrabeniaClassLibrary.Models.Drabenia.City.Join<DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).ToModelList<DrabeniaClassLibrary.Models.Drabenia.City>(CrmDomainName);
+            List<DrabeniaClassLibrary.Models.Drabenia.City> cities = DrabeniaClassLibrary.Models.Drabenia.City.Join<DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).ToModelList<DrabeniaClassLibrary.Models.Drabenia.City>(CrmDomainName);
             model.FilterView = new FilterViewModel { Id = ProgramId };
-            model.FilterView.ModelList.AddRange(root);
+            model.FilterView.ModelList.AddRange(cities);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_DateLocations.cshtml", model);
         }
         public IActionResult TrainingProgramDateLocationsArchive(int ProgramId)
@@ -1472,11 +1472,11 @@ namespace Drabenia.Areas.Administrator.Controllers
                 AdminPages = pagePermissions,
                 DomainName = CrmDomainName
             };
-            List<TrainingProgram> root = TrainingProgram.Get(CrmDomainName);
-            model.ModelList.AddRange(root);
-            List<DrabeniaClassLibrary.Models.Drabenia.City> child = DrabeniaClassLibrary.Models.Drabenia.City.Join<DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).ToModelList<DrabeniaClassLibrary.Models.Drabenia.City>(CrmDomainName);
+            List<TrainingProgram> programs = TrainingProgram.Get(CrmDomainName);
+            model.ModelList.AddRange(programs);
+            List<DrabeniaClassLibrary.Models.Drabenia.City> cities = DrabeniaClassLibrary.Models.Drabenia.City.Join<DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).ToModelList<DrabeniaClassLibrary.Models.Drabenia.City>(CrmDomainName);
             model.FilterView = new FilterViewModel { };
-            model.FilterView.ModelList.AddRange(child);
+            model.FilterView.ModelList.AddRange(cities);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_DateLocationsPlan.cshtml", model);
         }
         /// <summary>
@@ -1619,8 +1619,8 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             model.FilterView = new FilterViewModel { Id = 0 };
             // Subscriptions from every program, joined to their sessions.
-            List<TrainingProgramSubscription> root = TrainingProgramSubscription.Join<TrainingProgramDateLocation>(ap => ap.DateLocation.DateLocationId, dl => dl.DateLocationId).ToModelList<TrainingProgramSubscription>(CrmDomainName);
-            model.ModelList.AddRange(root);
+            List<TrainingProgramSubscription> tpSubscriptions = TrainingProgramSubscription.Join<TrainingProgramDateLocation>(ap => ap.DateLocation.DateLocationId, dl => dl.DateLocationId).ToModelList<TrainingProgramSubscription>(CrmDomainName);
+            model.ModelList.AddRange(tpSubscriptions);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_AllSubscriptionsArchive.cshtml", model);
         }
         #endregion
@@ -1680,8 +1680,8 @@ namespace Drabenia.Areas.Administrator.Controllers
             model.FilterView = new FilterViewModel { Id = ProgramId };
             // The program filter is applied to the joined session table, because a subscription
             // reaches its program only through its session.
-            List<TrainingProgramSubscription> root = TrainingProgramSubscription.Join<TrainingProgramDateLocation>(ap => ap.DateLocation.DateLocationId, dl => dl.DateLocationId).Where<TrainingProgramDateLocation>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramSubscription>(CrmDomainName);
-            model.ModelList.AddRange(root);
+            List<TrainingProgramSubscription> tpSubscriptions = TrainingProgramSubscription.Join<TrainingProgramDateLocation>(ap => ap.DateLocation.DateLocationId, dl => dl.DateLocationId).Where<TrainingProgramDateLocation>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramSubscription>(CrmDomainName);
+            model.ModelList.AddRange(tpSubscriptions);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_SubscriptionArchive.cshtml", model);
         }
         public IActionResult TrainingProgramAllSubscriptionsDelete(int ItemId)
