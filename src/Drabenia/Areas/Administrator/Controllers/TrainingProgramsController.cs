@@ -398,7 +398,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             };
             // Keeps only entries whose action name or title contains "TrainingProgram". The filter
             // runs in memory after every log row has been loaded.
-            List<UserLog> userLogs = (UserLog.Get(CrmDomainName)).Where(log => log.ActionName.Contains("TrainingProgram") || log.Title.Contains("TrainingProgram")).ToList();
+            List<UserLog> userLogs = UserLog.Get(CrmDomainName).Where(log => log.ActionName.Contains("TrainingProgram") || log.Title.Contains("TrainingProgram")).ToList();
             model.ModelList.AddRange(userLogs);
             return View("/Areas/Administrator/Views/Shared/pages/Logs.cshtml", model);
         }
@@ -465,7 +465,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             model.FilterView = new FilterViewModel { Id = ProgramId };
             List<TrainingProgramImage> tpImages = TrainingProgramImage.Get(CrmDomainName, a => a.TrainingProgram.ProgramId == ProgramId);
             model.FilterView.ModelList.AddRange(tpImages);
-            List<TrainingProgramPart> parts = TrainingProgramPart.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where<TrainingProgramPart>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramPart>(CrmDomainName).OrderBy(a => a.OrderBy).ToList();
+            List<TrainingProgramPart> parts = TrainingProgramPart.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList(CrmDomainName).OrderBy(a => a.OrderBy).ToList();
             model.ModelList.AddRange(parts);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_PartsArchive.cshtml", model);
         }
@@ -710,7 +710,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
             model.FilterView = new FilterViewModel { Id = ProgramId };
-            List<TrainingProgramTag> tpTags = TrainingProgramTag.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where<TrainingProgramTag>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramTag>(CrmDomainName);
+            List<TrainingProgramTag> tpTags = TrainingProgramTag.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList(CrmDomainName);
             model.ModelList.AddRange(tpTags);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_Tags.cshtml", model);
         }
@@ -739,7 +739,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
             model.FilterView = new FilterViewModel { Id = ProgramId };
-            List<TrainingProgramTag> tpTags = TrainingProgramTag.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where<TrainingProgramTag>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramTag>(CrmDomainName);
+            List<TrainingProgramTag> tpTags = TrainingProgramTag.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList(CrmDomainName);
             model.ModelList.AddRange(tpTags);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_TagsArchive.cshtml", model);
         }
@@ -906,7 +906,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
             model.FilterView = new FilterViewModel { Id = ProgramId };
-            List<TrainingProgramImage> tpImages = TrainingProgramImage.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where<TrainingProgramImage>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramImage>(CrmDomainName).OrderBy(a => a.OrderBy).ToList();
+            List<TrainingProgramImage> tpImages = TrainingProgramImage.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList(CrmDomainName).OrderBy(a => a.OrderBy).ToList();
             model.ModelList.AddRange(tpImages);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_ImagesArchive.cshtml", model);
         }
@@ -1166,7 +1166,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
             model.FilterView = new FilterViewModel { Id = ProgramId };
-            List<TrainingProgramPage> tpPages = TrainingProgramPage.Join<DrabeniaClassLibrary.Models.Drabenia.Page>(ap => ap.Page.Id, p => p.Id).Where<TrainingProgramPage>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramPage>(CrmDomainName);
+            List<TrainingProgramPage> tpPages = TrainingProgramPage.Join<DrabeniaClassLibrary.Models.Drabenia.Page>(ap => ap.Page.Id, p => p.Id).Where(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList(CrmDomainName);
             model.ModelList.AddRange(tpPages);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_PagesArchive.cshtml", model);
         }
@@ -1292,7 +1292,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
 
-            List<DrabeniaClassLibrary.Models.Drabenia.City> cities = DrabeniaClassLibrary.Models.Drabenia.City.Join<DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).ToModelList<DrabeniaClassLibrary.Models.Drabenia.City>(CrmDomainName);
+            List<DrabeniaClassLibrary.Models.Drabenia.City> cities = DrabeniaClassLibrary.Models.Drabenia.City.Join<DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).ToModelList(CrmDomainName);
             model.FilterView = new FilterViewModel { Id = ProgramId };
             model.FilterView.ModelList.AddRange(cities);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_DateLocations.cshtml", model);
@@ -1322,7 +1322,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
             model.FilterView = new FilterViewModel { Id = ProgramId };
-            List<TrainingProgramDateLocation> tpDateLocations = TrainingProgramDateLocation.Join<DrabeniaClassLibrary.Models.Drabenia.City>(dl => dl.City.CityId, c => c.CityId).Join<DrabeniaClassLibrary.Models.Drabenia.City, DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).Where<TrainingProgramDateLocation>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramDateLocation>(CrmDomainName);
+            List<TrainingProgramDateLocation> tpDateLocations = TrainingProgramDateLocation.Join<DrabeniaClassLibrary.Models.Drabenia.City>(dl => dl.City.CityId, c => c.CityId).Join<DrabeniaClassLibrary.Models.Drabenia.City, DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).Where(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList(CrmDomainName);
             model.ModelList.AddRange(tpDateLocations);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_DateLocationsArchive.cshtml", model);
         }
@@ -1474,7 +1474,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             };
             List<TrainingProgram> programs = TrainingProgram.Get(CrmDomainName);
             model.ModelList.AddRange(programs);
-            List<DrabeniaClassLibrary.Models.Drabenia.City> cities = DrabeniaClassLibrary.Models.Drabenia.City.Join<DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).ToModelList<DrabeniaClassLibrary.Models.Drabenia.City>(CrmDomainName);
+            List<DrabeniaClassLibrary.Models.Drabenia.City> cities = DrabeniaClassLibrary.Models.Drabenia.City.Join<DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).ToModelList(CrmDomainName);
             model.FilterView = new FilterViewModel { };
             model.FilterView.ModelList.AddRange(cities);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_DateLocationsPlan.cshtml", model);
@@ -1619,7 +1619,7 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             model.FilterView = new FilterViewModel { Id = 0 };
             // Subscriptions from every program, joined to their sessions.
-            List<TrainingProgramSubscription> tpSubscriptions = TrainingProgramSubscription.Join<TrainingProgramDateLocation>(ap => ap.DateLocation.DateLocationId, dl => dl.DateLocationId).ToModelList<TrainingProgramSubscription>(CrmDomainName);
+            List<TrainingProgramSubscription> tpSubscriptions = TrainingProgramSubscription.Join<TrainingProgramDateLocation>(ap => ap.DateLocation.DateLocationId, dl => dl.DateLocationId).ToModelList(CrmDomainName);
             model.ModelList.AddRange(tpSubscriptions);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_AllSubscriptionsArchive.cshtml", model);
         }
@@ -1680,7 +1680,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             model.FilterView = new FilterViewModel { Id = ProgramId };
             // The program filter is applied to the joined session table, because a subscription
             // reaches its program only through its session.
-            List<TrainingProgramSubscription> tpSubscriptions = TrainingProgramSubscription.Join<TrainingProgramDateLocation>(ap => ap.DateLocation.DateLocationId, dl => dl.DateLocationId).Where<TrainingProgramDateLocation>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramSubscription>(CrmDomainName);
+            List<TrainingProgramSubscription> tpSubscriptions = TrainingProgramSubscription.Join<TrainingProgramDateLocation>(ap => ap.DateLocation.DateLocationId, dl => dl.DateLocationId).Where<TrainingProgramDateLocation>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList(CrmDomainName);
             model.ModelList.AddRange(tpSubscriptions);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_SubscriptionArchive.cshtml", model);
         }
