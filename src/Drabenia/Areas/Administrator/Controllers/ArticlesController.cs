@@ -2,19 +2,15 @@ using Microsoft.AspNetCore.Mvc;
 using Drabenia.Areas.Administrator.HtmlModels;
 using Drabenia.Areas.Administrator.Models;
 using Microsoft.AspNetCore.Http;
-using Microsoft.AspNetCore.Http.Features;
 using DrabeniaORM.Postgresql;
-using System.Drawing;
 using System;
 using System.Linq;
 using DrabeniaGlobalization;
 using DrabeniaClassLibrary.Models.Auth;
 using Drabenia.Messages;
 using DrabeniaClassLibrary.Models.Addons.Articles;
-using System.Security.Principal;
 using System.IO;
 using Drabenia.Models;
-using SkiaSharp;
 
 namespace Drabenia.Areas.Administrator.Controllers
 {

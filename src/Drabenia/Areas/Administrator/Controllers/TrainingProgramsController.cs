@@ -6,7 +6,6 @@ using System.Linq;
 using Microsoft.AspNetCore.Mvc;
 using DrabeniaClassLibrary.Models.Auth;
 using DrabeniaClassLibrary.Models.Addons.TrainingPrograms;
-using DrabeniaClassLibrary.Models.Drabenia;
 using DrabeniaGlobalization;
 using Microsoft.AspNetCore.Http;
 using Drabenia.Models;
@@ -14,8 +13,6 @@ using Drabenia.Messages;
 using DrabeniaORM.Postgresql;
 using Drabenia.Areas.Administrator.Models;
 using Drabenia.Areas.Administrator.HtmlModels;
-using Newtonsoft.Json;
-using System.Linq.Expressions;
 
 namespace Drabenia.Areas.Administrator.Controllers
 {
