@@ -87,7 +87,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                     {
                         // The permalink is built from the title and used as the uniqueness key.
                         // Two titles that produce the same permalink count as the same article.
-                        string Permalink = Drabenia.Areas.Administrator.Models.Collection.PermalinkCreator(ArticleTitle, "en-US");
+                        string Permalink = Collection.PermalinkCreator(ArticleTitle, "en-US");
                         // This runs only when a new article is created. Editing a title later
                         // leaves the stored permalink unchanged and does not check it again.
                         if (Article.GetCount(DomainName, a => a.Permalink == Permalink) == 0)
@@ -1294,7 +1294,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 // The file name comes from the article title, so the article must be loaded first.
                 // The permalink is built with the "en-US" culture here and on article creation, so
                 // both names follow the same rules.
-                string ImagesName = Drabenia.Areas.Administrator.Models.Collection.PermalinkCreator(_article.ArticleTitle, "en-US");
+                string ImagesName = Collection.PermalinkCreator(_article.ArticleTitle, "en-US");
                 int imageCount = Model<ArticleImage>.GetCount(DomainName, a => a.Article.ArticleId == ArticleId);
                 // The file name is the title permalink, then the current image count plus one,
                 // then the lower-cased extension. A title that becomes "my-article" and already
