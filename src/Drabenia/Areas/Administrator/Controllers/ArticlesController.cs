@@ -1291,7 +1291,6 @@ namespace Drabenia.Areas.Administrator.Controllers
 
                 // The article is loaded before any write, because its title decides the file name.
                 var _article = Model<Article>.GetbyId(DomainName, ArticleId);
-                // The file name comes from the article title, so the article must be loaded first.
                 // The permalink is built with the "en-US" culture here and on article creation, so
                 // both names follow the same rules.
                 string ImagesName = Collection.PermalinkCreator(_article.ArticleTitle, "en-US");
