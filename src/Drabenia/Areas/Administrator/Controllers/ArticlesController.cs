@@ -2,19 +2,15 @@ using Microsoft.AspNetCore.Mvc;
 using Drabenia.Areas.Administrator.HtmlModels;
 using Drabenia.Areas.Administrator.Models;
 using Microsoft.AspNetCore.Http;
-using Microsoft.AspNetCore.Http.Features;
 using DrabeniaORM.Postgresql;
-using System.Drawing;
 using System;
 using System.Linq;
 using DrabeniaGlobalization;
 using DrabeniaClassLibrary.Models.Auth;
 using Drabenia.Messages;
 using DrabeniaClassLibrary.Models.Addons.Articles;
-using System.Security.Principal;
 using System.IO;
 using Drabenia.Models;
-using SkiaSharp;
 
 namespace Drabenia.Areas.Administrator.Controllers
 {
@@ -91,7 +87,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                     {
                         // The permalink is built from the title and used as the uniqueness key.
                         // Two titles that produce the same permalink count as the same article.
-                        string Permalink = Drabenia.Areas.Administrator.Models.Collection.PermalinkCreator(ArticleTitle, "en-US");
+                        string Permalink = Collection.PermalinkCreator(ArticleTitle, "en-US");
                         // This runs only when a new article is created. Editing a title later
                         // leaves the stored permalink unchanged and does not check it again.
                         if (Article.GetCount(DomainName, a => a.Permalink == Permalink) == 0)
@@ -380,8 +376,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             }
             // Existence is checked by count before loading, so a missing id returns the "not
             // exist" message instead of loading nothing.
-            int num_Exist = Model<Article>.GetCount(DomainName, a => a.ArticleId == ArticleId);
-            if (num_Exist != 0)
+            if (Model<Article>.GetCount(DomainName, a => a.ArticleId == ArticleId) != 0)
             {
                 var Article = Model<Article>.GetbyId(DomainName, ArticleId);
 
@@ -697,8 +692,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 return Content(Message, "text/html");
             }
             // Existence is checked by count before loading, as in the other delete actions.
-            int num_Exist = Model<ArticlePart>.GetCount(DomainName, a => a.PartId == ItemId);
-            if (num_Exist != 0)
+            if (Model<ArticlePart>.GetCount(DomainName, a => a.PartId == ItemId) != 0)
             {
                 var Part = Model<ArticlePart>.GetbyId(DomainName, ItemId);
                 foreach (var image in Model<ArticleImage>.Get(DomainName, a => a.ArticlePart.PartId == ItemId))
@@ -1148,11 +1142,9 @@ namespace Drabenia.Areas.Administrator.Controllers
             }
             var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
             var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
-            // Here AdminPages holds the permission list for "Articles", not the admin page list
-            // used by the other actions.
-            var AdminPages = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
+            var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
-            GroupPermission? PagePermission = AdminPages.Where(p => p.PermissonCode == Permissions.Sort.ToString()).FirstOrDefault();
+            GroupPermission? PagePermission = AdminPagePermissions.Where(p => p.PermissonCode == Permissions.Sort.ToString()).FirstOrDefault();
 
             if (PagePermission == null && UserProfile.IsSuperAdmin == false)
             {
@@ -1299,10 +1291,9 @@ namespace Drabenia.Areas.Administrator.Controllers
 
                 // The article is loaded before any write, because its title decides the file name.
                 var _article = Model<Article>.GetbyId(DomainName, ArticleId);
-                // The file name comes from the article title, so the article must be loaded first.
                 // The permalink is built with the "en-US" culture here and on article creation, so
                 // both names follow the same rules.
-                string ImagesName = Drabenia.Areas.Administrator.Models.Collection.PermalinkCreator(_article.ArticleTitle, "en-US");
+                string ImagesName = Collection.PermalinkCreator(_article.ArticleTitle, "en-US");
                 int imageCount = Model<ArticleImage>.GetCount(DomainName, a => a.Article.ArticleId == ArticleId);
                 // The file name is the title permalink, then the current image count plus one,
                 // then the lower-cased extension. A title that becomes "my-article" and already

@@ -6,7 +6,6 @@ using System.Linq;
 using Microsoft.AspNetCore.Mvc;
 using DrabeniaClassLibrary.Models.Auth;
 using DrabeniaClassLibrary.Models.Addons.TrainingPrograms;
-using DrabeniaClassLibrary.Models.Drabenia;
 using DrabeniaGlobalization;
 using Microsoft.AspNetCore.Http;
 using Drabenia.Models;
@@ -14,8 +13,6 @@ using Drabenia.Messages;
 using DrabeniaORM.Postgresql;
 using Drabenia.Areas.Administrator.Models;
 using Drabenia.Areas.Administrator.HtmlModels;
-using Newtonsoft.Json;
-using System.Linq.Expressions;
 
 namespace Drabenia.Areas.Administrator.Controllers
 {
@@ -275,14 +272,14 @@ namespace Drabenia.Areas.Administrator.Controllers
             string IdList = form["IdList"];
             if (!string.IsNullOrEmpty(IdList))
             {
-                List<string> portIdList = IdList.Split(",", StringSplitOptions.RemoveEmptyEntries).ToList();
+                List<string> IdArray = IdList.Split(",", StringSplitOptions.RemoveEmptyEntries).ToList();
                 // Program order counts down from the total number of programs, so the first id in
                 // the list gets the highest value. With 3 programs and "7,2,9": 7 gets 3, 2 gets
                 // 2, 9 gets 1.
                 int orderInt = TrainingProgram.GetCount(CrmDomainName);
-                foreach (string portId in portIdList)
+                foreach (string Id in IdArray)
                 {
-                    TrainingProgram trainingProgram = TrainingProgram.GetbyId(CrmDomainName, Convert.ToInt32(portId));
+                    TrainingProgram trainingProgram = TrainingProgram.GetbyId(CrmDomainName, Convert.ToInt32(Id));
                     trainingProgram.OrderBy = orderInt;
                     trainingProgram.Save(CrmDomainName);
                     orderInt--;
@@ -398,7 +395,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             };
             // Keeps only entries whose action name or title contains "TrainingProgram". The filter
             // runs in memory after every log row has been loaded.
-            List<UserLog> userLogs = (UserLog.Get(CrmDomainName)).Where(log => log.ActionName.Contains("TrainingProgram") || log.Title.Contains("TrainingProgram")).ToList();
+            List<UserLog> userLogs = UserLog.Get(CrmDomainName).Where(log => log.ActionName.Contains("TrainingProgram") || log.Title.Contains("TrainingProgram")).ToList();
             model.ModelList.AddRange(userLogs);
             return View("/Areas/Administrator/Views/Shared/pages/Logs.cshtml", model);
         }
@@ -465,7 +462,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             model.FilterView = new FilterViewModel { Id = ProgramId };
             List<TrainingProgramImage> tpImages = TrainingProgramImage.Get(CrmDomainName, a => a.TrainingProgram.ProgramId == ProgramId);
             model.FilterView.ModelList.AddRange(tpImages);
-            List<TrainingProgramPart> parts = TrainingProgramPart.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where<TrainingProgramPart>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramPart>(CrmDomainName).OrderBy(a => a.OrderBy).ToList();
+            List<TrainingProgramPart> parts = TrainingProgramPart.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList(CrmDomainName).OrderBy(a => a.OrderBy).ToList();
             model.ModelList.AddRange(parts);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_PartsArchive.cshtml", model);
         }
@@ -661,11 +658,11 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 // Part order counts up from 1 in list order. This is the opposite direction to
                 // program sorting.
-                List<string> portIdList = IdList.Split(",", StringSplitOptions.RemoveEmptyEntries).ToList();
+                List<string> IdArray = IdList.Split(",", StringSplitOptions.RemoveEmptyEntries).ToList();
                 int orderInt = 1;
-                foreach (string portId in portIdList)
+                foreach (string Id in IdArray)
                 {
-                    TrainingProgramPart trainingProgramPart = TrainingProgramPart.GetbyId(CrmDomainName, Convert.ToInt32(portId));
+                    TrainingProgramPart trainingProgramPart = TrainingProgramPart.GetbyId(CrmDomainName, Convert.ToInt32(Id));
                     trainingProgramPart.OrderBy = orderInt;
                     trainingProgramPart.Save(CrmDomainName);
                     orderInt++;
@@ -710,7 +707,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
             model.FilterView = new FilterViewModel { Id = ProgramId };
-            List<TrainingProgramTag> tpTags = TrainingProgramTag.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where<TrainingProgramTag>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramTag>(CrmDomainName);
+            List<TrainingProgramTag> tpTags = TrainingProgramTag.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList(CrmDomainName);
             model.ModelList.AddRange(tpTags);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_Tags.cshtml", model);
         }
@@ -739,7 +736,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
             model.FilterView = new FilterViewModel { Id = ProgramId };
-            List<TrainingProgramTag> tpTags = TrainingProgramTag.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where<TrainingProgramTag>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramTag>(CrmDomainName);
+            List<TrainingProgramTag> tpTags = TrainingProgramTag.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList(CrmDomainName);
             model.ModelList.AddRange(tpTags);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_TagsArchive.cshtml", model);
         }
@@ -906,7 +903,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
             model.FilterView = new FilterViewModel { Id = ProgramId };
-            List<TrainingProgramImage> tpImages = TrainingProgramImage.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where<TrainingProgramImage>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramImage>(CrmDomainName).OrderBy(a => a.OrderBy).ToList();
+            List<TrainingProgramImage> tpImages = TrainingProgramImage.Join<TrainingProgram>(ap => ap.TrainingProgram.ProgramId, p => p.ProgramId).Where(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList(CrmDomainName).OrderBy(a => a.OrderBy).ToList();
             model.ModelList.AddRange(tpImages);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_ImagesArchive.cshtml", model);
         }
@@ -940,8 +937,8 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 TrainingProgramImage tpImage = TrainingProgramImage.GetbyId(CrmDomainName, ItemId);
                 // The image file is removed from disk first, and then the database row.
-                string fileName = System.IO.Path.Combine(HostContext.GetProgramImagesFolderPath(CrmDomainName), tpImage.ImagesPath);
-                System.IO.File.Delete(fileName);
+                string fullPath = System.IO.Path.Combine(HostContext.GetProgramImagesFolderPath(CrmDomainName), tpImage.ImagesPath);
+                System.IO.File.Delete(fullPath);
                 tpImage.Delete(CrmDomainName);
                 message += MessageCard.SuccessfullyMessage(Translation.Translate(translateDictionary, "Success"), Translation.Translate(translateDictionary, "Successfully Deleted"));
                 UserLog log = new UserLog {
@@ -978,11 +975,11 @@ namespace Drabenia.Areas.Administrator.Controllers
             string IdList = form["IdList"];
             if (!string.IsNullOrEmpty(IdList))
             {
-                List<string> portIdList = IdList.Split(",", StringSplitOptions.RemoveEmptyEntries).ToList();
+                List<string> IdArray = IdList.Split(",", StringSplitOptions.RemoveEmptyEntries).ToList();
                 int orderInt = 1;
-                foreach (string portId in portIdList)
+                foreach (string Id in IdArray)
                 {
-                    TrainingProgramImage tpImage = TrainingProgramImage.GetbyId(CrmDomainName, Convert.ToInt32(portId));
+                    TrainingProgramImage tpImage = TrainingProgramImage.GetbyId(CrmDomainName, Convert.ToInt32(Id));
                     tpImage.OrderBy = orderInt;
                     tpImage.Save(CrmDomainName);
                     orderInt++;
@@ -1023,19 +1020,19 @@ namespace Drabenia.Areas.Administrator.Controllers
                 message += MessageCard.ErrorMessage(Translation.Translate(translateDictionary, "Attention"), Translation.Translate(translateDictionary, "You have no right to view this page!"));
                 return Content(message, "text/html");
             }
-            TrainingProgramImage gallery = TrainingProgramImage.GetbyId(CrmDomainName, ImageId);
-            if (gallery != null)
+            TrainingProgramImage tpImage = TrainingProgramImage.GetbyId(CrmDomainName, ImageId);
+            if (tpImage != null)
             {
                 // Clearing IsDefault on every image of the program first leaves the chosen image
                 // as the only default.
-                List<TrainingProgramImage> galleries = TrainingProgramImage.Get(CrmDomainName, a => a.TrainingProgram.ProgramId == ProgramId);
-                foreach (TrainingProgramImage gallery1 in galleries)
+                List<TrainingProgramImage> tpImages = TrainingProgramImage.Get(CrmDomainName, a => a.TrainingProgram.ProgramId == ProgramId);
+                foreach (TrainingProgramImage img in tpImages)
                 {
-                    gallery1.IsDefault = false;
-                    gallery1.Save(CrmDomainName);
+                    img.IsDefault = false;
+                    img.Save(CrmDomainName);
                 }
-                gallery.IsDefault = true;
-                gallery.Save(CrmDomainName);
+                tpImage.IsDefault = true;
+                tpImage.Save(CrmDomainName);
                 message += MessageCard.SuccessfullyMessage(Translation.Translate(translateDictionary, "Success"), Translation.Translate(translateDictionary, "Successfully Updated"));
                 UserLog log = new UserLog {
                     Session = Model<Session>.Get(CrmDomainName, s => s.SessionCode == SessionId).FirstOrDefault(),
@@ -1097,8 +1094,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 {
                     postedFile.CopyTo(stream);
                 }
-                TrainingProgramImage gallery = new TrainingProgramImage { TrainingProgram = trainingProgram, ImagesPath = fileName, IsActive = true };
-                int Id = gallery.Save(CrmDomainName);
+                TrainingProgramImage tpImage = new TrainingProgramImage { TrainingProgram = trainingProgram, ImagesPath = fileName, IsActive = true };
+                int Id = tpImage.Save(CrmDomainName);
                 UserLog log = new UserLog {
                     Session = Model<Session>.Get(CrmDomainName, s => s.SessionCode == SessionId).FirstOrDefault(),
                     Title = LogType.upload.ToString(), ControllerName = this.ControllerContext.RouteData.Values["controller"].ToString(), ActionName = this.ControllerContext.RouteData.Values["action"].ToString(), Parameters = "ProgramId=" + ProgramId.ToString() + ", ImageId=" + Id.ToString()
@@ -1136,9 +1133,9 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
 
-            List<DrabeniaClassLibrary.Models.Drabenia.Page> root = DrabeniaClassLibrary.Models.Drabenia.Page.Get(CrmDomainName);
+            List<DrabeniaClassLibrary.Models.Drabenia.Page> pages = DrabeniaClassLibrary.Models.Drabenia.Page.Get(CrmDomainName);
             model.FilterView = new FilterViewModel { Id = ProgramId };
-            model.FilterView.ModelList.AddRange(root);
+            model.FilterView.ModelList.AddRange(pages);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_Pages.cshtml", model);
         }
         public IActionResult TrainingProgramPagesArchive(int ProgramId)
@@ -1166,7 +1163,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
             model.FilterView = new FilterViewModel { Id = ProgramId };
-            List<TrainingProgramPage> tpPages = TrainingProgramPage.Join<DrabeniaClassLibrary.Models.Drabenia.Page>(ap => ap.Page.Id, p => p.Id).Where<TrainingProgramPage>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramPage>(CrmDomainName);
+            List<TrainingProgramPage> tpPages = TrainingProgramPage.Join<DrabeniaClassLibrary.Models.Drabenia.Page>(ap => ap.Page.Id, p => p.Id).Where(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList(CrmDomainName);
             model.ModelList.AddRange(tpPages);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_PagesArchive.cshtml", model);
         }
@@ -1292,9 +1289,9 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
 
-            List<DrabeniaClassLibrary.Models.Drabenia.City> root = DrabeniaClassLibrary.Models.Drabenia.City.Join<DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).ToModelList<DrabeniaClassLibrary.Models.Drabenia.City>(CrmDomainName);
+            List<DrabeniaClassLibrary.Models.Drabenia.City> cities = DrabeniaClassLibrary.Models.Drabenia.City.Join<DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).ToModelList(CrmDomainName);
             model.FilterView = new FilterViewModel { Id = ProgramId };
-            model.FilterView.ModelList.AddRange(root);
+            model.FilterView.ModelList.AddRange(cities);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_DateLocations.cshtml", model);
         }
         public IActionResult TrainingProgramDateLocationsArchive(int ProgramId)
@@ -1322,7 +1319,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = CrmDomainName
             };
             model.FilterView = new FilterViewModel { Id = ProgramId };
-            List<TrainingProgramDateLocation> tpDateLocations = TrainingProgramDateLocation.Join<DrabeniaClassLibrary.Models.Drabenia.City>(dl => dl.City.CityId, c => c.CityId).Join<DrabeniaClassLibrary.Models.Drabenia.City, DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).Where<TrainingProgramDateLocation>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramDateLocation>(CrmDomainName);
+            List<TrainingProgramDateLocation> tpDateLocations = TrainingProgramDateLocation.Join<DrabeniaClassLibrary.Models.Drabenia.City>(dl => dl.City.CityId, c => c.CityId).Join<DrabeniaClassLibrary.Models.Drabenia.City, DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).Where(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList(CrmDomainName);
             model.ModelList.AddRange(tpDateLocations);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_DateLocationsArchive.cshtml", model);
         }
@@ -1472,11 +1469,11 @@ namespace Drabenia.Areas.Administrator.Controllers
                 AdminPages = pagePermissions,
                 DomainName = CrmDomainName
             };
-            List<TrainingProgram> root = TrainingProgram.Get(CrmDomainName);
-            model.ModelList.AddRange(root);
-            List<DrabeniaClassLibrary.Models.Drabenia.City> child = DrabeniaClassLibrary.Models.Drabenia.City.Join<DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).ToModelList<DrabeniaClassLibrary.Models.Drabenia.City>(CrmDomainName);
+            List<TrainingProgram> programs = TrainingProgram.Get(CrmDomainName);
+            model.ModelList.AddRange(programs);
+            List<DrabeniaClassLibrary.Models.Drabenia.City> cities = DrabeniaClassLibrary.Models.Drabenia.City.Join<DrabeniaClassLibrary.Models.Drabenia.Country>(c => c.Country.CountryId, x => x.CountryId).ToModelList(CrmDomainName);
             model.FilterView = new FilterViewModel { };
-            model.FilterView.ModelList.AddRange(child);
+            model.FilterView.ModelList.AddRange(cities);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_DateLocationsPlan.cshtml", model);
         }
         /// <summary>
@@ -1619,8 +1616,8 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             model.FilterView = new FilterViewModel { Id = 0 };
             // Subscriptions from every program, joined to their sessions.
-            List<TrainingProgramSubscription> root = TrainingProgramSubscription.Join<TrainingProgramDateLocation>(ap => ap.DateLocation.DateLocationId, dl => dl.DateLocationId).ToModelList<TrainingProgramSubscription>(CrmDomainName);
-            model.ModelList.AddRange(root);
+            List<TrainingProgramSubscription> tpSubscriptions = TrainingProgramSubscription.Join<TrainingProgramDateLocation>(ap => ap.DateLocation.DateLocationId, dl => dl.DateLocationId).ToModelList(CrmDomainName);
+            model.ModelList.AddRange(tpSubscriptions);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_AllSubscriptionsArchive.cshtml", model);
         }
         #endregion
@@ -1680,8 +1677,8 @@ namespace Drabenia.Areas.Administrator.Controllers
             model.FilterView = new FilterViewModel { Id = ProgramId };
             // The program filter is applied to the joined session table, because a subscription
             // reaches its program only through its session.
-            List<TrainingProgramSubscription> root = TrainingProgramSubscription.Join<TrainingProgramDateLocation>(ap => ap.DateLocation.DateLocationId, dl => dl.DateLocationId).Where<TrainingProgramDateLocation>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList<TrainingProgramSubscription>(CrmDomainName);
-            model.ModelList.AddRange(root);
+            List<TrainingProgramSubscription> tpSubscriptions = TrainingProgramSubscription.Join<TrainingProgramDateLocation>(ap => ap.DateLocation.DateLocationId, dl => dl.DateLocationId).Where<TrainingProgramDateLocation>(a => a.TrainingProgram.ProgramId == ProgramId).ToModelList(CrmDomainName);
+            model.ModelList.AddRange(tpSubscriptions);
             return View("/Areas/Administrator/Views/Shared/forms/TrainingProgram/_SubscriptionArchive.cshtml", model);
         }
         public IActionResult TrainingProgramAllSubscriptionsDelete(int ItemId)
