@@ -60,14 +60,14 @@ namespace Drabenia.Areas.Administrator.Controllers
             #region ModelFilter
             if (!string.IsNullOrEmpty(SectionName))
             {
-                var section = Enumerable.FirstOrDefault(Model<Section>.Get(databaseName, (s => s.SectionName == SectionName)));
+                var section = Model<Section>.Get(databaseName, (s => s.SectionName == SectionName)).FirstOrDefault();
                 if (section != null)
                 {
                     SelectedSection = section.SectionName;
                 }
                 else
                 {
-                    var page = Enumerable.FirstOrDefault(Model<Page>.Get(databaseName, (p => p.IsDefault)));
+                    var page = Model<Page>.Get(databaseName, (p => p.IsDefault)).FirstOrDefault();
                     if (page != null)
                     {
                         SelectedSection = page.PageSection;
@@ -76,7 +76,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             }
             else
             {
-                var page = Enumerable.FirstOrDefault(Model<Page>.Get(databaseName, (p => p.IsDefault)));
+                var page = Model<Page>.Get(databaseName, (p => p.IsDefault)).FirstOrDefault();
                 if (page != null)
                 {
                     SelectedSection = page.PageSection;
@@ -104,22 +104,22 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 if (!string.IsNullOrEmpty(SelectedSection))
                 {
-                    pageList = Enumerable.Where(pageList, (Func<Page, bool>)(p => p.PageSection == SelectedSection)).ToList();
+                    pageList = pageList.Where(p => p.PageSection == SelectedSection).ToList();
                 }
             }
             else
             {
                 if (!string.IsNullOrEmpty(SelectedSection))
                 {
-                    pageList = Enumerable.Where(pageList, (Func<Page, bool>)(p => p.PageSection == SelectedSection && p.PageTitle.Contains(SearchText, StringComparison.OrdinalIgnoreCase))).ToList();
+                    pageList = pageList.Where(p => p.PageSection == SelectedSection && p.PageTitle.Contains(SearchText, StringComparison.OrdinalIgnoreCase)).ToList();
                 }
                 else
                 {
-                    pageList = Enumerable.Where(pageList, (Func<Page, bool>)(p => p.PageTitle.Contains(SearchText, StringComparison.OrdinalIgnoreCase))).ToList();
+                    pageList = pageList.Where(p => p.PageTitle.Contains(SearchText, StringComparison.OrdinalIgnoreCase)).ToList();
                 }
             }
 
-            filteredPages = Enumerable.ToList(Enumerable.Take(Enumerable.Skip(Enumerable.OrderByDescending(pageList, (Func<Page, int>)(p => p.OrderBy)), skip), top));
+            filteredPages = pageList.OrderByDescending(p => p.OrderBy).Skip(skip).Take(top).ToList();
 
             model.ModelList.AddRange(filteredPages);
 
@@ -131,7 +131,7 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             var sections = Model<DrabeniaClassLibrary.Models.Drabenia.Section>.Get(databaseName);
             var languages = Model<Language>.Get(databaseName);
-            var page_ = Enumerable.FirstOrDefault(Model<Page>.Get(databaseName, (p => p.Id == PageId)));
+            var page_ = Model<Page>.Get(databaseName, (p => p.Id == PageId)).FirstOrDefault();
 
             model.FilterView = new FilterViewModel
             {
@@ -181,8 +181,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
 
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Pages");
-            var editPermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.edit.ToString())));
-            var addPermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.add.ToString())));
+            var editPermission = userPermissions.Where(p => p.PermissonCode == Permissions.edit.ToString()).FirstOrDefault();
+            var addPermission = userPermissions.Where(p => p.PermissonCode == Permissions.add.ToString()).FirstOrDefault();
             if (editPermission == null && addPermission == null && !user.IsSuperAdmin)
             {
                 message += MessageCard.ErrorMessage(DrabeniaGlobalization.Translation.Translate(messageList, "Attention"), 
@@ -208,7 +208,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             int TemplateId = Convert.ToInt32(form["Template"]);
             string Layout = form["Layout"];
             var bodyLayout = Convert.ToInt32(form["BodyLayout"]);
-            var layoutModel = Enumerable.FirstOrDefault(Model<PageLayout>.Get(databaseName, (p => p.Template.TemplateId == TemplateId && p.LayoutFile == Layout)));
+            var layoutModel = Model<PageLayout>.Get(databaseName, (p => p.Template.TemplateId == TemplateId && p.LayoutFile == Layout)).FirstOrDefault();
 
             if (layoutModel == null)
             {
@@ -253,7 +253,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                                     DrabeniaGlobalization.Translation.Translate(messageList, "Successfully Added"));
 
                     var log = new UserLog();
-                    log.Session = Enumerable.FirstOrDefault(Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)));
+                    log.Session = Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)).FirstOrDefault();
                     log.Title = LogType.Add.ToString();
                     log.ControllerName = controller;
                     log.ActionName = action;
@@ -347,7 +347,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                                 var widget = Model<AddonSubFile>.GetbyId(databaseName, x.AddonSubFile.SubWidgetId);
                                 var addonFile = Model<AddonFile>.GetbyId(databaseName, widget.Widget.WidgetId);
                                 var addon = Model<Addon>.GetbyId(databaseName, addonFile.Addon.AddonId);
-                                var selectedTemplateAddon = Enumerable.FirstOrDefault(Model<Addon>.Get(databaseName, (a => a.Template.TemplateId == editPage.Template.TemplateId && a.AddonName == addon.AddonName)));
+                                var selectedTemplateAddon = Model<Addon>.Get(databaseName, (a => a.Template.TemplateId == editPage.Template.TemplateId && a.AddonName == addon.AddonName)).FirstOrDefault();
                                 if (selectedTemplateAddon != null)
                                 {
                                     //check widget
@@ -383,11 +383,11 @@ namespace Drabenia.Areas.Administrator.Controllers
                                 var addonFile = Model<AddonFile>.GetbyId(databaseName, x.AddonFile.WidgetId);
                                 var addon = Model<Addon>.GetbyId(databaseName, addonFile.Addon.AddonId);
                                 //take selected addon of selected template 
-                                var selectedTemplateAddon = Enumerable.FirstOrDefault(Model<Addon>.Get(databaseName, (a => a.Template.TemplateId == editPage.Template.TemplateId && a.AddonName == addon.AddonName)));
+                                var selectedTemplateAddon = Model<Addon>.Get(databaseName, (a => a.Template.TemplateId == editPage.Template.TemplateId && a.AddonName == addon.AddonName)).FirstOrDefault();
                                 if (selectedTemplateAddon != null)
                                 {
                                     //check widget
-                                    var activeAddonFile = Enumerable.FirstOrDefault(Model<AddonFile>.Get(databaseName, (a => a.Addon.AddonId == selectedTemplateAddon.AddonId && a.WidgetFile == addonFile.WidgetFile)));
+                                    var activeAddonFile = Model<AddonFile>.Get(databaseName, (a => a.Addon.AddonId == selectedTemplateAddon.AddonId && a.WidgetFile == addonFile.WidgetFile)).FirstOrDefault();
                                     if (activeAddonFile != null)
                                     {
                                         x.IsActive = true;
@@ -408,7 +408,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                     }
 
                     var log = new UserLog();
-                    log.Session = Enumerable.FirstOrDefault(Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)));
+                    log.Session = Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)).FirstOrDefault();
                     log.Title = LogType.Edit.ToString();
                     log.ControllerName = controller;
                     log.ActionName = action;
@@ -438,7 +438,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, user.Language))
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Pages");
-            var sortPermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.sort.ToString())));
+            var sortPermission = userPermissions.Where(p => p.PermissonCode == Permissions.sort.ToString()).FirstOrDefault();
 
             if (sortPermission == null && !user.IsSuperAdmin)
             {
@@ -456,7 +456,7 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             var index = Model<Page>.GetCount(databaseName, (p => p.PageFatherId == pageId && p.PageSection == sectionName && p.IsDetailPage == false));
 
-            var idArray = Enumerable.ToList(idList.Split(',', StringSplitOptions.RemoveEmptyEntries));
+            var idArray = idList.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
             foreach(var item in idArray)
             {
                 var id = Convert.ToInt32(item);
@@ -485,7 +485,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, user.Language))
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Pages");
-            var enablePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.enable.ToString())));
+            var enablePermission = userPermissions.Where(p => p.PermissonCode == Permissions.enable.ToString()).FirstOrDefault();
 
             if (enablePermission == null && !user.IsSuperAdmin)
             {
@@ -527,7 +527,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
 
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Pages");
-            var enablePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.enable.ToString())));
+            var enablePermission = userPermissions.Where(p => p.PermissonCode == Permissions.enable.ToString()).FirstOrDefault();
 
             if (enablePermission == null && !user.IsSuperAdmin)
             {
@@ -539,7 +539,7 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             if (page != null)
             {
-                var oldDefaultPage = Enumerable.FirstOrDefault(Model<Page>.Get(databaseName, (p => p.IsDefault == true)));
+                var oldDefaultPage = Model<Page>.Get(databaseName, (p => p.IsDefault == true)).FirstOrDefault();
                 if (oldDefaultPage != null)
                 {
                     oldDefaultPage.IsDefault = false;
@@ -577,7 +577,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
 
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Pages");
-            var deletePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.delete.ToString())));
+            var deletePermission = userPermissions.Where(p => p.PermissonCode == Permissions.delete.ToString()).FirstOrDefault();
 
             if (deletePermission == null && !user.IsSuperAdmin)
             {
@@ -667,7 +667,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, user.Language))
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Pages");
-            var editPermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.edit.ToString())));
+            var editPermission = userPermissions.Where(p => p.PermissonCode == Permissions.edit.ToString()).FirstOrDefault();
             if (editPermission == null && !user.IsSuperAdmin)
             {
                 message += MessageCard.ErrorMessage(Translation.Translate(messageList, "Attention"), Translation.Translate(messageList, "You have no right to view this page!"));
@@ -689,18 +689,18 @@ namespace Drabenia.Areas.Administrator.Controllers
             var oldPageAddon = Model<AddonPage>.Get(databaseName, (a => a.Page.Id == Id));
 
 
-            var headerList = Enumerable.ToList(headerWidgets.Split(',', StringSplitOptions.RemoveEmptyEntries));
-            var leftList = Enumerable.ToList(leftWidgets.Split(',', StringSplitOptions.RemoveEmptyEntries));
-            var contentList = Enumerable.ToList(contentWidgets.Split(',', StringSplitOptions.RemoveEmptyEntries));
-            var rightList = Enumerable.ToList(rightWidgets.Split(',', StringSplitOptions.RemoveEmptyEntries));
-            var footerList = Enumerable.ToList(footerWidgets.Split(',', StringSplitOptions.RemoveEmptyEntries));
+            var headerList = headerWidgets.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
+            var leftList = leftWidgets.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
+            var contentList = contentWidgets.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
+            var rightList = rightWidgets.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
+            var footerList = footerWidgets.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
 
             var newWidgetList = new List<string>();
-            newWidgetList.AddRange(Enumerable.ToList(Enumerable.Select(headerList, (Func<string, string>)(s => s.Split(';', StringSplitOptions.None)[0]))));
-            newWidgetList.AddRange(Enumerable.ToList(Enumerable.Select(leftList, (Func<string, string>)(s => s.Split(';', StringSplitOptions.None)[0]))));
-            newWidgetList.AddRange(Enumerable.ToList(Enumerable.Select(contentList, (Func<string, string>)(s => s.Split(';', StringSplitOptions.None)[0]))));
-            newWidgetList.AddRange(Enumerable.ToList(Enumerable.Select(rightList, (Func<string, string>)(s => s.Split(';', StringSplitOptions.None)[0]))));
-            newWidgetList.AddRange(Enumerable.ToList(Enumerable.Select(footerList, (Func<string, string>)(s => s.Split(';', StringSplitOptions.None)[0]))));
+            newWidgetList.AddRange(headerList.Select(s => s.Split(';', StringSplitOptions.None)[0]).ToList());
+            newWidgetList.AddRange(leftList.Select(s => s.Split(';', StringSplitOptions.None)[0]).ToList());
+            newWidgetList.AddRange(contentList.Select(s => s.Split(';', StringSplitOptions.None)[0]).ToList());
+            newWidgetList.AddRange(rightList.Select(s => s.Split(';', StringSplitOptions.None)[0]).ToList());
+            newWidgetList.AddRange(footerList.Select(s => s.Split(';', StringSplitOptions.None)[0]).ToList());
 
             foreach (var pa in oldPageAddon)
             {
@@ -720,7 +720,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                                         Translation.Translate(messageList, "Successfully Updated"));
 
             var log = new UserLog();
-            log.Session = Enumerable.FirstOrDefault(Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)));
+            log.Session = Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)).FirstOrDefault();
             log.Title = LogType.Add.ToString();
             log.ControllerName = controller;
             log.ActionName = action;
@@ -772,7 +772,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, user.Language))
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Pages");
-            var deletePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.delete.ToString())));
+            var deletePermission = userPermissions.Where(p => p.PermissonCode == Permissions.delete.ToString()).FirstOrDefault();
             if (deletePermission == null && !user.IsSuperAdmin)
             {
                 html += MessageCard.ErrorMessage(Translation.Translate(messageList, "Attention"), Translation.Translate(messageList, "You have no right to view this page!"));
@@ -810,7 +810,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DomainName = databaseName
             };
 
-            var sections = Enumerable.ToList(Enumerable.OrderByDescending(Model<Section>.Get(databaseName), (Func<Section, int>)(s => s.SectionId)));
+            var sections = Model<Section>.Get(databaseName).OrderByDescending(s => s.SectionId).ToList();
             model.ModelList.AddRange(sections);
 
             return View(model);
@@ -845,14 +845,14 @@ namespace Drabenia.Areas.Administrator.Controllers
             int.TryParse(form["DefaultPage"], out DefaultPage);
             var pageDefault = new Page { Id = DefaultPage };
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Sections");
-            var savePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == (SectionId == 0 ? Permissions.add : Permissions.edit).ToString())));
+            var savePermission = userPermissions.Where(p => p.PermissonCode == (SectionId == 0 ? Permissions.add : Permissions.edit).ToString()).FirstOrDefault();
             if (savePermission == null && !user.IsSuperAdmin)
             {
                 message += MessageCard.ErrorMessage(Translation.Translate(messageList, "Attention"), Translation.Translate(messageList, "You have no right to view this page!"));
                 return Content(message, "text/html");
             }
 
-            var section = Enumerable.FirstOrDefault(Model<DrabeniaClassLibrary.Models.Drabenia.Section>.Get(databaseName, (s => s.SectionName == SectionName)));
+            var section = Model<DrabeniaClassLibrary.Models.Drabenia.Section>.Get(databaseName, (s => s.SectionName == SectionName)).FirstOrDefault();
             if (SectionId == 0)
             {
                 if (section == null)
@@ -912,7 +912,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                                         Translation.Translate(messageList, "Successfully Updated"));
 
                     var log = new UserLog();
-                    log.Session = Enumerable.FirstOrDefault(Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)));
+                    log.Session = Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)).FirstOrDefault();
                     log.Title = LogType.Edit.ToString();
                     log.ControllerName = controller;
                     log.ActionName = action;
@@ -946,7 +946,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, user.Language))
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Sections");
-            var deletePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.delete.ToString())));
+            var deletePermission = userPermissions.Where(p => p.PermissonCode == Permissions.delete.ToString()).FirstOrDefault();
             if (deletePermission == null && !user.IsSuperAdmin)
             {
                 html += MessageCard.ErrorMessage(Translation.Translate(messageList, "Attention"), Translation.Translate(messageList, "You have no right to view this page!"));
@@ -1040,8 +1040,8 @@ namespace Drabenia.Areas.Administrator.Controllers
             var pages = Models.Authentication.getAdminPagesByPermission(databaseName, user);
 
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Sections");
-            var editPermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.edit.ToString())));
-            var addPermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.add.ToString())));
+            var editPermission = userPermissions.Where(p => p.PermissonCode == Permissions.edit.ToString()).FirstOrDefault();
+            var addPermission = userPermissions.Where(p => p.PermissonCode == Permissions.add.ToString()).FirstOrDefault();
             message = MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), 
                                 Translation.Translate(messageList, "You have no right to view this page!"));
             JsonResult permissionError = Json(new { success = false, er = 
@@ -1057,7 +1057,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 var extension = Path.GetExtension(postedFile.FileName).ToLower();
 
-                if (!Enumerable.Contains(UploadUtilities.supportedLogo, extension))
+                if (!UploadUtilities.supportedLogo.Contains(extension))
                 {
                     message = MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), 
                                     Translation.Translate(messageList, "File extension is not allowed"));
@@ -1076,7 +1076,7 @@ namespace Drabenia.Areas.Administrator.Controllers
 
                
                 var log = new UserLog();
-                log.Session = Enumerable.FirstOrDefault(Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)));
+                log.Session = Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)).FirstOrDefault();
                 log.Title = LogType.Upload.ToString();
                 log.ControllerName = this.ControllerContext.RouteData.Values["controller"].ToString();
                 log.ActionName = this.ControllerContext.RouteData.Values["action"].ToString();
@@ -1213,7 +1213,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, user.Language))
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Translations");
-            var savePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == (Id == 0 ? Permissions.add : Permissions.edit).ToString())));
+            var savePermission = userPermissions.Where(p => p.PermissonCode == (Id == 0 ? Permissions.add : Permissions.edit).ToString()).FirstOrDefault();
             if (savePermission == null && !user.IsSuperAdmin)
             {
                 message += MessageCard.ErrorMessage(Translation.Translate(messageList, "Attention"), Translation.Translate(messageList, "You have no right to view this page!"));
@@ -1264,7 +1264,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                             log.Title = LogType.Add.ToString();
                             log.ControllerName = controller;
                             log.ActionName = action;
-                            log.Session = Enumerable.FirstOrDefault(Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)));
+                            log.Session = Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)).FirstOrDefault();
                             log.Message = string.Format(log_message, LanguageCode, StatementValue, TranslationValue);
                             log.Parameters = Id.ToString();
                             log.Save(databaseName);
@@ -1287,7 +1287,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                             log.Title = LogType.Edit.ToString();
                             log.ControllerName = controller;
                             log.ActionName = action;
-                            log.Session = Enumerable.FirstOrDefault(Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)));
+                            log.Session = Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)).FirstOrDefault();
                             log.Message = string.Format(log_message, LanguageCode, StatementValue, TranslationValue);
                             log.Parameters = Id.ToString();
                             log.Save(databaseName);
@@ -1332,7 +1332,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, user.Language))
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Translations");
-            var deletePermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.delete.ToString())));
+            var deletePermission = userPermissions.Where(p => p.PermissonCode == Permissions.delete.ToString()).FirstOrDefault();
             if (deletePermission == null && !user.IsSuperAdmin)
             {
                 html += MessageCard.ErrorMessage(Translation.Translate(messageList, "Attention"), Translation.Translate(messageList, "You have no right to view this page!"));
@@ -1376,7 +1376,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(databaseName, user.Language))
                                    .GetTranslationDictionary(SystemMessages.GetMessageList());
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "Translations");
-            var addPermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.add.ToString())));
+            var addPermission = userPermissions.Where(p => p.PermissonCode == Permissions.add.ToString()).FirstOrDefault();
             if (addPermission == null && !user.IsSuperAdmin)
             {
                 html += MessageCard.ErrorMessage(Translation.Translate(messageList, "Attention"), Translation.Translate(messageList, "You have no right to view this page!"));
@@ -1481,7 +1481,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             }
             if (!string.IsNullOrEmpty(SearchText))
             {
-                templates = Enumerable.ToList(Enumerable.Where(templates, (Func<Template, bool>)(template => template.TemplateName.Contains(SearchText, StringComparison.OrdinalIgnoreCase))));
+                templates = templates.Where(template => template.TemplateName.Contains(SearchText, StringComparison.OrdinalIgnoreCase)).ToList();
             }
             model.ModelList.AddRange(templates);
 
@@ -1583,8 +1583,8 @@ namespace Drabenia.Areas.Administrator.Controllers
             var pages = Models.Authentication.getAdminPagesByPermission(databaseName, user);
 
             var userPermissions = Models.Authentication.GetPermissionsbyAdminPage(databaseName, user, "TemplateSettings");
-            var editPermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.edit.ToString())));
-            var addPermission = Enumerable.FirstOrDefault(Enumerable.Where(userPermissions, (Func<GroupPermission, bool>)(p => p.PermissonCode == Permissions.add.ToString())));
+            var editPermission = userPermissions.Where(p => p.PermissonCode == Permissions.edit.ToString()).FirstOrDefault();
+            var addPermission = userPermissions.Where(p => p.PermissonCode == Permissions.add.ToString()).FirstOrDefault();
             if (editPermission == null && !user.IsSuperAdmin)
             {
                 message += MessageCard.ErrorMessage("Attention", "You have no right to view this page!");
@@ -1609,7 +1609,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 DrabeniaGlobalization.Translation.Translate(messageList, "Successfully Updated"));
 
                 var log = new UserLog();
-                log.Session = Enumerable.FirstOrDefault(Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)));
+                log.Session = Model<Session>.Get(databaseName, (s => s.SessionCode == SessionId)).FirstOrDefault();
                 log.Title = LogType.Edit.ToString();
                 log.ControllerName = ControllerContext.RouteData.Values["controller"].ToString();
                 log.ActionName = ControllerContext.RouteData.Values["action"].ToString();
