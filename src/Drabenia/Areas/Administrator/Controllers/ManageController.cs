@@ -95,7 +95,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             }
             else
             {
-                IsDetailPage = IsDetail == "ShowDetail" ? true : false;
+                IsDetailPage = IsDetail == "ShowDetail";
             }
 
             var pageList = Model<Page>.Get(databaseName, (p => p.PageFatherId == PageId && p.IsDetailPage == IsDetailPage));
@@ -131,11 +131,11 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             var sections = Model<DrabeniaClassLibrary.Models.Drabenia.Section>.Get(databaseName);
             var languages = Model<Language>.Get(databaseName);
-            var page_ = Model<Page>.Get(databaseName, (p => p.Id == PageId)).FirstOrDefault();
+            var parentPage = Model<Page>.Get(databaseName, (p => p.Id == PageId)).FirstOrDefault();
 
             model.FilterView = new FilterViewModel
             {
-                Sections = sections, Selected = SelectedSection, PageId = PageId, Page = page_, Languages = languages
+                Sections = sections, Selected = SelectedSection, PageId = PageId, Page = parentPage, Languages = languages
             };
 
             var layouts = Model<PageLayout>.Get(databaseName);
@@ -156,7 +156,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                     }
                 }
                 model.FilterView.Breadcrumb = string.Format("{0}<li class='breadcrumb-item active'><a href='/Administrator/Manage/Pages?PageId={1}'>{2}</a></li>",
-                                                Breadcrumb, PageId, System.Net.WebUtility.HtmlEncode(page_?.ToString()));
+                                                Breadcrumb, PageId, System.Net.WebUtility.HtmlEncode(parentPage?.ToString()));
             }
 
             return View(model);
@@ -224,8 +224,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                     return Content("Error");
                 }
 
-                var pages = Model<Page>.GetCount(databaseName, (p => p.PageSection == PageSection && p.PageName == PageName));
-                if (pages == 0)
+                var samePageCount = Model<Page>.GetCount(databaseName, (p => p.PageSection == PageSection && p.PageName == PageName));
+                if (samePageCount == 0)
                 {
                     var page = new Page
                     {
@@ -1602,7 +1602,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                     ts.Save(databaseName);
                 }
 
-                editTemplateSetting.IsChoosen = editTemplateSetting.IsChoosen ? false : true;
+                editTemplateSetting.IsChoosen = !editTemplateSetting.IsChoosen;
                 editTemplateSetting.Save(databaseName);
 
                 message = MessageCard.SuccessfullyMessage(DrabeniaGlobalization.Translation.Translate(messageList, "Success"),
