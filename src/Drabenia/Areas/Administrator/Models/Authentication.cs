@@ -19,7 +19,7 @@ namespace Drabenia.Areas.Administrator.Models
 
 			Terminate(context);
 
-			string encSession = Collection.EnryptString(SessionId);
+			string encSession = Collection.EncryptString(SessionId);
 
 			CookieOptions option = new CookieOptions();
 			option.Expires = DateTime.Now.AddDays(30);
@@ -217,19 +217,19 @@ namespace Drabenia.Areas.Administrator.Models
 						}
 						else
 						{
-							foreach (AdminPage else0 in node2)
+							foreach (AdminPage node in node2)
 							{
 								PagePermissionViewModel adminPage1 = new PagePermissionViewModel();
 
-								adminPage1.AdminPage = else0;
+								adminPage1.AdminPage = node;
 
-								List<AdminPage> node3 = adminPageList.Where(a => a.PageFatherId == else0.AdminPageId).OrderBy(a => a.OrderBy).ToList();
+								List<AdminPage> node3 = adminPageList.Where(a => a.PageFatherId == node.AdminPageId).OrderBy(a => a.OrderBy).ToList();
 
 								if (node3.Count == 0)
 								{
 									if (userProfile.IsSuperAdmin == false)
 									{
-										List<GroupPermission> n2 = groupPermissions.Where(u => u.AdminPage.AdminPageId == else0.AdminPageId).ToList();
+										List<GroupPermission> n2 = groupPermissions.Where(u => u.AdminPage.AdminPageId == node.AdminPageId).ToList();
 
 										if (n2.Count > 0)
 										{

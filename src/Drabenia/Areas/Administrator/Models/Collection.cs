@@ -80,9 +80,9 @@ namespace Drabenia.Areas.Administrator.Models
 				Search = Search.ToLower();
 
 
-				int ConquerPoint = Title.IndexOf(Search);
+				int matchIndex = Title.IndexOf(Search);
 
-				if (ConquerPoint >= 0)
+				if (matchIndex >= 0)
 				{
 					if (Title.Length > 80)
 					{
@@ -140,9 +140,9 @@ namespace Drabenia.Areas.Administrator.Models
 			return Convert.ToBase64String(DataToEncrypt);
 		}
 
-		public static string EnryptString(string strEncrypted)
+		public static string EncryptString(string plainText)
 		{
-			byte[] b = System.Text.Encoding.ASCII.GetBytes(strEncrypted);
+			byte[] b = System.Text.Encoding.ASCII.GetBytes(plainText);
 			string encrypted = Convert.ToBase64String(b);
 			return encrypted;
 		}
