@@ -111,8 +111,7 @@ public class HomeController : Controller
 
     public IActionResult Logout()
     {
-        var httpContext = HttpContext;
-        Drabenia.Areas.Administrator.Models.Authentication.Terminate(httpContext);
+        Drabenia.Areas.Administrator.Models.Authentication.Terminate(HttpContext);
         return Redirect("/Administrator/Home/Login");
     }
 
@@ -204,8 +203,7 @@ public class HomeController : Controller
             Session = Model<Session>.GetbyId(database, Session.SessionId);
 
 
-                var httpContext = HttpContext;
-            Drabenia.Areas.Administrator.Models.Authentication.SetValues(Session.SessionCode, isRemember, httpContext);
+            Drabenia.Areas.Administrator.Models.Authentication.SetValues(Session.SessionCode, isRemember, HttpContext);
             if (Location == "1")
             {
                 message = MessageCard.SuccessfullyMessage("Successfully Logged In1", "");
@@ -251,7 +249,7 @@ public class HomeController : Controller
         }
 
         Dictionary<string, string> dt = Translation.GetDocument(HostContext.GetTranslationFilePath(database, up.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
-        string lstIds = (string)form["IdList"];
+        string lstIds = form["IdList"];
         if (!string.IsNullOrEmpty(lstIds))
         {
             List<string> lst2 = new List<string>();
