@@ -39,9 +39,8 @@ namespace Drabenia.Areas.Administrator.Controllers
 
         public IActionResult ChangePassword()
         {
-            var sessionRequest = this.HttpContext;
             string SessionId = "";
-            var profile = Authentication.GetUserProfile(ref SessionId, sessionRequest);
+            var profile = Authentication.GetUserProfile(ref SessionId, this.HttpContext);
 
             if (profile == null)
             {
@@ -119,7 +118,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                     Translation.Translate(translateDict, "Successfully Updated")
                 );
 
-                var user = new UserLog
+                var log = new UserLog
                 {
                     Session = Model<Session>.Get(DomainName, s => s.SessionCode == SessionId).FirstOrDefault(),
                     Title = LogType.View.ToString(),
@@ -129,7 +128,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                     Parameters = profile.UserId.ToString()
                 };
 
-                user.Save(DomainName);
+                log.Save(DomainName);
 
             }
             else
@@ -146,9 +145,8 @@ namespace Drabenia.Areas.Administrator.Controllers
 
         public IActionResult UserProfile()
         {
-            var sessionRequest = this.HttpContext;
             string SessionId = "";
-            var profile = Authentication.GetUserProfile(ref SessionId, sessionRequest);
+            var profile = Authentication.GetUserProfile(ref SessionId, this.HttpContext);
 
             if (profile == null)
             {
