@@ -94,12 +94,12 @@ namespace Drabenia.Areas.Administrator.Controllers
             var TranslationDictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(domainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(domainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(domainName, UserProfile, nameof(Drabenia.Areas.Administrator.Controllers.AddonsController.Banners));
-            var Permission_Info = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Create.ToString()).FirstOrDefault();
+            var Permission_Create = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Create.ToString()).FirstOrDefault();
             var Permission_Modify = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Update.ToString()).FirstOrDefault();
 
             // First gate: the user needs Create or Update. The exact one is checked below, once
             // the BannerId shows which is needed.
-            if (Permission_Info == null && Permission_Modify == null && !UserProfile.IsSuperAdmin)
+            if (Permission_Create == null && Permission_Modify == null && !UserProfile.IsSuperAdmin)
             {
                 displayMessage = displayMessage + MessageCard.ErrorMessage(Translation.Translate(TranslationDictionary, "Attention"), Translation.Translate(TranslationDictionary, "You have no right to view this page!"));
                 return Content(displayMessage, "text/html");
@@ -144,7 +144,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 {
                     // Passes for a new item but saves nothing. The response is then an empty
                     // string.
-                    if (Permission_Info == null && !UserProfile.IsSuperAdmin)
+                    if (Permission_Create == null && !UserProfile.IsSuperAdmin)
                     {
                         displayMessage += MessageCard.ErrorMessage(Translation.Translate(TranslationDictionary, "Attention"), Translation.Translate(TranslationDictionary, "You have no right to view this page!"));
                         return Content(displayMessage, "text/html");
@@ -279,13 +279,13 @@ namespace Drabenia.Areas.Administrator.Controllers
             var TranslationDictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(domainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(domainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(domainName, UserProfile, nameof(Drabenia.Areas.Administrator.Controllers.AddonsController.Banners));
-            var Permission_Info = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Create.ToString()).FirstOrDefault();
+            var Permission_Create = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Create.ToString()).FirstOrDefault();
             var Permission_Modify = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Update.ToString()).FirstOrDefault();
 
             // The permission-denied card is built in advance. The two later permission checks
             // reuse it as messageHtml.
             displayMessage = MessageCard.ErrorMessage(Translation.Translate(TranslationDictionary, "Fail"), Translation.Translate(TranslationDictionary, "You have no right to view this page!"));
-            if (Permission_Info == null && Permission_Modify == null && !UserProfile.IsSuperAdmin)
+            if (Permission_Create == null && Permission_Modify == null && !UserProfile.IsSuperAdmin)
             {
                 return Json(new
                 {
@@ -318,7 +318,7 @@ namespace Drabenia.Areas.Administrator.Controllers
 
                 if (BannerId == 0)   // New Image
                 {
-                    if (Permission_Info == null && !UserProfile.IsSuperAdmin)
+                    if (Permission_Create == null && !UserProfile.IsSuperAdmin)
                     {
                         return Json(new
                         {
