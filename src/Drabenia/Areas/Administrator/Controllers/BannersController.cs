@@ -107,7 +107,7 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             // A missing or empty BannerId converts to 0 and is treated as a new item. A
             // non-numeric value throws.
-            int BannerId = Convert.ToInt32((string)form["BannerId"]);
+            int BannerId = Convert.ToInt32(form["BannerId"]);
             string BannerTitle = form["BannerTitle"];
             string dateStart_String = form["DateStart"];
             string dateEnd_String = form["DateEnd"];
@@ -123,11 +123,11 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 // Parsing uses the server's current culture. An unparseable string throws instead
                 // of adding to errorMessage.
-                dateStart = Convert.ToDateTime((string)form["DateStart"]);
+                dateStart = Convert.ToDateTime(form["DateStart"]);
             }
             if (!String.IsNullOrEmpty(dateEnd_String))
             {
-                dateEnd = Convert.ToDateTime((string)form["DateEnd"]);
+                dateEnd = Convert.ToDateTime(form["DateEnd"]);
             }
 
             if (String.IsNullOrEmpty(BannerTitle))
@@ -164,7 +164,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                         bannerObj.BannerTitle = BannerTitle;
                         bannerObj.DateStart = dateStart;
                         bannerObj.DateEnd = dateEnd;
-                        bannerObj.Page = DrabeniaORM.Postgresql.Model<DrabeniaClassLibrary.Models.Drabenia.Page>.GetbyId(domainName, Convert.ToInt32((string)form["PageId"]));
+                        bannerObj.Page = DrabeniaORM.Postgresql.Model<DrabeniaClassLibrary.Models.Drabenia.Page>.GetbyId(domainName, Convert.ToInt32(form["PageId"]));
                         // The save is logged only when the banner existed. A missing id returns
                         // the "does not exist" card with no log entry.
                         bannerObj.Save(domainName);
@@ -296,7 +296,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 });
             }
 
-            var BannerId = Convert.ToInt32((string)form["BannerId"]);
+            var BannerId = Convert.ToInt32(form["BannerId"]);
 
             if (postedFile != null)
             {
@@ -330,8 +330,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                     }
 
                     string BannerTitle = form["BannerTitle"];
-                    var DateStart = String.IsNullOrEmpty((string)form["DateStart"]) ? DateTime.Now : Convert.ToDateTime((string)form["DateStart"]);
-                    var DateEnd = String.IsNullOrEmpty((string)form["DateEnd"]) ? DateTime.Now.AddYears(100) : Convert.ToDateTime((string)form["DateEnd"]);
+                    var DateStart = String.IsNullOrEmpty(form["DateStart"]) ? DateTime.Now : Convert.ToDateTime(form["DateStart"]);
+                    var DateEnd = String.IsNullOrEmpty(form["DateEnd"]) ? DateTime.Now.AddYears(100) : Convert.ToDateTime(form["DateEnd"]);
                                         
                     // The next id is predicted as the highest existing BannerId plus 1, with 1 for
                     // an empty table. For example, a highest id of 41 and the title "Summer Sale"
@@ -352,11 +352,11 @@ namespace Drabenia.Areas.Administrator.Controllers
                         DateStart = DateStart,
                         DateEnd = DateEnd,
                         BannerPath = imageName,
-                        Page = DrabeniaORM.Postgresql.Model<DrabeniaClassLibrary.Models.Drabenia.Page>.GetbyId(domainName, Convert.ToInt32((string)form["PageId"])),
+                        Page = DrabeniaORM.Postgresql.Model<DrabeniaClassLibrary.Models.Drabenia.Page>.GetbyId(domainName, Convert.ToInt32(form["PageId"])),
                     };
 
                     // Save and update banner object
-                    BannerId = (int)banner_New.Save(domainName);
+                    BannerId = banner_New.Save(domainName);
                     // The log is written after Save so that Parameters records the real id
                     // returned by the database, not the predicted one.
                     new DrabeniaClassLibrary.Models.Auth.UserLog
