@@ -612,8 +612,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 MessageContent = MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), Translation.Translate(messageList, "Failed! Please, Choose User!"));
                 return Content(MessageContent, "text/html");
             }
-            var userGroup = Model<UserGroup>.GetCount(DomainName, ug => ug.Group.GroupId == GroupId && ug.UserProfile.UserId == UserId);
-            if (userGroup == 0)
+            var userGroupCount = Model<UserGroup>.GetCount(DomainName, ug => ug.Group.GroupId == GroupId && ug.UserProfile.UserId == UserId);
+            if (userGroupCount == 0)
             {
                 UserGroup insertUserGroup = new UserGroup()
                 {
@@ -774,7 +774,6 @@ namespace Drabenia.Areas.Administrator.Controllers
                 };
                 groupPermission.Save(DomainName);
                 groupPermission = Model<GroupPermission>.Get(DomainName, gp => gp.AdminPage.AdminPageId == AdminPageId && gp.PermissonCode == PermissionCode && gp.Group == null).FirstOrDefault();
-                var groupPermission2 = Model<GroupPermission>.Get(DomainName, gp => gp.AdminPage.AdminPageId == AdminPageId && gp.PermissonCode == PermissionCode && gp.Group == null).FirstOrDefault();
                 if (Model<UserGroup>.GetCount(DomainName, ug => ug.GroupPermission.GroupPermissionId == groupPermission.GroupPermissionId && ug.UserProfile.UserId == permUser.UserId) == 0)
                 {
                     UserGroup UserGroup = new UserGroup
