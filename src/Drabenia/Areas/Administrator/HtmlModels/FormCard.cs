@@ -65,7 +65,6 @@ namespace Drabenia.Areas.Administrator.HtmlModels
             }
             foreach (var item in objectList)
             {
-                Type itemType = item.GetType();
                 var keyProp = item.GetType().GetProperties().Where(prop => Attribute.IsDefined(prop, typeof(PrimaryKeyAttribute))).FirstOrDefault();
                 var itemKey = item.GetType().GetProperty(keyProp.Name).GetValue(item);
                 if (itemKey.ToString() == SelectedValue.ToString())
@@ -94,7 +93,6 @@ namespace Drabenia.Areas.Administrator.HtmlModels
             }
             foreach (var item in objectList)
             {
-                Type itemType = item.GetType();
                 var itemKey = item.GetType().GetMethod("UniqueKey").Invoke(item, null);
 
                 if (itemKey.ToString() == SelectedValue.ToString())
@@ -229,9 +227,6 @@ namespace Drabenia.Areas.Administrator.HtmlModels
 
         public static string GetFieldElement(PropertyInfo prop, int colCount, FormModel Model, string databaseName)
         {
-            Type t = Model.Instance.GetType();
-            PropertyInfo[] props = t.GetProperties();
-
             string FormFieldElements = "";
 
             var ishidden = false; var isrequired = false;
@@ -344,9 +339,7 @@ namespace Drabenia.Areas.Administrator.HtmlModels
                     {
                         var keyProp = prop.PropertyType.GetProperties().Where(pInfo => Attribute.IsDefined(pInfo, typeof(PrimaryKeyAttribute))).FirstOrDefault();
                         var itemKey = propertyValue.GetType().GetProperty(keyProp.Name).GetValue(propertyValue);
-                        var param1 = prop.PropertyType;
-
-                        var collectionFromDB = param1.BaseType.GetMethod("Get", new[] { typeof(string) })
+                        var collectionFromDB = prop.PropertyType.BaseType.GetMethod("Get", new[] { typeof(string) })
                                                                 .Invoke(null, new object[] { databaseName });
 
                         FormFieldElements += FormRowElement(prop.Name, itemKey.ToString(), (IList)collectionFromDB, width, ishidden, isrequired);
