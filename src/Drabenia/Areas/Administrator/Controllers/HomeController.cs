@@ -242,13 +242,13 @@ public class HomeController : Controller
         string Host = HttpContext.Request.Host.Host;
         string database = HostContext.getDatabaseFromHost(Host);
         List<PagePermissionViewModel> lst = Drabenia.Areas.Administrator.Models.Authentication.getAdminPagesByPermission(database, up);
-        List<GroupPermission> lstgp = Drabenia.Areas.Administrator.Models.Authentication.GetPermissionsbyAdminPage(database, up, "Default");
-        if (lstgp.Count == 0 && !up.IsSuperAdmin)
+        List<GroupPermission> userPermissions = Drabenia.Areas.Administrator.Models.Authentication.GetPermissionsbyAdminPage(database, up, "Default");
+        if (userPermissions.Count == 0 && !up.IsSuperAdmin)
         {
             return RedirectToAction("Login", "Home");
         }
 
-        Dictionary<string, string> dt = Translation.GetDocument(HostContext.GetTranslationFilePath(database, up.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
+        Dictionary<string, string> messageList = Translation.GetDocument(HostContext.GetTranslationFilePath(database, up.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
         string lstIds = form["IdList"];
         if (!string.IsNullOrEmpty(lstIds))
         {
@@ -274,8 +274,8 @@ public class HomeController : Controller
                 i++;
             }
 
-            message += MessageCard.SuccessfullyMessage(Translation.Translate(dt, "Success"), Translation.Translate(dt, "Successfully Updated"));
-            var ul = new UserLog
+            message += MessageCard.SuccessfullyMessage(Translation.Translate(messageList, "Success"), Translation.Translate(messageList, "Successfully Updated"));
+            var log = new UserLog
             {
                 Session = DrabeniaORM.Postgresql.Model<DrabeniaClassLibrary.Models.Auth.Session>.Get(database, s => s.SessionCode == SessionId).FirstOrDefault(),
                 Title = LogType.Edited.ToString(),
@@ -283,11 +283,11 @@ public class HomeController : Controller
                 ActionName = this.ControllerContext.RouteData.Values["action"].ToString(),
                 Parameters = lstIds
             };
-            ul.Save(database);
+            log.Save(database);
         }
         else
         {
-            message += MessageCard.ErrorMessage(Translation.Translate(dt, "Fail"), Translation.Translate(dt, "Failed! Order of List does not changed!"));
+            message += MessageCard.ErrorMessage(Translation.Translate(messageList, "Fail"), Translation.Translate(messageList, "Failed! Order of List does not changed!"));
         }
         return Content(message, "text/html");
     }
