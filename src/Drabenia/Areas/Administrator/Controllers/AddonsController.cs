@@ -32,10 +32,10 @@ namespace Drabenia.Areas.Administrator.Controllers
             string domainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
             // Loaded for every request so the admin menu can show the pages this user may open.
             var adminPages = Authentication.getAdminPagesByPermission(domainName, userProfile);
-            var permissionsRequired = Authentication.GetPermissionsbyAdminPage(domainName, userProfile, "Articles");
+            var userPermissions = Authentication.GetPermissionsbyAdminPage(domainName, userProfile, "Articles");
             // Staff with no permissions on the "Articles" page are sent to login like signed-out
             // users; super admins pass regardless of permissions.
-            if (permissionsRequired.Count == 0 && !userProfile.IsSuperAdmin)
+            if (userPermissions.Count == 0 && !userProfile.IsSuperAdmin)
             {
                 return RedirectToAction("Login", "Home");
             }
@@ -44,7 +44,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 UserProfile = userProfile,
                 AdminPages = adminPages,
-                AdminPagePermissions = permissionsRequired,
+                AdminPagePermissions = userPermissions,
                 DomainName = domainName,
             };
 
@@ -110,8 +110,8 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             string domainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
             var adminPages = Authentication.getAdminPagesByPermission(domainName, userProfile);
-            var permissionsRequired = Authentication.GetPermissionsbyAdminPage(domainName, userProfile, "TrainingPrograms");
-            if (permissionsRequired.Count == 0 && !userProfile.IsSuperAdmin)
+            var userPermissions = Authentication.GetPermissionsbyAdminPage(domainName, userProfile, "TrainingPrograms");
+            if (userPermissions.Count == 0 && !userProfile.IsSuperAdmin)
             {
                 return RedirectToAction("Login", "Home");
             }
@@ -120,7 +120,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 UserProfile = userProfile,
                 AdminPages = adminPages,
-                AdminPagePermissions = permissionsRequired,
+                AdminPagePermissions = userPermissions,
                 DomainName = domainName,
             };
 
@@ -173,8 +173,8 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             string domainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
             var adminPages = Authentication.getAdminPagesByPermission(domainName, userProfile);
-            var permissionsRequired = Authentication.GetPermissionsbyAdminPage(domainName, userProfile, "Banners");
-            if (permissionsRequired.Count == 0 && !userProfile.IsSuperAdmin)
+            var userPermissions = Authentication.GetPermissionsbyAdminPage(domainName, userProfile, "Banners");
+            if (userPermissions.Count == 0 && !userProfile.IsSuperAdmin)
             {
                 return RedirectToAction("Login", "Home");
             }
@@ -183,7 +183,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 UserProfile = userProfile,
                 AdminPages = adminPages,
-                AdminPagePermissions = permissionsRequired,
+                AdminPagePermissions = userPermissions,
                 DomainName = domainName,
             };
 
@@ -237,8 +237,8 @@ namespace Drabenia.Areas.Administrator.Controllers
             string domainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
             var adminPages = Authentication.getAdminPagesByPermission(domainName, userProfile);
             // Access here follows "Articles" page permissions rather than a page of its own.
-            var permissionsRequired = Authentication.GetPermissionsbyAdminPage(domainName, userProfile, "Articles");
-            if (permissionsRequired.Count == 0 && !userProfile.IsSuperAdmin)
+            var userPermissions = Authentication.GetPermissionsbyAdminPage(domainName, userProfile, "Articles");
+            if (userPermissions.Count == 0 && !userProfile.IsSuperAdmin)
             {
                 return RedirectToAction("Login", "Home");
             }
@@ -247,7 +247,7 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 UserProfile = userProfile,
                 AdminPages = adminPages,
-                AdminPagePermissions = permissionsRequired,
+                AdminPagePermissions = userPermissions,
                 DomainName = domainName,
             };
 
