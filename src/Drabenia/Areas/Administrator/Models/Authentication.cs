@@ -147,8 +147,8 @@ namespace Drabenia.Areas.Administrator.Models
                     }
                     else
 					{
-						List<GroupPermission> u = GroupPermission.Get(databaseName, g => g.GroupPermissionId == userGroup.GroupPermission.GroupPermissionId);
-						groupPermissions.AddRange(u);
+						List<GroupPermission> directPermissions = GroupPermission.Get(databaseName, g => g.GroupPermissionId == userGroup.GroupPermission.GroupPermissionId);
+						groupPermissions.AddRange(directPermissions);
 					}
 				}
 				
@@ -309,21 +309,21 @@ namespace Drabenia.Areas.Administrator.Models
 			if (adminPage != null)
 			{
 				//Doğrudan Verilen Rol
-				List<GroupPermission> a = DrabeniaORM.Postgresql.Model<GroupPermission>
+				List<GroupPermission> directPermissions = DrabeniaORM.Postgresql.Model<GroupPermission>
 							  .Join<UserGroup>(gp => gp.GroupPermissionId, ug => ug.GroupPermission.GroupPermissionId)
 							  .Join<UserGroup, UserProfile>(ug => ug.UserProfile.UserId, up => up.UserId)
 							  .Where<GroupPermission, UserProfile>(g => g.AdminPage.AdminPageId == adminPage.AdminPageId, ExpressionType.And, up => up.UserId == userProfile.UserId)
 							  .ToModelList<GroupPermission>(databaseName);
 
 				//Gruba Verilen Yetki
-				List<GroupPermission> b = DrabeniaORM.Postgresql.Model<GroupPermission>
+				List<GroupPermission> groupGivenPermissions = DrabeniaORM.Postgresql.Model<GroupPermission>
 							  .Join<UserGroup>(gp => gp.Group.GroupId, ug => ug.Group.GroupId)
 							  .Join<UserGroup, UserProfile>(ug => ug.UserProfile.UserId, up => up.UserId)
 							  .Where<GroupPermission, UserProfile>(g => g.AdminPage.AdminPageId == adminPage.AdminPageId, ExpressionType.And, up => up.UserId == userProfile.UserId)
 							  .ToModelList<GroupPermission>(databaseName);
 
-				groupPermissions.AddRange(a);
-				groupPermissions.AddRange(b);
+				groupPermissions.AddRange(directPermissions);
+				groupPermissions.AddRange(groupGivenPermissions);
 			}
 				
 
