@@ -201,7 +201,6 @@ namespace Drabenia.Areas.Administrator.Controllers
         {
             var SessionId = "";
             string displayMessage = "";
-            string errorMessage = "";
             var UserProfile = Authentication.GetUserProfile(ref SessionId, HttpContext);
             string domainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
             if (UserProfile == null)
