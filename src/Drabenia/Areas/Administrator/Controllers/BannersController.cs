@@ -94,12 +94,12 @@ namespace Drabenia.Areas.Administrator.Controllers
             var TranslationDictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(domainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(domainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(domainName, UserProfile, nameof(Drabenia.Areas.Administrator.Controllers.AddonsController.Banners));
-            var Permission_Info = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Create.ToString()).FirstOrDefault();
+            var Permission_Create = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Create.ToString()).FirstOrDefault();
             var Permission_Modify = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Update.ToString()).FirstOrDefault();
 
             // First gate: the user needs Create or Update. The exact one is checked below, once
             // the BannerId shows which is needed.
-            if (Permission_Info == null && Permission_Modify == null && !UserProfile.IsSuperAdmin)
+            if (Permission_Create == null && Permission_Modify == null && !UserProfile.IsSuperAdmin)
             {
                 displayMessage = displayMessage + MessageCard.ErrorMessage(Translation.Translate(TranslationDictionary, "Attention"), Translation.Translate(TranslationDictionary, "You have no right to view this page!"));
                 return Content(displayMessage, "text/html");
@@ -107,7 +107,7 @@ namespace Drabenia.Areas.Administrator.Controllers
 
             // A missing or empty BannerId converts to 0 and is treated as a new item. A
             // non-numeric value throws.
-            int BannerId = Convert.ToInt32((string)form["BannerId"]);
+            int BannerId = Convert.ToInt32(form["BannerId"]);
             string BannerTitle = form["BannerTitle"];
             string dateStart_String = form["DateStart"];
             string dateEnd_String = form["DateEnd"];
@@ -123,11 +123,11 @@ namespace Drabenia.Areas.Administrator.Controllers
             {
                 // Parsing uses the server's current culture. An unparseable string throws instead
                 // of adding to errorMessage.
-                dateStart = Convert.ToDateTime((string)form["DateStart"]);
+                dateStart = Convert.ToDateTime(form["DateStart"]);
             }
             if (!String.IsNullOrEmpty(dateEnd_String))
             {
-                dateEnd = Convert.ToDateTime((string)form["DateEnd"]);
+                dateEnd = Convert.ToDateTime(form["DateEnd"]);
             }
 
             if (String.IsNullOrEmpty(BannerTitle))
@@ -144,7 +144,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 {
                     // Passes for a new item but saves nothing. The response is then an empty
                     // string.
-                    if (Permission_Info == null && !UserProfile.IsSuperAdmin)
+                    if (Permission_Create == null && !UserProfile.IsSuperAdmin)
                     {
                         displayMessage += MessageCard.ErrorMessage(Translation.Translate(TranslationDictionary, "Attention"), Translation.Translate(TranslationDictionary, "You have no right to view this page!"));
                         return Content(displayMessage, "text/html");
@@ -164,7 +164,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                         bannerObj.BannerTitle = BannerTitle;
                         bannerObj.DateStart = dateStart;
                         bannerObj.DateEnd = dateEnd;
-                        bannerObj.Page = DrabeniaORM.Postgresql.Model<DrabeniaClassLibrary.Models.Drabenia.Page>.GetbyId(domainName, Convert.ToInt32((string)form["PageId"]));
+                        bannerObj.Page = DrabeniaORM.Postgresql.Model<DrabeniaClassLibrary.Models.Drabenia.Page>.GetbyId(domainName, Convert.ToInt32(form["PageId"]));
                         // The save is logged only when the banner existed. A missing id returns
                         // the "does not exist" card with no log entry.
                         bannerObj.Save(domainName);
@@ -201,7 +201,6 @@ namespace Drabenia.Areas.Administrator.Controllers
         {
             var SessionId = "";
             string displayMessage = "";
-            string errorMessage = "";
             var UserProfile = Authentication.GetUserProfile(ref SessionId, HttpContext);
             string domainName = HostContext.getDatabaseFromHost(HttpContext.Request.Host.Host);
             if (UserProfile == null)
@@ -279,13 +278,13 @@ namespace Drabenia.Areas.Administrator.Controllers
             var TranslationDictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(domainName, UserProfile.Language)).GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(domainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(domainName, UserProfile, nameof(Drabenia.Areas.Administrator.Controllers.AddonsController.Banners));
-            var Permission_Info = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Create.ToString()).FirstOrDefault();
+            var Permission_Create = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Create.ToString()).FirstOrDefault();
             var Permission_Modify = AdminPagePermissions.Where(p => p.PermissonCode == DrabeniaClassLibrary.Models.Auth.Permissions.Update.ToString()).FirstOrDefault();
 
             // The permission-denied card is built in advance. The two later permission checks
             // reuse it as messageHtml.
             displayMessage = MessageCard.ErrorMessage(Translation.Translate(TranslationDictionary, "Fail"), Translation.Translate(TranslationDictionary, "You have no right to view this page!"));
-            if (Permission_Info == null && Permission_Modify == null && !UserProfile.IsSuperAdmin)
+            if (Permission_Create == null && Permission_Modify == null && !UserProfile.IsSuperAdmin)
             {
                 return Json(new
                 {
@@ -296,7 +295,7 @@ namespace Drabenia.Areas.Administrator.Controllers
                 });
             }
 
-            var BannerId = Convert.ToInt32((string)form["BannerId"]);
+            var BannerId = Convert.ToInt32(form["BannerId"]);
 
             if (postedFile != null)
             {
@@ -318,7 +317,7 @@ namespace Drabenia.Areas.Administrator.Controllers
 
                 if (BannerId == 0)   // New Image
                 {
-                    if (Permission_Info == null && !UserProfile.IsSuperAdmin)
+                    if (Permission_Create == null && !UserProfile.IsSuperAdmin)
                     {
                         return Json(new
                         {
@@ -330,8 +329,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                     }
 
                     string BannerTitle = form["BannerTitle"];
-                    var DateStart = String.IsNullOrEmpty((string)form["DateStart"]) ? DateTime.Now : Convert.ToDateTime((string)form["DateStart"]);
-                    var DateEnd = String.IsNullOrEmpty((string)form["DateEnd"]) ? DateTime.Now.AddYears(100) : Convert.ToDateTime((string)form["DateEnd"]);
+                    var DateStart = String.IsNullOrEmpty(form["DateStart"]) ? DateTime.Now : Convert.ToDateTime(form["DateStart"]);
+                    var DateEnd = String.IsNullOrEmpty(form["DateEnd"]) ? DateTime.Now.AddYears(100) : Convert.ToDateTime(form["DateEnd"]);
                                         
                     // The next id is predicted as the highest existing BannerId plus 1, with 1 for
                     // an empty table. For example, a highest id of 41 and the title "Summer Sale"
@@ -352,11 +351,11 @@ namespace Drabenia.Areas.Administrator.Controllers
                         DateStart = DateStart,
                         DateEnd = DateEnd,
                         BannerPath = imageName,
-                        Page = DrabeniaORM.Postgresql.Model<DrabeniaClassLibrary.Models.Drabenia.Page>.GetbyId(domainName, Convert.ToInt32((string)form["PageId"])),
+                        Page = DrabeniaORM.Postgresql.Model<DrabeniaClassLibrary.Models.Drabenia.Page>.GetbyId(domainName, Convert.ToInt32(form["PageId"])),
                     };
 
                     // Save and update banner object
-                    BannerId = (int)banner_New.Save(domainName);
+                    BannerId = banner_New.Save(domainName);
                     // The log is written after Save so that Parameters records the real id
                     // returned by the database, not the predicted one.
                     new DrabeniaClassLibrary.Models.Auth.UserLog

@@ -19,7 +19,7 @@ namespace Drabenia.Areas.Administrator.Models
 
 			Terminate(context);
 
-			string encSession = Collection.EnryptString(SessionId);
+			string encSession = Collection.EncryptString(SessionId);
 
 			CookieOptions option = new CookieOptions();
 			option.Expires = DateTime.Now.AddDays(30);
@@ -147,8 +147,8 @@ namespace Drabenia.Areas.Administrator.Models
                     }
                     else
 					{
-						List<GroupPermission> u = GroupPermission.Get(databaseName, g => g.GroupPermissionId == userGroup.GroupPermission.GroupPermissionId);
-						groupPermissions.AddRange(u);
+						List<GroupPermission> directPermissions = GroupPermission.Get(databaseName, g => g.GroupPermissionId == userGroup.GroupPermission.GroupPermissionId);
+						groupPermissions.AddRange(directPermissions);
 					}
 				}
 				
@@ -217,19 +217,19 @@ namespace Drabenia.Areas.Administrator.Models
 						}
 						else
 						{
-							foreach (AdminPage else0 in node2)
+							foreach (AdminPage node in node2)
 							{
 								PagePermissionViewModel adminPage1 = new PagePermissionViewModel();
 
-								adminPage1.AdminPage = else0;
+								adminPage1.AdminPage = node;
 
-								List<AdminPage> node3 = adminPageList.Where(a => a.PageFatherId == else0.AdminPageId).OrderBy(a => a.OrderBy).ToList();
+								List<AdminPage> node3 = adminPageList.Where(a => a.PageFatherId == node.AdminPageId).OrderBy(a => a.OrderBy).ToList();
 
 								if (node3.Count == 0)
 								{
 									if (userProfile.IsSuperAdmin == false)
 									{
-										List<GroupPermission> n2 = groupPermissions.Where(u => u.AdminPage.AdminPageId == else0.AdminPageId).ToList();
+										List<GroupPermission> n2 = groupPermissions.Where(u => u.AdminPage.AdminPageId == node.AdminPageId).ToList();
 
 										if (n2.Count > 0)
 										{
@@ -309,21 +309,21 @@ namespace Drabenia.Areas.Administrator.Models
 			if (adminPage != null)
 			{
 				//Doğrudan Verilen Rol
-				List<GroupPermission> a = DrabeniaORM.Postgresql.Model<GroupPermission>
+				List<GroupPermission> directPermissions = DrabeniaORM.Postgresql.Model<GroupPermission>
 							  .Join<UserGroup>(gp => gp.GroupPermissionId, ug => ug.GroupPermission.GroupPermissionId)
 							  .Join<UserGroup, UserProfile>(ug => ug.UserProfile.UserId, up => up.UserId)
 							  .Where<GroupPermission, UserProfile>(g => g.AdminPage.AdminPageId == adminPage.AdminPageId, ExpressionType.And, up => up.UserId == userProfile.UserId)
 							  .ToModelList<GroupPermission>(databaseName);
 
 				//Gruba Verilen Yetki
-				List<GroupPermission> b = DrabeniaORM.Postgresql.Model<GroupPermission>
+				List<GroupPermission> groupGivenPermissions = DrabeniaORM.Postgresql.Model<GroupPermission>
 							  .Join<UserGroup>(gp => gp.Group.GroupId, ug => ug.Group.GroupId)
 							  .Join<UserGroup, UserProfile>(ug => ug.UserProfile.UserId, up => up.UserId)
 							  .Where<GroupPermission, UserProfile>(g => g.AdminPage.AdminPageId == adminPage.AdminPageId, ExpressionType.And, up => up.UserId == userProfile.UserId)
 							  .ToModelList<GroupPermission>(databaseName);
 
-				groupPermissions.AddRange(a);
-				groupPermissions.AddRange(b);
+				groupPermissions.AddRange(directPermissions);
+				groupPermissions.AddRange(groupGivenPermissions);
 			}
 				
 
