@@ -30,8 +30,8 @@ namespace Drabenia.Components
             if (article == null)
                 return Content("Article Not Found");
 
-            string message = "";
-            UserProfile? userProfile = Areas.Administrator.Models.Authentication.GetUserProfile(ref message, HttpContext);
+            string sessionId = "";
+            UserProfile? userProfile = Areas.Administrator.Models.Authentication.GetUserProfile(ref sessionId, HttpContext);
 
             bool isLoggedIn = false;
             // Without a session value, the visitor counts as logged in only when the cookie is

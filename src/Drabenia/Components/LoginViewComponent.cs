@@ -35,8 +35,8 @@ public class LoginViewComponent : ViewComponent
             }
         }
 
-        var js = "";
-        var userProfile = Areas.Administrator.Models.Authentication.GetUserProfile(ref js, HttpContext);
+        var sessionId = "";
+        var userProfile = Areas.Administrator.Models.Authentication.GetUserProfile(ref sessionId, HttpContext);
 
         var model = new LoginViewModel()
         {

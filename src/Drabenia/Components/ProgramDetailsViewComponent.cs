@@ -46,8 +46,8 @@ public class ProgramDetailsViewComponent : ViewComponent
             }
         }
 
-        var js = "";
-        var userProfile = Authentication.GetUserProfile(ref js, HttpContext);
+        var sessionId = "";
+        var userProfile = Authentication.GetUserProfile(ref sessionId, HttpContext);
 
         //Get Cover Images
         var trainingProgramCoverImage = Model<TrainingProgramImage>.Get(database, a => a.TrainingProgram.ProgramId == trainingProgram.ProgramId && a.IsDefault == true).FirstOrDefault();

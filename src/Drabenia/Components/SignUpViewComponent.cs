@@ -38,12 +38,12 @@ namespace Drabenia.Components
                     IsLoggedIn = true;
                 }
             }
-            string error = "";
+            string sessionId = "";
 
             // The profile is fetched whether or not the visitor counts as logged in, so the view
-            // gets both flags independently; any error text lands in error and is not inspected
+            // gets both flags independently; the session id lands in sessionId and is not used
             // here.
-            DrabeniaClassLibrary.Models.Auth.UserProfile userProfile = Drabenia.Areas.Administrator.Models.Authentication.GetUserProfile(ref error, HttpContext);
+            DrabeniaClassLibrary.Models.Auth.UserProfile userProfile = Drabenia.Areas.Administrator.Models.Authentication.GetUserProfile(ref sessionId, HttpContext);
 
             var viewModel = new SignupViewModel()
             {

@@ -170,15 +170,15 @@ namespace Drabenia.Areas.More.Controllers
                     }
                     if (fieldError == false)
                     {
-                        string LogonedNationalId = "";
-                        UserProfile User = Authentication.GetUserProfile(ref LogonedNationalId, this.HttpContext);
+                        string sessionId = "";
+                        UserProfile userProfile = Authentication.GetUserProfile(ref sessionId, this.HttpContext);
                         Article article = Model<Article>.Get(DomainName, a => a.Permalink == Permalink).FirstOrDefault();
 
                         ArticleComment com = new ArticleComment
                         {
                             Article = article,
                             CommentText = strComment,
-                            UserProfile = User,
+                            UserProfile = userProfile,
                         };
                         com.Save(DomainName);
                         MsgSystem = MessageCard.SuccessfullyMessage("Success", Translation.Translate(dictionary, "Message Has been sent"));
@@ -366,15 +366,15 @@ namespace Drabenia.Areas.More.Controllers
                     }
                     if (fieldError == false)
                     {
-                        string LogonedNationalId = "";
-                        UserProfile User = Authentication.GetUserProfile(ref LogonedNationalId, this.HttpContext);
+                        string sessionId = "";
+                        UserProfile userProfile = Authentication.GetUserProfile(ref sessionId, this.HttpContext);
                         Article article = Model<Article>.Get(DomainName, a => a.Permalink == Permalink).FirstOrDefault();
 
                         ArticleComment com = new ArticleComment
                         {
                             Article = article,
                             CommentText = strComment,
-                            UserProfile = User,
+                            UserProfile = userProfile,
                         };
                         com.Save(DomainName);
                         MsgSystem = MessageCard.SuccessfullyMessage("Success", Translation.Translate(dictionary, "Message Has been sent"));
@@ -488,9 +488,9 @@ namespace Drabenia.Areas.More.Controllers
         {
             string DomainName = (string)form["Domain"];
             string result = "";
-            string LogonedNationalId = "";
-            UserProfile User = Authentication.GetUserProfile(ref LogonedNationalId, this.HttpContext);
-            if (User == null || !User.IsSuperAdmin)
+            string sessionId = "";
+            UserProfile userProfile = Authentication.GetUserProfile(ref sessionId, this.HttpContext);
+            if (userProfile == null || !userProfile.IsSuperAdmin)
             {
                 result = SystemMessages.FailLoginError;
                 return this.Content(result, "text/html");
