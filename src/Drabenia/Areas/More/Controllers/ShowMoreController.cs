@@ -154,8 +154,8 @@ namespace Drabenia.Areas.More.Controllers
                 }
                 try
                 {
-                    string Permalink = (string)form["ArticleLink"];
-                    string strComment = (string)form["comment"];
+                    string Permalink = form["ArticleLink"];
+                    string strComment = form["comment"];
                     bool fieldError = false;
 
                     if (string.IsNullOrEmpty(strComment))
@@ -199,7 +199,7 @@ namespace Drabenia.Areas.More.Controllers
         public IActionResult ContactUs(IFormCollection form)
         {
             string DomainName = HostContext.getDatabaseFromHost(this.HttpContext.Request.Host.Host);
-            Dictionary<string, string> dictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, (string)form["Language"])).GetTranslationDictionary(ComponentMessages.GetMessageList());
+            Dictionary<string, string> dictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, form["Language"])).GetTranslationDictionary(ComponentMessages.GetMessageList());
 
             string MsgSystem = "";
             if (string.IsNullOrEmpty(DomainName))
@@ -208,12 +208,12 @@ namespace Drabenia.Areas.More.Controllers
             }
             try
             {
-                string strFullName = (string)form["FullName"];
-                string strEmail = (string)form["Email"];
-                string strPhone = (string)form["Phone"];
-                string strSubject = (string)form["Subject"];
-                string strMessage = (string)form["Message"];
-                string strCaptcha = (string)form["captcha"];
+                string strFullName = form["FullName"];
+                string strEmail = form["Email"];
+                string strPhone = form["Phone"];
+                string strSubject = form["Subject"];
+                string strMessage = form["Message"];
+                string strCaptcha = form["captcha"];
                 string captchaCode = "";
                 bool fieldError = false;
 
@@ -350,8 +350,8 @@ namespace Drabenia.Areas.More.Controllers
                 }
                 try
                 {
-                    string Permalink = (string)form["ArticleLink"];
-                    string strComment = (string)form["comment"];
+                    string Permalink = form["ArticleLink"];
+                    string strComment = form["comment"];
                     bool fieldError = false;
 
                     if (string.IsNullOrEmpty(strComment))
@@ -404,15 +404,15 @@ namespace Drabenia.Areas.More.Controllers
             }
             try
             {
-                string strFullName = (string)form["FullName"];
-                string strEmail = (string)form["Email"];
-                string strCompany = (string)form["Company"];
-                string strMobile = (string)form["Mobile"];
-                string strJobTitle = (string)form["JobTitle"];
-                string strCountry = (string)form["Country"];
-                string PageLanguage = (string)form["PageLanguage"];
+                string strFullName = form["FullName"];
+                string strEmail = form["Email"];
+                string strCompany = form["Company"];
+                string strMobile = form["Mobile"];
+                string strJobTitle = form["JobTitle"];
+                string strCountry = form["Country"];
+                string PageLanguage = form["PageLanguage"];
                 int ProgramDateLocationId = Convert.ToInt32((string)form["ProgramDateLocationId"]);
-                string strCaptcha = (string)form["captcha"];
+                string strCaptcha = form["captcha"];
 
                 string captchaCode = "";
                 bool fieldError = false;
@@ -486,7 +486,7 @@ namespace Drabenia.Areas.More.Controllers
         }
         public IActionResult RegisterDomain(IFormCollection form)
         {
-            string DomainName = (string)form["Domain"];
+            string DomainName = form["Domain"];
             string result = "";
             string sessionId = "";
             UserProfile userProfile = Authentication.GetUserProfile(ref sessionId, this.HttpContext);
@@ -521,7 +521,7 @@ namespace Drabenia.Areas.More.Controllers
         public IActionResult MissingPeople(IFormCollection form)
         {
             string DomainName = HostContext.getDatabaseFromHost(this.HttpContext.Request.Host.Host);
-            Dictionary<string, string> dictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, (string)form["Language"])).GetTranslationDictionary(ComponentMessages.GetMessageList());
+            Dictionary<string, string> dictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, form["Language"])).GetTranslationDictionary(ComponentMessages.GetMessageList());
 
             string MsgSystem = "";
             if (string.IsNullOrEmpty(DomainName))
@@ -530,12 +530,12 @@ namespace Drabenia.Areas.More.Controllers
             }
             try
             {
-                string strFullName = (string)form["FullName"];
-                string strEmail = (string)form["Email"];
-                string strPhone = (string)form["Phone"];
-                string strSubject = (string)form["Subject"];
-                string strMessage = (string)form["Message"];
-                string strCaptcha = (string)form["captcha"];
+                string strFullName = form["FullName"];
+                string strEmail = form["Email"];
+                string strPhone = form["Phone"];
+                string strSubject = form["Subject"];
+                string strMessage = form["Message"];
+                string strCaptcha = form["captcha"];
                 string captchaCode = "";
                 bool fieldError = false;
 
