@@ -47,7 +47,7 @@ namespace Drabenia.Components
             {
                 // With a session value present, any non-empty value counts as logged in, whether
                 // or not userProfile is null.
-                string reqSessionValue = HttpContext.Session.GetString("CurrentCookies").ToString();
+                string reqSessionValue = HttpContext.Session.GetString("CurrentCookies");
                 if (!String.IsNullOrEmpty(reqSessionValue))
                 {
                     isLoggedIn = true;

@@ -21,7 +21,7 @@ public class LoginViewComponent : ViewComponent
 
         if (HttpContext.Session.GetString("CurrentCookies") != null)
         {
-            var currentCookies = HttpContext.Session.GetString("CurrentCookies").ToString();
+            var currentCookies = HttpContext.Session.GetString("CurrentCookies");
             if (!string.IsNullOrEmpty(currentCookies))
             {
                 isLoggedIn = true;

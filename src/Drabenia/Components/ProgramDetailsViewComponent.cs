@@ -32,7 +32,7 @@ public class ProgramDetailsViewComponent : ViewComponent
 
         if (HttpContext.Session.GetString("CurrentCookies") != null)
         {
-            var currentCookies = HttpContext.Session.GetString("CurrentCookies").ToString();
+            var currentCookies = HttpContext.Session.GetString("CurrentCookies");
             if (!string.IsNullOrEmpty(currentCookies))
             {
                 isLoggedIn = true;

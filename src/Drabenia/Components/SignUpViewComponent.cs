@@ -32,8 +32,8 @@ namespace Drabenia.Components
             }
             else
             {
-                string GetCurrentCookies = HttpContext.Session.GetString("CurrentCookies").ToString();
-                if (!string.IsNullOrEmpty(GetCurrentCookies))
+                string currentCookies = HttpContext.Session.GetString("CurrentCookies");
+                if (!string.IsNullOrEmpty(currentCookies))
                 {
                     IsLoggedIn = true;
                 }

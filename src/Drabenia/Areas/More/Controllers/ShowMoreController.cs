@@ -140,7 +140,7 @@ namespace Drabenia.Areas.More.Controllers
             }
             else
             {
-                string CurrentCookies = this.HttpContext.Session.GetString("CurrentCookies").ToString();
+                string CurrentCookies = this.HttpContext.Session.GetString("CurrentCookies");
                 if (!string.IsNullOrEmpty(CurrentCookies))
                 {
                     tokenReady = true;
@@ -242,7 +242,7 @@ namespace Drabenia.Areas.More.Controllers
                 }
                 if (this.HttpContext.Session.GetString("CaptchaCode") != null)
                 {
-                    captchaCode = this.HttpContext.Session.GetString("CaptchaCode").ToString();
+                    captchaCode = this.HttpContext.Session.GetString("CaptchaCode");
                 }
                 if (string.IsNullOrEmpty(captchaCode) || strCaptcha != captchaCode)
                 {
@@ -297,7 +297,7 @@ namespace Drabenia.Areas.More.Controllers
             }
             else
             {
-                string CurrentCookies = this.HttpContext.Session.GetString("CurrentCookies").ToString();
+                string CurrentCookies = this.HttpContext.Session.GetString("CurrentCookies");
                 if (!string.IsNullOrEmpty(CurrentCookies))
                 {
                     tokenReady = true;
@@ -336,7 +336,7 @@ namespace Drabenia.Areas.More.Controllers
             }
             else
             {
-                string CurrentCookies = this.HttpContext.Session.GetString("CurrentCookies").ToString();
+                string CurrentCookies = this.HttpContext.Session.GetString("CurrentCookies");
                 if (!string.IsNullOrEmpty(CurrentCookies))
                 {
                     tokenReady = true;
@@ -443,7 +443,7 @@ namespace Drabenia.Areas.More.Controllers
 
                 if (this.HttpContext.Session.GetString("CaptchaCode") != null)
                 {
-                    captchaCode = this.HttpContext.Session.GetString("CaptchaCode").ToString();
+                    captchaCode = this.HttpContext.Session.GetString("CaptchaCode");
                 }
                 if (string.IsNullOrEmpty(captchaCode) || strCaptcha != captchaCode)
                 {
@@ -564,7 +564,7 @@ namespace Drabenia.Areas.More.Controllers
                 }
                 if (this.HttpContext.Session.GetString("CaptchaCode") != null)
                 {
-                    captchaCode = this.HttpContext.Session.GetString("CaptchaCode").ToString();
+                    captchaCode = this.HttpContext.Session.GetString("CaptchaCode");
                 }
                 if (string.IsNullOrEmpty(captchaCode) || strCaptcha != captchaCode)
                 {
