@@ -22,7 +22,7 @@ namespace Drabenia.Models
         public Page Page { get; set; }
         public Section Section { get; set; }
         public List<Page> Menu { get; set; }
-        public List<(string url, string path)> SectionsUrlList { get; set; }
+        public List<(string url, string title)> SectionsUrlList { get; set; }
         public string SectionUrl { get; set; }
         /// <summary>
         /// Each entry pairs an addon file with its sub file for one page region.
