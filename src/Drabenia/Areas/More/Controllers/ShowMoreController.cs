@@ -307,8 +307,7 @@ namespace Drabenia.Areas.More.Controllers
             {
                 try
                 {
-                    HttpContext httpContext = this.HttpContext;
-                    Authentication.Terminate(httpContext);
+                    Authentication.Terminate(this.HttpContext);
                     MsgSystem = MessageCard.SuccessfullyMessage("", "");
 
                 }
@@ -498,7 +497,7 @@ namespace Drabenia.Areas.More.Controllers
             if (string.IsNullOrEmpty(DomainName))
             {
                 result = "Domain can not be empty!";
-                return this.Content(result, "text/html"); ;
+                return this.Content(result, "text/html");
             }
             if (Uri.CheckHostName(DomainName) != UriHostNameType.Dns)
             {
