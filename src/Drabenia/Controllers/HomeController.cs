@@ -556,8 +556,6 @@ public class HomeController : Controller
     {
         // The current activity id is used when tracing is active. Otherwise the request's trace
         // identifier is used.
-        return View(new Models.ErrorViewModel { RequestId = Activity.Current?.Id ?? HttpContext.TraceIdentifier }
-
-        );
+        return View(new Models.ErrorViewModel { RequestId = Activity.Current?.Id ?? HttpContext.TraceIdentifier });
     }
 }
