@@ -88,10 +88,9 @@ namespace Drabenia.Models
                         // The two characters just before ".cshtml" decide the kind of file: digits
                         // mark a numbered sub-view, anything else a top-level view. For
                         // "_gallery02.cshtml" this yields "02".
-                        string subAddonName = AddonsFileName.Substring( AddonsFileName.IndexOf( ".cshtml" ) - 2, 2 );
+                        string subAddonNumber = AddonsFileName.Substring( AddonsFileName.IndexOf( ".cshtml" ) - 2, 2 );
 
-                        int test;
-                        if( int.TryParse( subAddonName, out test ) )
+                        if( int.TryParse( subAddonNumber, out _ ) )
                         {
                             // Removing the two digits gives the parent view's file name, so
                             // "_gallery02.cshtml" maps to "_gallery.cshtml"; the parent must
