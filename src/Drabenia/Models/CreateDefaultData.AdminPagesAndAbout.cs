@@ -104,22 +104,22 @@ namespace Drabenia.Models
                         // Only index 2 is examined. A view nested two folders below the controller
                         // has a folder name here, fails the .cshtml test, and gets no row of its
                         // own, though its parent folder is still stored as a page.
-                        var AdminPageFile1 = controllerPathCut[2];
-                        if (AdminPageFile1.Contains(".cshtml"))
+                        var pageFileName = controllerPathCut[2];
+                        if (pageFileName.Contains(".cshtml"))
                         {
-                            string AdminPageFile = AdminPageFile1.Substring(0, AdminPageFile1.IndexOf(".cshtml"));
-                            var AdminPageFileOn = Model<AdminPage>.Get(databaseName, a => a.PageName == AdminPageFile).FirstOrDefault();
-                            if (AdminPageFileOn == null)
+                            string PageNameFile = pageFileName.Substring(0, pageFileName.IndexOf(".cshtml"));
+                            var AdminPageFile = Model<AdminPage>.Get(databaseName, a => a.PageName == PageNameFile).FirstOrDefault();
+                            if (AdminPageFile == null)
                             {
-                                AdminPageFileOn = new AdminPage()
+                                AdminPageFile = new AdminPage()
                                 {
-                                    PageName = AdminPageFile,
-                                    PageTitle = AdminPageFile,
+                                    PageName = PageNameFile,
+                                    PageTitle = PageNameFile,
                                     IsFile = true,
                                     PageFatherId = adminPage.AdminPageId
                                 };
                                 // This row is not re-read, since nothing below refers to it.
-                                AdminPageFileOn.Save(databaseName);
+                                AdminPageFile.Save(databaseName);
                             }
                         }
                         #endregion
