@@ -18,15 +18,15 @@ namespace Drabenia.Models
         {
             #region English Pages
             // The "Default" template is fetched once and shared by the English, Spanish and
-            // Turkish pages. If no template has that name, template1 is null and those pages are
+            // Turkish pages. If no template has that name, defaultTemplate is null and those pages are
             // built with a null Template. Nothing in this method checks for that.
-            Template template1 = DrabeniaORM.Postgresql.Model<Template>.Get(databaseName, t => t.TemplateName == "Default").FirstOrDefault();
+            Template defaultTemplate = DrabeniaORM.Postgresql.Model<Template>.Get(databaseName, t => t.TemplateName == "Default").FirstOrDefault();
             // FirstOrDefault gives null when no section named "en" exists. Reading
-            // section2.SectionName below then throws NullReferenceException. All four sections
+            // englishSection.SectionName below then throws NullReferenceException. All four sections
             // must exist before this method runs. Each section is fetched just before its own
             // pages, so a missing later section fails only after the earlier languages' pages are
             // saved.
-            Section section2 = Model<Section>.Get(databaseName, s => s.SectionName == "en").FirstOrDefault();
+            Section englishSection = Model<Section>.Get(databaseName, s => s.SectionName == "en").FirstOrDefault();
             // IsDefault is true only on this English home page. The Spanish and Arabic home pages
             // set it false, and the Turkish one leaves it unset. All four still become their
             // section's default through Section.DefaultPage, which each home-page block sets after
@@ -35,9 +35,9 @@ namespace Drabenia.Models
             {
                 PageName = "home",
                 PageFatherId = 0,
-                PageSection = section2.SectionName,
-                PageLanguage = section2.SectionName,
-                Template = template1,
+                PageSection = englishSection.SectionName,
+                PageLanguage = englishSection.SectionName,
+                Template = defaultTemplate,
                 IsMenu = false,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -74,10 +74,10 @@ namespace Drabenia.Models
                 // This runs only when the home page was inserted in this call. On later runs an
                 // existing section keeps whatever DefaultPage it already has, even if that page
                 // was since renamed or removed.
-                section2.DefaultPage = defaultPage;
+                englishSection.DefaultPage = defaultPage;
                 // This is the only write to the English section in this method. It stores the
                 // DefaultPage assigned above.
-                section2.Save(databaseName);
+                englishSection.Save(databaseName);
             }
             // Listing pages set IsMenu true. The home and detail pages in every section set it
             // false.
@@ -85,9 +85,9 @@ namespace Drabenia.Models
             {
                 PageName = "news",
                 PageFatherId = 0,
-                PageSection = section2.SectionName,
-                PageLanguage = section2.SectionName,
-                Template = template1,
+                PageSection = englishSection.SectionName,
+                PageLanguage = englishSection.SectionName,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -104,9 +104,9 @@ namespace Drabenia.Models
             {
                 PageName = "addons",
                 PageFatherId = 0,
-                PageSection = section2.SectionName,
-                PageLanguage = section2.SectionName,
-                Template = template1,
+                PageSection = englishSection.SectionName,
+                PageLanguage = englishSection.SectionName,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -123,9 +123,9 @@ namespace Drabenia.Models
             {
                 PageName = "features",
                 PageFatherId = 0,
-                PageSection = section2.SectionName,
-                PageLanguage = section2.SectionName,
-                Template = template1,
+                PageSection = englishSection.SectionName,
+                PageLanguage = englishSection.SectionName,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -142,9 +142,9 @@ namespace Drabenia.Models
             {
                 PageName = "video",
                 PageFatherId = 0,
-                PageSection = section2.SectionName,
-                PageLanguage = section2.SectionName,
-                Template = template1,
+                PageSection = englishSection.SectionName,
+                PageLanguage = englishSection.SectionName,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -161,9 +161,9 @@ namespace Drabenia.Models
             {
                 PageName = "gallery",
                 PageFatherId = 0,
-                PageSection = section2.SectionName,
-                PageLanguage = section2.SectionName,
-                Template = template1,
+                PageSection = englishSection.SectionName,
+                PageLanguage = englishSection.SectionName,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -180,9 +180,9 @@ namespace Drabenia.Models
             {
                 PageName = "login",
                 PageFatherId = 0,
-                PageSection = section2.SectionName,
-                PageLanguage = section2.SectionName,
-                Template = template1,
+                PageSection = englishSection.SectionName,
+                PageLanguage = englishSection.SectionName,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -199,9 +199,9 @@ namespace Drabenia.Models
             {
                 PageName = "sign-up",
                 PageFatherId = 0,
-                PageSection = section2.SectionName,
-                PageLanguage = section2.SectionName,
-                Template = template1,
+                PageSection = englishSection.SectionName,
+                PageLanguage = englishSection.SectionName,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -218,9 +218,9 @@ namespace Drabenia.Models
             {
                 PageName = "about",
                 PageFatherId = 0,
-                PageSection = section2.SectionName,
-                PageLanguage = section2.SectionName,
-                Template = template1,
+                PageSection = englishSection.SectionName,
+                PageLanguage = englishSection.SectionName,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -237,9 +237,9 @@ namespace Drabenia.Models
             {
                 PageName = "contact-us",
                 PageFatherId = 0,
-                PageSection = section2.SectionName,
-                PageLanguage = section2.SectionName,
-                Template = template1,
+                PageSection = englishSection.SectionName,
+                PageLanguage = englishSection.SectionName,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -258,9 +258,9 @@ namespace Drabenia.Models
             {
                 PageName = "article-details",
                 PageFatherId = 0,
-                PageSection = section2.SectionName,
-                PageLanguage = section2.SectionName,
-                Template = template1,
+                PageSection = englishSection.SectionName,
+                PageLanguage = englishSection.SectionName,
+                Template = defaultTemplate,
                 IsMenu = false,
                 PageEnable = true,
                 IsDetailPage = true,
@@ -278,9 +278,9 @@ namespace Drabenia.Models
             {
                 PageName = "program-details",
                 PageFatherId = 0,
-                PageSection = section2.SectionName,
-                PageLanguage = section2.SectionName,
-                Template = template1,
+                PageSection = englishSection.SectionName,
+                PageLanguage = englishSection.SectionName,
+                Template = defaultTemplate,
                 IsMenu = false,
                 PageEnable = true,
                 IsDetailPage = true,
@@ -298,9 +298,9 @@ namespace Drabenia.Models
             {
                 PageName = "user-details",
                 PageFatherId = 0,
-                PageSection = section2.SectionName,
-                PageLanguage = section2.SectionName,
-                Template = template1,
+                PageSection = englishSection.SectionName,
+                PageLanguage = englishSection.SectionName,
+                Template = defaultTemplate,
                 IsMenu = false,
                 PageEnable = true,
                 IsDetailPage = true,
@@ -328,7 +328,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = spanishSection.SectionName,
                 PageLanguage = spanishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = false,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -358,7 +358,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = spanishSection.SectionName,
                 PageLanguage = spanishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -377,7 +377,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = spanishSection.SectionName,
                 PageLanguage = spanishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -396,7 +396,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = spanishSection.SectionName,
                 PageLanguage = spanishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -418,7 +418,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = spanishSection.SectionName,
                 PageLanguage = spanishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -437,7 +437,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = spanishSection.SectionName,
                 PageLanguage = spanishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -456,7 +456,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = spanishSection.SectionName,
                 PageLanguage = spanishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -475,7 +475,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = spanishSection.SectionName,
                 PageLanguage = spanishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -494,7 +494,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = spanishSection.SectionName,
                 PageLanguage = spanishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -513,7 +513,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = spanishSection.SectionName,
                 PageLanguage = spanishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -532,7 +532,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = spanishSection.SectionName,
                 PageLanguage = spanishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = false,
                 PageEnable = true,
                 IsDetailPage = true,
@@ -552,7 +552,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = spanishSection.SectionName,
                 PageLanguage = spanishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = false,
                 PageEnable = true,
                 IsDetailPage = true,
@@ -572,7 +572,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = spanishSection.SectionName,
                 PageLanguage = spanishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = false,
                 PageEnable = true,
                 IsDetailPage = true,
@@ -588,7 +588,7 @@ namespace Drabenia.Models
             }
             #endregion
             #region Turkish Pages
-            // The Turkish pages reuse template1 from the English region, so they too need the
+            // The Turkish pages reuse defaultTemplate from the English region, so they too need the
             // "Default" template to exist.
             Section turkishSection = Model<Section>.Get(databaseName, s => s.SectionName == "tr").FirstOrDefault();
             Page page39 = new Page
@@ -597,7 +597,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = turkishSection.SectionName,
                 PageLanguage = turkishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = false,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -625,7 +625,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = turkishSection.SectionName,
                 PageLanguage = turkishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -644,7 +644,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = turkishSection.SectionName,
                 PageLanguage = turkishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -664,7 +664,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = turkishSection.SectionName,
                 PageLanguage = turkishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -685,7 +685,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = turkishSection.SectionName,
                 PageLanguage = turkishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -704,7 +704,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = turkishSection.SectionName,
                 PageLanguage = turkishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -723,7 +723,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = turkishSection.SectionName,
                 PageLanguage = turkishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -742,7 +742,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = turkishSection.SectionName,
                 PageLanguage = turkishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -761,7 +761,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = turkishSection.SectionName,
                 PageLanguage = turkishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -780,7 +780,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = turkishSection.SectionName,
                 PageLanguage = turkishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = true,
                 PageEnable = true,
                 Layout = "_Layout-ltr.cshtml",
@@ -801,7 +801,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = turkishSection.SectionName,
                 PageLanguage = turkishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = false,
                 PageEnable = true,
                 IsDetailPage = true,
@@ -821,7 +821,7 @@ namespace Drabenia.Models
                 PageFatherId = 0,
                 PageSection = turkishSection.SectionName,
                 PageLanguage = turkishSection.SectionName,
-                Template = template1,
+                Template = defaultTemplate,
                 IsMenu = false,
                 PageEnable = true,
                 IsDetailPage = true,
@@ -838,7 +838,7 @@ namespace Drabenia.Models
             #endregion
             #region Arabic Pages
             // Arabic pages use their own "inct" template and "_Layout-rtl.cshtml". The other three
-            // languages share template1 and "_Layout-ltr.cshtml". If "inct" does not exist, every
+            // languages share defaultTemplate and "_Layout-ltr.cshtml". If "inct" does not exist, every
             // Arabic page is built with a null Template.
             Template inctTemplate = Model<Template>.Get(databaseName, t => t.TemplateName == "inct").FirstOrDefault();
             // If "ar" does not exist, reading arabicSection.SectionName for page59 throws. By then
