@@ -17,7 +17,7 @@ namespace Drabenia.Messages
 
         public const string SiteName = "Site Name";
 
-        public const string RegisterationDetails = "Details and Registeration";
+        public const string RegistrationDetails = "Details and Registeration";
 
         public const string RegistrationMessage = "To register, please fill out the form and click Register Now";
         public const string RegistrationChooseMessage = "Choose a date & place that suits you";
