@@ -35,8 +35,7 @@ namespace Drabenia.Models
             }
             var command = string.Format(createNginxFileCommand, domain, 5000);
             // Each wait stage is given one second, then the script is waited for to its end.
-            var result = RunCommand(command, 1000, string.Empty).ToString();
-            return result; 
+            return RunCommand(command, 1000, string.Empty).ToString();
         }
 
         /// <summary>
