@@ -30,8 +30,8 @@ namespace Drabenia.Components
             if (article == null)
                 return Content("Article Not Found");
 
-            string message = "";
-            UserProfile? userProfile = Areas.Administrator.Models.Authentication.GetUserProfile(ref message, HttpContext);
+            string sessionId = "";
+            UserProfile? userProfile = Areas.Administrator.Models.Authentication.GetUserProfile(ref sessionId, HttpContext);
 
             bool isLoggedIn = false;
             // Without a session value, the visitor counts as logged in only when the cookie is
@@ -47,7 +47,7 @@ namespace Drabenia.Components
             {
                 // With a session value present, any non-empty value counts as logged in, whether
                 // or not userProfile is null.
-                string reqSessionValue = HttpContext.Session.GetString("CurrentCookies").ToString();
+                string reqSessionValue = HttpContext.Session.GetString("CurrentCookies");
                 if (!String.IsNullOrEmpty(reqSessionValue))
                 {
                     isLoggedIn = true;

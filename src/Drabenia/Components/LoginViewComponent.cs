@@ -21,7 +21,7 @@ public class LoginViewComponent : ViewComponent
 
         if (HttpContext.Session.GetString("CurrentCookies") != null)
         {
-            var currentCookies = HttpContext.Session.GetString("CurrentCookies").ToString();
+            var currentCookies = HttpContext.Session.GetString("CurrentCookies");
             if (!string.IsNullOrEmpty(currentCookies))
             {
                 isLoggedIn = true;
@@ -35,8 +35,8 @@ public class LoginViewComponent : ViewComponent
             }
         }
 
-        var js = "";
-        var userProfile = Areas.Administrator.Models.Authentication.GetUserProfile(ref js, HttpContext);
+        var sessionId = "";
+        var userProfile = Areas.Administrator.Models.Authentication.GetUserProfile(ref sessionId, HttpContext);
 
         var model = new LoginViewModel()
         {

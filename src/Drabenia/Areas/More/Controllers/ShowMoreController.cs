@@ -140,7 +140,7 @@ namespace Drabenia.Areas.More.Controllers
             }
             else
             {
-                string CurrentCookies = this.HttpContext.Session.GetString("CurrentCookies").ToString();
+                string CurrentCookies = this.HttpContext.Session.GetString("CurrentCookies");
                 if (!string.IsNullOrEmpty(CurrentCookies))
                 {
                     tokenReady = true;
@@ -154,8 +154,8 @@ namespace Drabenia.Areas.More.Controllers
                 }
                 try
                 {
-                    string Permalink = (string)form["ArticleLink"];
-                    string strComment = (string)form["comment"];
+                    string Permalink = form["ArticleLink"];
+                    string strComment = form["comment"];
                     bool fieldError = false;
 
                     if (string.IsNullOrEmpty(strComment))
@@ -170,15 +170,15 @@ namespace Drabenia.Areas.More.Controllers
                     }
                     if (fieldError == false)
                     {
-                        string LogonedNationalId = "";
-                        UserProfile User = Authentication.GetUserProfile(ref LogonedNationalId, this.HttpContext);
+                        string sessionId = "";
+                        UserProfile userProfile = Authentication.GetUserProfile(ref sessionId, this.HttpContext);
                         Article article = Model<Article>.Get(DomainName, a => a.Permalink == Permalink).FirstOrDefault();
 
                         ArticleComment com = new ArticleComment
                         {
                             Article = article,
                             CommentText = strComment,
-                            UserProfile = User,
+                            UserProfile = userProfile,
                         };
                         com.Save(DomainName);
                         MsgSystem = MessageCard.SuccessfullyMessage("Success", Translation.Translate(dictionary, "Message Has been sent"));
@@ -199,7 +199,7 @@ namespace Drabenia.Areas.More.Controllers
         public IActionResult ContactUs(IFormCollection form)
         {
             string DomainName = HostContext.getDatabaseFromHost(this.HttpContext.Request.Host.Host);
-            Dictionary<string, string> dictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, (string)form["Language"])).GetTranslationDictionary(ComponentMessages.GetMessageList());
+            Dictionary<string, string> dictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, form["Language"])).GetTranslationDictionary(ComponentMessages.GetMessageList());
 
             string MsgSystem = "";
             if (string.IsNullOrEmpty(DomainName))
@@ -208,12 +208,12 @@ namespace Drabenia.Areas.More.Controllers
             }
             try
             {
-                string strFullName = (string)form["FullName"];
-                string strEmail = (string)form["Email"];
-                string strPhone = (string)form["Phone"];
-                string strSubject = (string)form["Subject"];
-                string strMessage = (string)form["Message"];
-                string strCaptcha = (string)form["captcha"];
+                string strFullName = form["FullName"];
+                string strEmail = form["Email"];
+                string strPhone = form["Phone"];
+                string strSubject = form["Subject"];
+                string strMessage = form["Message"];
+                string strCaptcha = form["captcha"];
                 string captchaCode = "";
                 bool fieldError = false;
 
@@ -242,7 +242,7 @@ namespace Drabenia.Areas.More.Controllers
                 }
                 if (this.HttpContext.Session.GetString("CaptchaCode") != null)
                 {
-                    captchaCode = this.HttpContext.Session.GetString("CaptchaCode").ToString();
+                    captchaCode = this.HttpContext.Session.GetString("CaptchaCode");
                 }
                 if (string.IsNullOrEmpty(captchaCode) || strCaptcha != captchaCode)
                 {
@@ -297,7 +297,7 @@ namespace Drabenia.Areas.More.Controllers
             }
             else
             {
-                string CurrentCookies = this.HttpContext.Session.GetString("CurrentCookies").ToString();
+                string CurrentCookies = this.HttpContext.Session.GetString("CurrentCookies");
                 if (!string.IsNullOrEmpty(CurrentCookies))
                 {
                     tokenReady = true;
@@ -307,8 +307,7 @@ namespace Drabenia.Areas.More.Controllers
             {
                 try
                 {
-                    HttpContext httpContext = this.HttpContext;
-                    Authentication.Terminate(httpContext);
+                    Authentication.Terminate(this.HttpContext);
                     MsgSystem = MessageCard.SuccessfullyMessage("", "");
 
                 }
@@ -336,7 +335,7 @@ namespace Drabenia.Areas.More.Controllers
             }
             else
             {
-                string CurrentCookies = this.HttpContext.Session.GetString("CurrentCookies").ToString();
+                string CurrentCookies = this.HttpContext.Session.GetString("CurrentCookies");
                 if (!string.IsNullOrEmpty(CurrentCookies))
                 {
                     tokenReady = true;
@@ -350,8 +349,8 @@ namespace Drabenia.Areas.More.Controllers
                 }
                 try
                 {
-                    string Permalink = (string)form["ArticleLink"];
-                    string strComment = (string)form["comment"];
+                    string Permalink = form["ArticleLink"];
+                    string strComment = form["comment"];
                     bool fieldError = false;
 
                     if (string.IsNullOrEmpty(strComment))
@@ -366,15 +365,15 @@ namespace Drabenia.Areas.More.Controllers
                     }
                     if (fieldError == false)
                     {
-                        string LogonedNationalId = "";
-                        UserProfile User = Authentication.GetUserProfile(ref LogonedNationalId, this.HttpContext);
+                        string sessionId = "";
+                        UserProfile userProfile = Authentication.GetUserProfile(ref sessionId, this.HttpContext);
                         Article article = Model<Article>.Get(DomainName, a => a.Permalink == Permalink).FirstOrDefault();
 
                         ArticleComment com = new ArticleComment
                         {
                             Article = article,
                             CommentText = strComment,
-                            UserProfile = User,
+                            UserProfile = userProfile,
                         };
                         com.Save(DomainName);
                         MsgSystem = MessageCard.SuccessfullyMessage("Success", Translation.Translate(dictionary, "Message Has been sent"));
@@ -404,15 +403,15 @@ namespace Drabenia.Areas.More.Controllers
             }
             try
             {
-                string strFullName = (string)form["FullName"];
-                string strEmail = (string)form["Email"];
-                string strCompany = (string)form["Company"];
-                string strMobile = (string)form["Mobile"];
-                string strJobTitle = (string)form["JobTitle"];
-                string strCountry = (string)form["Country"];
-                string PageLanguage = (string)form["PageLanguage"];
+                string strFullName = form["FullName"];
+                string strEmail = form["Email"];
+                string strCompany = form["Company"];
+                string strMobile = form["Mobile"];
+                string strJobTitle = form["JobTitle"];
+                string strCountry = form["Country"];
+                string PageLanguage = form["PageLanguage"];
                 int ProgramDateLocationId = Convert.ToInt32((string)form["ProgramDateLocationId"]);
-                string strCaptcha = (string)form["captcha"];
+                string strCaptcha = form["captcha"];
 
                 string captchaCode = "";
                 bool fieldError = false;
@@ -443,7 +442,7 @@ namespace Drabenia.Areas.More.Controllers
 
                 if (this.HttpContext.Session.GetString("CaptchaCode") != null)
                 {
-                    captchaCode = this.HttpContext.Session.GetString("CaptchaCode").ToString();
+                    captchaCode = this.HttpContext.Session.GetString("CaptchaCode");
                 }
                 if (string.IsNullOrEmpty(captchaCode) || strCaptcha != captchaCode)
                 {
@@ -486,11 +485,11 @@ namespace Drabenia.Areas.More.Controllers
         }
         public IActionResult RegisterDomain(IFormCollection form)
         {
-            string DomainName = (string)form["Domain"];
+            string DomainName = form["Domain"];
             string result = "";
-            string LogonedNationalId = "";
-            UserProfile User = Authentication.GetUserProfile(ref LogonedNationalId, this.HttpContext);
-            if (User == null || !User.IsSuperAdmin)
+            string sessionId = "";
+            UserProfile userProfile = Authentication.GetUserProfile(ref sessionId, this.HttpContext);
+            if (userProfile == null || !userProfile.IsSuperAdmin)
             {
                 result = SystemMessages.FailLoginError;
                 return this.Content(result, "text/html");
@@ -498,7 +497,7 @@ namespace Drabenia.Areas.More.Controllers
             if (string.IsNullOrEmpty(DomainName))
             {
                 result = "Domain can not be empty!";
-                return this.Content(result, "text/html"); ;
+                return this.Content(result, "text/html");
             }
             if (Uri.CheckHostName(DomainName) != UriHostNameType.Dns)
             {
@@ -521,7 +520,7 @@ namespace Drabenia.Areas.More.Controllers
         public IActionResult MissingPeople(IFormCollection form)
         {
             string DomainName = HostContext.getDatabaseFromHost(this.HttpContext.Request.Host.Host);
-            Dictionary<string, string> dictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, (string)form["Language"])).GetTranslationDictionary(ComponentMessages.GetMessageList());
+            Dictionary<string, string> dictionary = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, form["Language"])).GetTranslationDictionary(ComponentMessages.GetMessageList());
 
             string MsgSystem = "";
             if (string.IsNullOrEmpty(DomainName))
@@ -530,12 +529,12 @@ namespace Drabenia.Areas.More.Controllers
             }
             try
             {
-                string strFullName = (string)form["FullName"];
-                string strEmail = (string)form["Email"];
-                string strPhone = (string)form["Phone"];
-                string strSubject = (string)form["Subject"];
-                string strMessage = (string)form["Message"];
-                string strCaptcha = (string)form["captcha"];
+                string strFullName = form["FullName"];
+                string strEmail = form["Email"];
+                string strPhone = form["Phone"];
+                string strSubject = form["Subject"];
+                string strMessage = form["Message"];
+                string strCaptcha = form["captcha"];
                 string captchaCode = "";
                 bool fieldError = false;
 
@@ -564,7 +563,7 @@ namespace Drabenia.Areas.More.Controllers
                 }
                 if (this.HttpContext.Session.GetString("CaptchaCode") != null)
                 {
-                    captchaCode = this.HttpContext.Session.GetString("CaptchaCode").ToString();
+                    captchaCode = this.HttpContext.Session.GetString("CaptchaCode");
                 }
                 if (string.IsNullOrEmpty(captchaCode) || strCaptcha != captchaCode)
                 {
