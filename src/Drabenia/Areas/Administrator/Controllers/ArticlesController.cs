@@ -33,8 +33,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -189,8 +189,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -242,8 +242,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -291,8 +291,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -361,8 +361,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -475,8 +475,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 ErrorMessage = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(ErrorMessage, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
             if (AdminPagePermissions.Count == 0 && UserProfile.IsSuperAdmin == false)
@@ -515,8 +515,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 ErrorMessage = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(ErrorMessage, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
             if (AdminPagePermissions.Count == 0 && UserProfile.IsSuperAdmin == false)
@@ -561,8 +561,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -677,8 +677,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -731,8 +731,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -799,8 +799,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 ErrorMessage = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(ErrorMessage, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
             if (AdminPagePermissions.Count == 0 && UserProfile.IsSuperAdmin == false)
@@ -836,8 +836,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 ErrorMessage = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(ErrorMessage, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
             if (AdminPagePermissions.Count == 0 && UserProfile.IsSuperAdmin == false)
@@ -873,8 +873,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -951,8 +951,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -1008,8 +1008,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 ErrorMessage = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(ErrorMessage, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
             if (AdminPagePermissions.Count == 0 && UserProfile.IsSuperAdmin == false)
@@ -1043,8 +1043,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 ErrorMessage = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(ErrorMessage, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
             if (AdminPagePermissions.Count == 0 && UserProfile.IsSuperAdmin == false)
@@ -1080,8 +1080,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -1140,8 +1140,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
             GroupPermission? PagePermission = AdminPagePermissions.Where(p => p.PermissonCode == Permissions.Sort.ToString()).FirstOrDefault();
@@ -1196,8 +1196,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -1257,8 +1257,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 // instead of an HTML message card.
                 return Json(new { Status = false, Message = "Failed! Please, Refresh Page and Login!" });
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -1354,8 +1354,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 ErrorMessage = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(ErrorMessage, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
             if (AdminPagePermissions.Count == 0 && UserProfile.IsSuperAdmin == false)
@@ -1390,8 +1390,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 ErrorMessage = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(ErrorMessage, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
             if (AdminPagePermissions.Count == 0 && UserProfile.IsSuperAdmin == false)
@@ -1427,8 +1427,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -1477,8 +1477,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 ErrorMessage = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(ErrorMessage, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
             if (AdminPagePermissions.Count == 0 && UserProfile.IsSuperAdmin == false)
@@ -1515,8 +1515,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 ErrorMessage = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(ErrorMessage, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
             if (AdminPagePermissions.Count == 0 && UserProfile.IsSuperAdmin == false)
@@ -1554,8 +1554,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
@@ -1625,8 +1625,8 @@ namespace Drabenia.Areas.Administrator.Controllers
                 Message = MessageCard.ErrorMessage("Fail", "Failed! Please, Refresh Page and Login!");
                 return Content(Message, "text/html");
             }
-            var Page = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
-            var Dictionary = Page.GetTranslationDictionary(SystemMessages.GetMessageList());
+            var Document = Translation.GetDocument(HostContext.GetTranslationFilePath(DomainName, UserProfile.Language));
+            var Dictionary = Document.GetTranslationDictionary(SystemMessages.GetMessageList());
             var AdminPages = Authentication.getAdminPagesByPermission(DomainName, UserProfile);
             var AdminPagePermissions = Authentication.GetPermissionsbyAdminPage(DomainName, UserProfile, "Articles");
 
